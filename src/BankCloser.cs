@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class BankCloser : MonoBehaviour
+{
+
+    /// <summary>
+    /// Any click on this object closes the bank through GUID.
+    /// </summary>
+    void OnClick()
+    {
+        GUID.instance.HideBank();
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class BankItemsContainer : MonoBehaviour {
+
+    public BankItem[] BankItems;
+    public BankItem itemPrefab;
+
+
+    public BankItem[] getItems()
+    {
+        // Six slots are built only once, when the array is empty, 290 apart on x.
+        if (BankItems.Length < 1)
+        {
+            BankItems = new BankItem[6];
+            GameObject a;
+            for (int i = 0; i < 6; i++)
+            {
+                a = (GameObject)Instantiate(itemPrefab.gameObject);
+                a.transform.parent = gameObject.transform;
+                a.transform.localPosition = new Vector3(i * 290, 0, -200);
+                a.transform.localScale = Vector3.one;
+                BankItems[i] = a.GetComponent<BankItem>();
+            }
+        }
+        return BankItems;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CTCloseBTN : MonoBehaviour {
+	void OnPress(bool isPressed)
+	{
+		if(isPressed)
+			GUID.instance.hideTerrainWindow(false);
+	}
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void CameraAtPos(GameObject go, bool needShowMenu, bool pMoving);

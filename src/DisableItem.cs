@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DisableItem : MonoBehaviour {
+
+	void Start()
+    {
+	
+	}
+	
+	void Update()
+    {
+	
+	}
+}

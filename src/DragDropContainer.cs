@@ -1,0 +1,4 @@
+using UnityEngine;
+
+[AddComponentMenu("NGUI/Examples/Drag & Drop Container")]
+public class DragDropContainer : MonoBehaviour {}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Mimenia.SDK.BannerRouter
+{
+    public static class BannerRouterConfig
+    {
+        public static readonly string serverURL = "http://twist.example/content/";
+        public static readonly string folderName = "twist";
+    }
+}

@@ -1,0 +1,159 @@
+using UnityEngine;
+
+
+public class Shop : MonoBehaviour
+{
+	public static Shop instance;
+	
+
+	public UIDraggablePanel itemsPanel;
+	public bool visible {
+		get {
+			return isOpened;	
+		}
+		set {
+			if (value)
+			{
+				HiddenObjectProcessor.instance.Hide();
+				GUID.instance.SwitchVideoButton(true);
+				endbleDragging(true);
+				label.text = Language.GetValue("SHOP");
+				
+				// Slides in from x=650 to the origin over 0.4 s; closing slides to x=300 and
+				// deactivates when done.
+				TweenPosition tp = TweenPosition.Begin(this.gameObject, 0.4f, Vector3.zero);
+				tp.from = new Vector3(650f, 0f, 0f);
+				tp.method = UITweener.Method.EaseOut;
+				tp.onFinished = delegate(UITweener tween)
+				{
+					Traning.changeState(EnableAction.SHOP_OPEN, this.gameObject);
+				};
+				this.gameObject.SetActive(true);
+				
+				isOpened = true;
+				// Re-lists the last page so items reflect current stats each time the shop opens.
+				if (currentPage != string.Empty)
+					changePage(currentPage);
+			}
+			else
+			{
+				TweenPosition tp = TweenPosition.Begin(this.gameObject, 0.2f, new Vector3(300f, 0f, 0f));
+				tp.from = Vector3.zero;
+				tp.method = UITweener.Method.EaseIn;
+				isOpened = false;
+				GUID.instance.SwitchVideoButton(false);
+				tp.onFinished = delegate(UITweener tween)
+				{
+					Control.Enable();
+					
+					gameObject.SetActive(false);
+				};
+			}
+		}
+		}
+	public GameObject ItemPrefab;
+	public string currentPage;
+	public UILabel label;
+	
+	bool isOpened = false;
+	
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void OnEnable()
+    {
+       ControlAnchor.EnableButThis(this.gameObject, false);
+    }
+    void OnDisable()
+    {
+        ControlAnchor.EnableButThis(this.gameObject, true);
+     }
+
+	void Start()
+	{
+		UIPanel[] panels = GetComponentsInChildren<UIPanel>();
+		foreach (UIPanel p in panels)
+		{
+			if (p.name == "ItemsPanel")
+			{
+				itemsPanel = p.GetComponent<UIDraggablePanel>();
+				break;
+			}
+		}
+        ShopTab[] st = GetComponentsInChildren<ShopTab>();
+        foreach (ShopTab d in st)
+        {
+            if (d.pageName == ShopTable.startPage)
+            {
+                ButtonTween l = d.gameObject.GetComponent<ButtonTween>();
+                if (l != null)
+                {
+					// A simulated press and release marks the start tab active and pushes the
+					// other tabs back.
+					l.OnPress(true);
+                    l.OnPress(false);
+                }
+            }
+        }
+        changePage(ShopTable.startPage);
+	}
+	
+	ShopItem[] getShopItems()
+	{
+		return itemsPanel.GetComponentsInChildren<ShopItem>(true);
+	}
+	
+	public void changePage(string pName)
+	{
+		// Scroll resets only when the page actually changes.
+		if ((currentPage != pName) && itemsPanel != null)
+            itemsPanel.ResetPosition();
+		int n = 0;
+		currentPage = pName;
+		ShopItem si;
+		ShopItem[] sis = getShopItems();
+		GameObject go;
+		// Existing item objects are reused in order, and new ones are instantiated only when the
+		// page has more types than objects.
+		foreach (ShopType t in ShopTable.getTypes(EntityBase.calcStat(), pName).Values)
+		{
+			if (n < sis.Length)
+            {
+				si = sis[n];
+            }
+			else
+			{
+				go = (GameObject)Object.Instantiate (ItemPrefab.gameObject);
+				si = (ShopItem)go.GetComponent("ShopItem");
+				si.gameObject.name = si.gameObject.name.Replace("(Clone)", string.Empty);
+				si.gameObject.transform.parent = itemsPanel.gameObject.transform;
+				si.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			}
+			// Items stack downward 240 units apart starting at y=625, e.g. the third item (n=2)
+			// sits at y=145.
+			si.gameObject.transform.localPosition = new Vector3(0f, 625-(n*240), 0f);
+			si.type = t;
+			n++;
+		}
+		// Surplus items from a longer previous page are destroyed immediately so the next
+		// getShopItems call does not return them.
+		while (n < sis.Length)
+		{
+			go = sis[n++].gameObject;
+			DestroyImmediate(go);
+		}
+		
+		Traning.changeState(EnableAction.SHOP_PAGE_SWITCH, this.gameObject);
+		
+	}
+	
+	public void endbleDragging(bool pEnable)
+	{
+		if(itemsPanel)
+		{
+			itemsPanel.enabled = pEnable;
+		}
+	}
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Holoville.HOTween;
+
+public class StickerItemsContainer : MonoBehaviour {
+    private const int maxCollumns = 4;
+    public StickerItem StickerItem;
+    public ReqItemsContainer req;
+    public float CellWidth = 190.0f;
+    public float CellHeight = 190.0f;
+
+    public List<StickerItem> itemsList = new List<StickerItem>();
+
+    /// <summary>
+    /// Setting this grows the pool as needed but never destroys cards. Cards past the new count are
+    /// only deactivated, and the getter counts active cards only.
+    /// </summary>
+    public int numItems {
+        get {return getItems().Count;}
+        set {
+            int num = itemsList.Count;
+            if (value > num) {
+                for (int i = num; i < value; ++i) {
+                    AddNewItem();
+                }
+            }
+
+            for (int i = 0; i < num; ++i) {
+                if (i < value) {
+                    itemsList[i].gameObject.SetActive(true);
+                } else {
+                    itemsList[i].gameObject.SetActive(false);
+                }
+            }
+        }
+    }
+
+
+    public List<StickerItem> getItems() {
+        List<StickerItem> items = new List<StickerItem>();        
+        for (int i = 0; i < itemsList.Count; ++i) {
+            if (itemsList[i].gameObject.activeSelf) {
+                items.Add(itemsList[i]);
+            }
+        }
+        return items;
+    }
+
+    private void AddNewItem() {
+        int num = itemsList.Count;
+        // Cards fill rows of maxCollumns, left to right. For example, card 5 goes to row 1, column
+        // 1, at (190, -190) with the default cell size.
+        int x = num / StickerItemsContainer.maxCollumns;
+        int y = num - StickerItemsContainer.maxCollumns * x;
+
+        StickerItem item = Instantiate(StickerItem) as StickerItem;
+        item.transform.parent = transform;
+        item.transform.localScale = StickerItem.transform.localScale;
+        item.transform.localPosition = new Vector3(y * CellWidth, x *- CellHeight, 0.0f);
+        item.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        item.cont = this;
+
+        itemsList.Add(item);
+    }
+
+    public void choiceItem(StickerItem pItem) {
+        foreach (StickerItem item in getItems()) {
+           // Every visible card's page drops back to the prefab's page position, so only the
+           // chosen card stays lifted by 30 units.
+           item.page.localPosition = StickerItem.page.localPosition;
+        }    
+        HOTween.To(pItem.page, 0.2f, new TweenParms().Prop("localPosition", pItem.page.localPosition + new Vector3(0f, 30f, 0f)));
+        // A negative time marks an untimed quest.
+        if (pItem.time < 0) {
+            req.showQuest(pItem.myQuest);
+        } else {
+            req.showTimedQuest(pItem.myQuest, pItem.time);
+        }
+        ReqItemsContainer.instance.myQuest = pItem.myQuest;
+    }
+}

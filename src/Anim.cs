@@ -82,10 +82,10 @@ public class Anim : MonoBehaviour {
 
 	private class FramesCache {
 
-		public Hashtable animNameMap;
-		public ArrayList anims;
+		public pumpkin.display.TDictionary<string, pumpkin.display.FrameLabelData> animNameMap;
+		public pumpkin.display.AnimInfo[] anims;
 
-		public FramesCache(Hashtable pAnimNameMap, ArrayList pAnims) {
+		public FramesCache(pumpkin.display.TDictionary<string, pumpkin.display.FrameLabelData> pAnimNameMap, pumpkin.display.AnimInfo[] pAnims) {
 			animNameMap = pAnimNameMap;
 			anims = pAnims;
 		}

@@ -21,4 +21,6 @@ public enum AnimationSituation : byte
     HARVEST,
     SPEEDUP,
     DESTROY,
+    COME,
+    SPECIAL,
 }

@@ -146,7 +146,7 @@ public class Control : MonoBehaviour
 					PlaintState st = ent.ActionState();
 					// Planting needs an empty field and an item meant for empty fields; harvesting
 					// needs a ready field whose icon matches the tool.
-					if(st == PlaintState.NOTHING && activeItem.useInState == st)
+					if(st == PlaintState.EMPTY && activeItem.useInState == st)
 					{
 						ent.setJob(activeItem.sowName);
 						Traning.changeState(EnableAction.ENTITY_PLANT);

@@ -537,7 +537,7 @@ public class EntityShop : EntityBase
 
         // The car takes the quest only while idle (CREATED). Otherwise the shop window closes and
         // the camera follows the car.
-        if (GUID.instance.Car.carState == CarState.CREATED)
+        if (GUID.instance.Car.carState == carStateEnum.IDLE)
         {
             GUID.instance.Car.setQuest(currentQuest, carDestEnum.SHOP_MONEY);
             ChangeState("sleep");
@@ -668,7 +668,7 @@ public class EntityShop : EntityBase
         else if (currentState.plaintState == PlaintState.READY)
         {
             // The camera moves to the car whether or not a harvest started.
-            if (GUID.instance.Car.carState == CarState.CREATED)
+            if (GUID.instance.Car.carState == carStateEnum.IDLE)
             {
                 harvest();
             }
@@ -679,7 +679,7 @@ public class EntityShop : EntityBase
         {
             // While the car is out delivering this shop's product (matched by name), the camera
             // follows the car; otherwise the timer bar opens.
-            if (GUID.instance.Car.carState != CarState.CREATED && GUID.instance.Car.dest == carDestEnum.SHOP_PRODUCT && GUID.instance.Car.myWay.name == name)
+            if (GUID.instance.Car.carState != carStateEnum.IDLE && GUID.instance.Car.dest == carDestEnum.SHOP_PRODUCT && GUID.instance.Car.myWay.name == name)
             {
                 IsoCameraMove.SetTarget(GUID.instance.Car.gameObject, false);
                 Control.flag = true;

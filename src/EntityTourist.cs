@@ -238,7 +238,7 @@ public class EntityTourist : EntityBase
 	/// With firstStart only new requests are rolled. Otherwise every count is checked before
 	/// anything is removed, so a short player loses nothing.
 	/// </summary>
-	public bool execQuest(bool firstStart)
+	public bool execQuest(bool firstStart = false)
 	{
 		if(!firstStart)
 		{

@@ -222,6 +222,7 @@ public enum ItemCategory
     SEED,
     PRODUCT,
     TOOL,
+    EXPERIENCE,
 }
 public enum TapjoyViewType
 {
@@ -302,7 +303,6 @@ public enum TJEvents : byte
 
 public delegate void ClickHandler();
 public delegate void PlayerHandler();
-public delegate void PlayerItemsHandler();
 #endregion
 
 #region Map
@@ -354,13 +354,6 @@ public enum chestType : byte
     BRONZE,
     SILVER,
     GOLD
-}
-
-public enum disType
-{
-    NEEDLEVEL,
-    NEEDENTITY,
-    MAXCOUNT
 }
 
 public enum carDestEnum

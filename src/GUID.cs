@@ -584,7 +584,7 @@ public class GUID : MonoBehaviour
 		bonusWindow.init();
 	}
 
-    public void callFriends(bool OnOff)
+    public void callFriends(bool OnOff = true)
     {
 		if (Traning.isEnabled(EnableAction.FRIENDS_OPEN))
 		{

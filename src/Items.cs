@@ -19,7 +19,7 @@ public class ItemTypeBase
 [Serializable]
 public class ItemType : ItemTypeBase
 {
-    public ItemCategory category = ItemCategory.Default;
+    public ItemCategory category = ItemCategory.HIDDEN;
     public bool plantable = false;
 }
 

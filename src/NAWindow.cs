@@ -331,7 +331,7 @@ public class NAWindow : MonoBehaviour
 			}
 
 			Control.instance.closeAllInterfaces();
-            if (myQuest != null && !qType && GUID.instance.Car.carState == EnableCar.ON_HOME)
+            if (myQuest != null && !qType && GUID.instance.Car.carState == carStateEnum.IDLE)
             {
                 GUID.instance.doSendCar(myQuest);
                 myQuest = null;

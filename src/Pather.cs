@@ -1,10 +1,19 @@
 using UnityEngine;
 
 [System.Serializable]
-public class PathPoint2
+public class PathPoint
 {
 	public string name;
 	public GameObject point;
+	/// <summary>
+	/// Names of the linked points; null or empty ends the way.
+	/// </summary>
+	public string nextPoint;
+	public string prevPoint;
+	public float speed = 1f;
+	public float pause;
+	public bool arrivalSound;
+	public bool tradePoint;
 }
 
 /// <summary>

@@ -121,7 +121,7 @@ public class PlayerItems : MonoBehaviour{
 		 SpecialOffer.stopOffer();
 		 Profile.instance.SaveNow(true);
 	}
-	public static void AddItem(string pName, int count, GameObject obj, bool delay, bool free){
+	public static void AddItem(string pName, int count, GameObject obj = null, bool delay = false, bool free = true){
 		if (instance == null) return;
 		if (delay){
 			adddelayed(pName, count, obj);

@@ -100,6 +100,10 @@ public class QuestList : MonoBehaviour {
         checkTime = now ? 0.001f : 1f;
     }
 
+    void checkAll() {
+        checkAll(false);
+    }
+
     public void checkAll(bool now = false) {
         if (gameObject.activeInHierarchy) {
             RunChecking(now);

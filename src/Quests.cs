@@ -451,7 +451,7 @@ public class Quests : MonoBehaviour
 		{
 			foreach (ItemType item in Items.instance.types)
 			{
-				if (item.category == ItemCategory.CONST || item.category == ItemCategory.TOOL)
+				if (item.category == ItemCategory.EXPERIENCE || item.category == ItemCategory.TOOL)
 					continue;
 				ItemQuestWeight weight = new ItemQuestWeight();
 				weight.itemName = item.name;

@@ -11,9 +11,9 @@ public class StartRecButton : MonoBehaviour {
                 {
                     // During training a busy car is forced idle so the order can go ahead.
                     if (Traning.Active)
-                        if (GUID.instance.Car.carState != CarStates.IDLE)
+                        if (GUID.instance.Car.carState != carStateEnum.IDLE)
                             GUID.instance.Car.makeIdle();
-                    if (GUID.instance.Car.carState == CarStates.IDLE)
+                    if (GUID.instance.Car.carState == carStateEnum.IDLE)
 					{
 						var quest = TownShop.instance.getQuest();
 						

@@ -96,7 +96,7 @@ public class StatePlayerAnim : StatePlayer
             // e.g. min 2 and delta 3 give a delay of 2 to 5 seconds.
             StartCoroutine(WaitForAnimation(newView.name, UnityEngine.Random.value * newView.delayDelta + newView.delayMin, timePlay));
         }
-        else if (newView.loop == loopType.NO)
+        else if (newView.loop == loopType.NONE)
         {
             StartCoroutine(WaitForAnimation(newView.name, 0, timePlay));
         }

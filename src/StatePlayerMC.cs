@@ -158,6 +158,11 @@ public class StatePlayerMC : StatePlayer
         return mc.swf;
     }
 
+    public override void changeAnimation(PercentView newView)
+    {
+        playAnimation(newView);
+    }
+
     public override bool playAnimation(PercentView newView, float timePlay = 0)
     {
         currentView = newView;

@@ -42,6 +42,11 @@ public class StatePlayerStatic : StatePlayer
 
     #region StatePref implementation
 
+    public override void changeAnimation(PercentView newView)
+    {
+        playAnimation(newView);
+    }
+
     /// <summary>
     /// Always returns true, even when the clip component is missing.
     /// </summary>

@@ -6,6 +6,8 @@ using Prime31;
 
 public class StatisticsCollector
 {
+	public static string statisticsURL = "http://adv.stats-host.example/getb.php";
+
 	/// <summary>
 	/// Returns "unknown" when the Java field cannot be read on Android, and an empty string on
 	/// every other platform, so the report can tell the two cases apart.
@@ -151,7 +153,7 @@ public class StatisticsCollector
 		// Length is counted in characters, so it matches the byte count only while the JSON is
 		// pure ASCII.
 		postHeader.Add("Content-Length", dataString.Length);
-		WWW www = new WWW("http://adv.stats-host.example/getb.php", encoding.GetBytes(dataString), postHeader);
+		WWW www = new WWW(statisticsURL, encoding.GetBytes(dataString), postHeader);
 		// A failed request is only logged; nothing is retried.
 		yield return www;
 		if (!string.IsNullOrEmpty(www.error))

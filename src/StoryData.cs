@@ -43,7 +43,7 @@ public class StoryQuest{
 		// Any non-zero value counts as complete, including negative values, which checkActive
 		// treats as never to be finished.
 		if(isComplete != 0) return true;
-		if(myType == StoryQuestType.USER){
+		if(myType == StoryQuestType.ENTITY){
 			EntityBase[] entity = PlayerEntities.getEnteties(request[0].name);
 			int count = (entity == null)? 0 : entity.Length;
 			if(count >= request[0].count){
@@ -106,7 +106,7 @@ public class StoryQuest{
 		if(!Profile.MyFarm) return -1;
 		if(isComplete != 0) return -1;
 
-		if(myType == StoryQuestType.USER){
+		if(myType == StoryQuestType.ENTITY){
 			EntityBase[] entity = PlayerEntities.getEnteties(request[0].name);
 			int count = (entity == null)? 0 : entity.Length;
 			return count;

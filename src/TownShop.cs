@@ -336,7 +336,7 @@ public class TownShop : MonoBehaviour
             this.storeRecount();
             // Goods are taken and the timer started only while the car is free. Otherwise the
             // window closes and the camera moves to the car, and nothing is spent.
-            if (GUID.instance.Car.carState == CarState.Free)
+            if (GUID.instance.Car.carState == carStateEnum.IDLE)
             {
                 using (List<QuestItem>.Enumerator enumerator = newQuest.requiredItems.GetEnumerator())
                 {

@@ -938,8 +938,8 @@ public class Traning
 				break;
 			}
 			case TranStateNums.CAR_0:
-				// If the car is not delivering, the car steps are skipped.
-				if (GUID.instance.Car.carState != CarStates.Delivery)
+				// If the car is not free to deliver, the car steps are skipped.
+				if (GUID.instance.Car.carState != carStateEnum.IDLE)
 				{
 					Traning.state = TranStateNums.BUILD_1;
 					return;

@@ -11,7 +11,7 @@ public class UpIncButton : MonoBehaviour {
 			var storage = EntityStorage.instance;
 			if(!storage.upGrade())
 			{
-				GUID.instance.notEnought(EntityTypes.SHIP_SCALE);
+				GUID.instance.notEnought(EntityTypes.STORAGE);
 			}
 			else
 				GUID.instance.ShowStore(true);

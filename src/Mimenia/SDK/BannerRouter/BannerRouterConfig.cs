@@ -4,7 +4,7 @@ namespace Mimenia.SDK.BannerRouter
 {
     public static class BannerRouterConfig
     {
-        public static readonly string serverURL = "http://twist.example/content/";
+        public static string serverURL = "http://twist.example/content/";
         public static readonly string folderName = "twist";
     }
 }

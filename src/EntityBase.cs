@@ -1,0 +1,437 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Holoville.HOTween;
+
+/// <summary>
+/// Base of every farm entity. It holds the state table and the running state, the timer (an
+/// absolute Clocks.time, see lounch of the subclasses), the link to the map and to a parent
+/// building, and answers the clicks Control sends through iClickable. The state machine itself
+/// (ChangeState, NextState, TimerEnd) lives in each subclass.
+/// </summary>
+public abstract class EntityBase : MonoBehaviour, iClickable
+{
+	public EntityTypes WhoAmI;
+	public EntityStateType[] states;
+	public string defaultState;
+	[NonSerialized]
+	public EntityStateType currentState;
+	[NonSerialized]
+	public SituationView currentSituation;
+	/// <summary>
+	/// Above 0 an absolute end time in Clocks.time, -1 no countdown, 0 just entered, -3 and
+	/// below a loaded remaining duration.
+	/// </summary>
+	[NonSerialized]
+	public long currentTimer;
+	[NonSerialized]
+	public string ID = string.Empty;
+	[NonSerialized]
+	public int territory_id;
+	public GameObject texturedObject;
+	public StatePlayer player;
+	[NonSerialized]
+	public MapObject mapObject;
+	/// <summary>
+	/// Name of the building type this entity lives in ("coop"); empty for free-standing ones.
+	/// </summary>
+	public string myBuilding = string.Empty;
+	[NonSerialized]
+	public EntityBase myBuildingObject;
+	[NonSerialized]
+	public bool docked;
+	public bool movable = true;
+	[NonSerialized]
+	public bool openMenuOnStateChange;
+	/// <summary>
+	/// Set while the entity is a shop purchase that is not placed yet.
+	/// </summary>
+	[NonSerialized]
+	public ShopType shopItem;
+	public int StackSlotMax;
+	public int stackSlotBase;
+	[NonSerialized]
+	public int stackSlotAvail;
+	/// <summary>
+	/// Queued job (state) names of a factory; null for entities without a queue.
+	/// </summary>
+	[NonSerialized]
+	public List<string> jobStack;
+
+	protected Transform myTrans;
+	[NonSerialized]
+	protected bool lounched;
+	[NonSerialized]
+	protected JSONObject serialized;
+	[NonSerialized]
+	protected bool changed;
+
+	Tweener clickTween;
+
+	protected void Awake()
+	{
+		myTrans = transform;
+		if (player == null)
+			player = GetComponentInChildren<StatePlayer>();
+		mapObject = GetComponent<MapObject>();
+		if (stackSlotAvail < stackSlotBase)
+			stackSlotAvail = stackSlotBase;
+		AfterWake();
+	}
+
+	#region abstract API
+
+	public abstract void AfterWake();
+	public abstract void lounch(bool forcibly = false);
+	public abstract void stop();
+	public abstract void AttachToParent();
+	public abstract void LoadParameters(JSONObject data);
+	public abstract JSONObject Serialize();
+	public abstract bool revert { get; set; }
+	public abstract void ChangeState(string stateName);
+	public abstract void NextState();
+	public abstract PlaintState ActionState();
+	public abstract void ChangeViewState(AnimationSituation pSituation);
+	public abstract void Show();
+	public abstract void Hide();
+	public abstract bool setJob(string pName);
+	public abstract bool IsReadyForDrop(DropType dropType = DropType.FIELD);
+	public abstract void harvest();
+	public abstract void boost();
+	public abstract int boostPrice();
+	public abstract void placed();
+	public abstract void OnClick();
+	public abstract void ShowMenu();
+
+	#endregion
+
+	#region virtual API
+
+	/// <summary>
+	/// The state that produces itemName, or null when this entity does not make it.
+	/// </summary>
+	public virtual EntityStateType getCraftState(string itemName)
+	{
+		if (states == null)
+			return null;
+		foreach (EntityStateType st in states)
+		{
+			if (st.dropItems == null)
+				continue;
+			foreach (EntityDropItem drop in st.dropItems)
+			{
+				if (drop != null && drop.itemType == itemName)
+					return st;
+			}
+		}
+		return null;
+	}
+
+	public virtual EntityBase getElementAtPoint(Vector3 pPoint, PlaintState pState)
+	{
+		return this;
+	}
+
+	/// <summary>
+	/// Progress of the running timer from 0 to 100; 100 when no timer runs.
+	/// </summary>
+	public virtual float percent
+	{
+		get
+		{
+			if (currentTimer < 1 || currentState == null || currentState.timer <= 0)
+				return 100;
+			float left = currentTimer - Clocks.time;
+			return (1 - left / currentState.timer) * 100;
+		}
+	}
+
+	public virtual string timeToReady()
+	{
+		if (currentTimer < 1)
+			return string.Empty;
+		float left = currentTimer - Clocks.time;
+		if (left < 0)
+			return string.Empty;
+		return Clocks.secToStr(left);
+	}
+
+	/// <summary>
+	/// A short bounce of the picture; a bounce still running is not restarted.
+	/// </summary>
+	public virtual void AnimateClick()
+	{
+		if (clickTween != null && !clickTween.isComplete)
+			return;
+		Transform t = texturedObject != null ? texturedObject.transform : transform;
+		Vector3 s = t.localScale;
+		clickTween = HOTween.To(t, 0.15f, new TweenParms().Prop("localScale", new Vector3(s.x * 1.1f, s.y * 1.05f, s.z * 1.1f)).Ease(EaseType.EaseOutBack).Loops(2, LoopType.YoyoInverse));
+	}
+
+	public virtual bool canMove()
+	{
+		return movable && Profile.MyFarm;
+	}
+
+	public virtual bool canClick()
+	{
+		return Profile.MyFarm;
+	}
+
+	/// <summary>
+	/// Menu entries: with an empty field one entry per state that costs items (the seed or feed),
+	/// with a ready one a single harvest entry.
+	/// </summary>
+	public virtual List<menuState> getAvailStates()
+	{
+		List<menuState> result = new List<menuState>();
+		PlaintState action = ActionState();
+		if (action == PlaintState.EMPTY)
+		{
+			foreach (EntityStateType st in states)
+			{
+				if (st.requiredItems == null || st.requiredItems.Length < 1)
+					continue;
+				string need = st.needIcon();
+				string icon = string.IsNullOrEmpty(st.iconName) ? need : st.iconName;
+				result.Add(new menuState(gameObject, st.name, icon, PlaintState.EMPTY, PlayerItems.itemCount(need).ToString(), st.PlayerLevel));
+			}
+		}
+		else if (action == PlaintState.READY && currentState != null)
+		{
+			result.Add(new menuState(gameObject, SeedMenuContainer.harvestState, currentState.iconName, PlaintState.READY, string.Empty, 0));
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// The building this entity belongs to: the attached one, or the myBuilding object under it.
+	/// </summary>
+	public virtual EntityBase getMoveTarget()
+	{
+		if (myBuildingObject != null)
+			return myBuildingObject;
+		if (string.IsNullOrEmpty(myBuilding))
+			return null;
+		GameObject go = TheMap.GetObjectAtPoint(myTrans.position, myBuilding);
+		if (go == null)
+			return null;
+		return go.GetComponent<EntityBase>();
+	}
+
+	#endregion
+
+	public EntityStateType GetStateByName(string pName)
+	{
+		if (states == null)
+			return null;
+		foreach (EntityStateType st in states)
+		{
+			if (st.name == pName)
+				return st;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// With restart false a view the player already shows keeps running instead of starting over.
+	/// </summary>
+	public bool playAnimation(PercentView view, float timePlay = 0, bool restart = true)
+	{
+		if (player == null || view == null)
+			return false;
+		if (!restart && player.symbolName == view.name)
+		{
+			player.changeAnimation(view);
+			return true;
+		}
+		return player.playAnimation(view, timePlay);
+	}
+
+	/// <summary>
+	/// Bookkeeping once the entity stands on its new place: the grid, its territory, an ID, and
+	/// the save flags.
+	/// </summary>
+	protected void afterPlaced()
+	{
+		if (mapObject != null)
+		{
+			mapObject.canUse = true;
+			mapObject.normalize();
+			if (TheMap.instance != null)
+			{
+				foreach (closedTerrain terr in TheMap.instance.terrains)
+				{
+					if (terr.isPointUsable(mapObject.pos.X, mapObject.pos.Y) != MapCellState.NotMy)
+					{
+						territory_id = terr.terrainNumber;
+						break;
+					}
+				}
+			}
+		}
+		if (string.IsNullOrEmpty(ID))
+			ID = Guid.NewGuid().ToString("N");
+		shopItem = null;
+		changed = true;
+		Sections.changed = true;
+		if (WhoAmI != EntityTypes.ANIMAL)
+			Traning.changeState(EnableAction.ENTITY_PLACED_BUILD, gameObject);
+	}
+
+	/// <summary>
+	/// Gives the player count items, flying out of this entity. reason tags where they came from.
+	/// </summary>
+	public void dropItem(string itemType, int count, string reason)
+	{
+		if (count <= 0 || string.IsNullOrEmpty(itemType))
+			return;
+		PlayerItems.AddItem(itemType, count, gameObject, false, true);
+	}
+
+	/// <summary>
+	/// Rolls each drop of the state: chance is a percentage, the count runs from minCount up to
+	/// but not including maxCount (or exactly minCount when both are equal).
+	/// </summary>
+	protected void dropState(EntityStateType st)
+	{
+		if (st == null || st.dropItems == null)
+			return;
+		foreach (EntityDropItem drop in st.dropItems)
+		{
+			if (drop != null && UnityEngine.Random.Range(0, 100) < drop.chance)
+				dropItem(drop.itemType, UnityEngine.Random.Range(drop.minCount, drop.maxCount), "Harvest");
+		}
+	}
+
+	/// <summary>
+	/// Takes the items the state costs. Returns null when paid (or free), else the whole price,
+	/// and then nothing has been taken.
+	/// </summary>
+	protected ItemPrice[] takePrice(string stateName)
+	{
+		EntityStateType st = GetStateByName(stateName);
+		if (st == null || st.requiredItems == null || st.requiredItems.Length < 1)
+			return null;
+		foreach (ItemPrice pr in st.requiredItems)
+		{
+			if (pr != null && PlayerItems.itemCount(pr.typeName) < pr.count)
+				return st.requiredItems;
+		}
+		foreach (ItemPrice pr in st.requiredItems)
+		{
+			if (pr != null)
+				PlayerItems.RemoveItem(pr.typeName, pr.count, gameObject, "seed");
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Names of the items the states up to pMaxLevel produce; all ignores the level.
+	/// </summary>
+	public string[] getMyProduction(int pMaxLevel, bool all = false)
+	{
+		List<string> result = new List<string>();
+		if (states != null)
+		{
+			foreach (EntityStateType st in states)
+			{
+				if (all || st.PlayerLevel <= pMaxLevel)
+					addProducts(st, result);
+			}
+		}
+		return result.ToArray();
+	}
+
+	/// <summary>
+	/// Items whose state opens exactly at pLevel.
+	/// </summary>
+	public string[] getNewProduction(int pLevel)
+	{
+		List<string> result = new List<string>();
+		if (states != null)
+		{
+			foreach (EntityStateType st in states)
+			{
+				if (st.PlayerLevel == pLevel)
+					addProducts(st, result);
+			}
+		}
+		return result.ToArray();
+	}
+
+	static void addProducts(EntityStateType st, List<string> result)
+	{
+		if (st.dropItems == null)
+			return;
+		foreach (EntityDropItem drop in st.dropItems)
+		{
+			if (drop == null || drop.itemType == PlayerItems.coinName || drop.itemType == PlayerItems.rubyName || drop.itemType == PlayerItems.ExperienceName)
+				continue;
+			if (!result.Contains(drop.itemType))
+				result.Add(drop.itemType);
+		}
+	}
+
+	/// <summary>
+	/// A harvest tool fits only the state whose icon it shows.
+	/// </summary>
+	public bool checkIcon(string spriteName)
+	{
+		return currentState != null && currentState.iconName == spriteName;
+	}
+
+	/// <summary>
+	/// True while the entity stands where it may not stay (moving mode).
+	/// </summary>
+	public bool collided()
+	{
+		return mapObject != null && !mapObject.CanLeaveThere;
+	}
+
+	/// <summary>
+	/// How many of each entity the player owns, keyed by upper-case name; previews not yet placed
+	/// are not counted.
+	/// </summary>
+	public static Dictionary<string, int> calcStat()
+	{
+		Dictionary<string, int> result = new Dictionary<string, int>();
+		foreach (EntityBase e in PlayerEntities.getEnteties())
+		{
+			if (e.shopItem != null)
+				continue;
+			string key = e.name.ToUpper().Trim();
+			int c;
+			result.TryGetValue(key, out c);
+			result[key] = c + 1;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// The nearest other entity of the same kind whose timer still runs; sameParent keeps the
+	/// search inside the same parent building (fruit on one tree). Null when there is none.
+	/// </summary>
+	public static EntityBase findNearSimilar(EntityBase pEntity, bool sameParent = false)
+	{
+		EntityBase[] pool = PlayerEntities.getEnteties(pEntity.name);
+		if (pool == null)
+			return null;
+		EntityBase result = null;
+		float best = float.MaxValue;
+		foreach (EntityBase e in pool)
+		{
+			if (e == pEntity || e.ActionState() != PlaintState.GROW)
+				continue;
+			if (sameParent && e.myBuildingObject != pEntity.myBuildingObject)
+				continue;
+			float d = Vector3.SqrMagnitude(e.transform.position - pEntity.transform.position);
+			if (d < best)
+			{
+				best = d;
+				result = e;
+			}
+		}
+		return result;
+	}
+}

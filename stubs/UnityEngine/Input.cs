@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine: Input. The host sets the mouse (the first touch), its buttons and the keys
+// held; what went down or up is worked out once a frame by EngineLoop.Frame.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Input
+	{
+		static Vector3 s_Mouse;
+		static readonly bool[] s_Buttons = new bool[3];
+		static readonly bool[] s_LastButtons = new bool[3];
+		static readonly bool[] s_ButtonsDown = new bool[3];
+		static readonly bool[] s_ButtonsUp = new bool[3];
+		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_LastKeys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
+		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+
+		public static void SetMouse(Vector3 position) { s_Mouse = position; }
+		public static void SetMouseButton(int button, bool down) { s_Buttons[button] = down; }
+
+		public static void SetKey(KeyCode key, bool down)
+		{
+			if (down)
+				s_Keys.Add(key);
+			else
+				s_Keys.Remove(key);
+		}
+
+		// Screen pixels, origin at the bottom left.
+		public static Vector3 mousePosition { get { return s_Mouse; } }
+
+		public static bool GetMouseButton(int button) { return s_Buttons[button]; }
+		public static bool GetMouseButtonDown(int button) { return s_ButtonsDown[button]; }
+		public static bool GetMouseButtonUp(int button) { return s_ButtonsUp[button]; }
+
+		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
+
+		// The mouse stands for the only finger: one touch while the left button is held.
+		public static int touchCount { get { return s_Buttons[0] ? 1 : 0; } }
+
+		public static Touch GetTouch(int index)
+		{
+			if (index < 0 || index >= touchCount)
+				throw new ArgumentException("Index out of bounds.");
+			return new Touch { position = new Vector2(s_Mouse.x, s_Mouse.y) };
+		}
+
+		// A named axis as the host set it ("Mouse ScrollWheel"), 0 if never set.
+		public static float GetAxis(string axisName)
+		{
+			float value;
+			return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
+		}
+
+		public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
+
+		internal static void BeginFrame()
+		{
+			for (int i = 0; i < s_Buttons.Length; i++)
+			{
+				s_ButtonsDown[i] = s_Buttons[i] && !s_LastButtons[i];
+				s_ButtonsUp[i] = !s_Buttons[i] && s_LastButtons[i];
+				s_LastButtons[i] = s_Buttons[i];
+			}
+			s_KeysDown.Clear();
+			s_KeysUp.Clear();
+			foreach (KeyCode k in s_Keys)
+				if (!s_LastKeys.Contains(k))
+					s_KeysDown.Add(k);
+			foreach (KeyCode k in s_LastKeys)
+				if (!s_Keys.Contains(k))
+					s_KeysUp.Add(k);
+			s_LastKeys.Clear();
+			s_LastKeys.UnionWith(s_Keys);
+		}
+
+		internal static void Reset()
+		{
+			s_Mouse = Vector3.zero;
+			for (int i = 0; i < s_Buttons.Length; i++)
+				s_Buttons[i] = s_LastButtons[i] = s_ButtonsDown[i] = s_ButtonsUp[i] = false;
+			s_Keys.Clear();
+			s_LastKeys.Clear();
+			s_KeysDown.Clear();
+			s_KeysUp.Clear();
+			s_Axes.Clear();
+		}
+	}
+
+	public struct Touch
+	{
+		public Vector2 position { get; set; }
+	}
+}

@@ -23,6 +23,8 @@ public class GardenBedItem : MonoBehaviour
 
 	public void init(menuState ms, EntityTypes who)
 	{
+		// Named after its job, so that each entry of the menu can be told apart.
+		gameObject.name = ms.name;
 		icon.spriteName = ms.icon;
 		icon.MakePixelPerfect();
 		sowName = ms.name;

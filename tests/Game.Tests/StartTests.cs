@@ -1,10 +1,31 @@
+using System.IO;
 using Xunit;
 
 public class StartTests
 {
 	[Fact]
-	public void Placeholder ()
+	public void NewGameShowsTheFarmTheHudAndTheTutorial ()
 	{
-		Assert.True (true);
+		string output = HostRun.Run (HostRun.NewDataFolder (), "screen");
+		Assert.Contains ("HUD: Coins 100 | Rubies 10 | Level 1 | Experience 0 / 10", output);
+		Assert.Contains ("window TraningWindow: \"Hello, dear! I'm your granny.", output);
+		Assert.Contains ("object garden_bed wheat", output);
+		Assert.Contains ("object bakery idle", output);
+		Assert.Contains ("object chicken chicken", output);
+	}
+
+	[Fact]
+	public void AHarvestIsSavedOnQuitAndTheNextRunContinuesFromIt ()
+	{
+		string data = HostRun.NewDataFolder ();
+		string first = HostRun.Run (data, "click TraningWindow/OkButton", "wait 2", "tap garden_bed", "wait 1",
+			"drag SeedMenu/Items/harvest 512 384", "wait 2", "screen");
+		Assert.Contains ("Experience 1 / 10", first);
+		Assert.Contains ("object garden_bed idle", first);
+
+		string second = HostRun.Run (data, "screen");
+		Assert.Contains ("Experience 1 / 10", second);
+		Assert.Contains ("object garden_bed idle", second);
+		Assert.Contains ("window TraningWindow: \"Welcome back!", second);
 	}
 }

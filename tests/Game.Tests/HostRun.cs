@@ -1,0 +1,35 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>
+/// Runs the program as its users do: the host with a data folder, the commands on standard input.
+/// </summary>
+public static class HostRun
+{
+	public static string NewDataFolder ()
+	{
+		string dir = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
+		Directory.CreateDirectory (dir);
+		return dir;
+	}
+
+	public static string Run (string dataFolder, params string[] commands)
+	{
+		ProcessStartInfo info = new ProcessStartInfo ("dotnet");
+		info.ArgumentList.Add (Path.Combine (AppContext.BaseDirectory, "host.dll"));
+		info.ArgumentList.Add ("--data");
+		info.ArgumentList.Add (dataFolder);
+		info.RedirectStandardInput = true;
+		info.RedirectStandardOutput = true;
+		info.UseShellExecute = false;
+		using (Process process = Process.Start (info))
+		{
+			process.StandardInput.Write (string.Join ("\n", commands) + "\n");
+			process.StandardInput.Close ();
+			string output = process.StandardOutput.ReadToEnd ();
+			process.WaitForExit ();
+			return output;
+		}
+	}
+}

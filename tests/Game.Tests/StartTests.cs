@@ -28,4 +28,13 @@ public class StartTests
 		Assert.Contains ("object garden_bed idle", second);
 		Assert.Contains ("window TraningWindow: \"Welcome back!", second);
 	}
+
+	[Fact]
+	public void TheSickleDraggedWhereNothingIsRipeFailsTheHarvestStep ()
+	{
+		string output = HostRun.Run (HostRun.NewDataFolder (), "click TraningWindow/OkButton", "wait 2", "tap garden_bed", "wait 1",
+			"drag SeedMenu/Items/harvest 100 700", "wait 2", "screen");
+		Assert.Contains ("window TraningWindow: \"Drag the sickle over the ripe beds.\"", output);
+		Assert.Contains ("Experience 0 / 10", output);
+	}
 }

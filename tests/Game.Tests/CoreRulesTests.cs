@@ -1,0 +1,40 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class CoreRulesTests
+{
+	[Fact]
+	public void ATextWithoutDataGivesItsKeyAndAnUnknownLanguageKeepsTheTexts ()
+	{
+		EngineLoop.ResourcesPath = Path.Combine (AppContext.BaseDirectory, "Resources");
+		Language.doLoad ("en");
+		Assert.Equal ("OK", Language.GetValue ("LVL_CLOSE"));
+		Assert.Equal ("NO_SUCH_KEY", Language.GetValue ("NO_SUCH_KEY"));
+		Language.doLoad ("xx");
+		Assert.Equal ("en", Language.curLang);
+		Assert.Equal ("OK", Language.GetValue ("LVL_CLOSE"));
+	}
+
+	[Fact]
+	public void NothingIsSavedBeforeAFarmIsLoaded ()
+	{
+		string data = HostRun.NewDataFolder ();
+		EngineLoop.DataPath = data;
+		Profile.loaded = false;
+		IEnumerator save = Profile.Save (true, false);
+		Assert.False (save.MoveNext ());
+		Assert.Empty (Directory.GetFiles (data));
+	}
+
+	[Fact]
+	public void CountdownsShowMinutesUnderAnHourAndHoursAbove ()
+	{
+		Assert.Equal ("0:05", Clocks.secToStr (5));
+		Assert.Equal ("59:59", Clocks.secToStr (3599));
+		Assert.Equal ("1:00:00", Clocks.secToStr (3600));
+		Assert.Equal ("0:00", Clocks.secToStr (-3));
+	}
+}

@@ -21,7 +21,11 @@ public class FriendsContainer : MonoBehaviour
 		for (int i = 0; i < cur; i++)
 			Items[i].gameObject.SetActive(i < list.Count);
 		for (int i = 0; i < list.Count; i++)
+		{
+			// Named by the friend's id, so that a touch can name the friend.
+			Items[i].name = list[i].FBid;
 			Items[i].init(list[i]);
+		}
 		// The tutorial's arrow then points at the first item.
 		Traning.changeState(EnableAction.FRIENDS_INIT);
 	}

@@ -132,6 +132,7 @@ public static partial class GameScene
 		guid.BgFill.transform.localPosition = centre;
 		guid.BgFill.transform.localScale = new Vector3(W, H, 1f);
 
+		BuildTownGUI(guid, g, centre, W, H);
 		guid.ShopButton = shopButton;
 		guid.DropContainer = drop;
 		guid.facedQList = questList;

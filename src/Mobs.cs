@@ -97,8 +97,18 @@ public class Mobs : MonoBehaviour {
     public static void Unserialize() {
     }
 
+    /// <summary>
+    /// The mobs' saved parameters as the array addMob reads, matched by "asset".
+    /// </summary>
     public static string Serialize(bool rebuild) {
-        string serialized = string.Empty;
-        return serialized;
+        if (mobs == null) {
+            return serializedQuests;
+        }
+        JSONObject ret = new JSONObject(JSONObject.Type.ARRAY);
+        foreach (EntityMOB mob in mobs) {
+            ret.Add(mob.Serialize());
+        }
+        serializedQuests = ret.print();
+        return serializedQuests;
     }
 }

@@ -1,0 +1,100 @@
+using System.IO;
+using Xunit;
+
+public class TownTests
+{
+	// A player past the tutorials (level 10) with goods, and the baker's shop as the section key saves it.
+	static string Farm (string shop)
+	{
+		string data = HostRun.NewDataFolder ();
+		Save (data, "profile", "{\"experience\":450,\"level\":10}");
+		Save (data, "items", "[{\"type\":\"coin\",\"count\":1000},{\"type\":\"ruby\",\"count\":50},{\"type\":\"batton\",\"count\":10}]");
+		Save (data, "sections", "[{\"sectionNumber\":0,\"entities\":[" + shop + "]}]");
+		return data;
+	}
+
+	static void Save (string folder, string key, string text)
+	{
+		Directory.CreateDirectory (folder);
+		File.WriteAllText (Path.Combine (folder, "user_" + key + ".txt"), text);
+	}
+
+	const string Idle = "{\"asset\":\"baker_shop\",\"state\":\"sleep\"}";
+	const string IdleWithWorker = "{\"asset\":\"baker_shop\",\"state\":\"sleep\",\"shopWorkers\":\"{\\\"Worker0\\\":\\\"fermer\\\"}\"}";
+
+	[Fact]
+	public void ATradeIsStartedSpedUpAndItsMoneyCollectedFromTheCar ()
+	{
+		string output = HostRun.Run (Farm (IdleWithWorker), "tap baker_shop", "wait 1",
+			"drag TownShopWindow/Goods/Good(Clone) 500 534", "screen", "click TownShopWindow/StartButton", "wait 12",
+			"tap baker_shop", "wait 1", "click TimerBar/SpeedUp", "wait 2", "screen", "tap baker_shop", "wait 15", "tap car", "wait 2", "screen");
+		Assert.Contains ("\"All the workers are here.\" \"Farmer Joe\" \"1\" \"9\"", output);
+		Assert.Contains ("object baker_shop ready", output);
+		Assert.Contains ("HUD: Coins 1018 | Rubies 38 | Level 10 | Experience 3 / 100", output);
+		Assert.Contains ("object baker_shop sleep", output);
+	}
+
+	[Fact]
+	public void TheFarmerIsHiredFromTheFriendsPanel ()
+	{
+		string output = HostRun.Run (Farm (Idle), "tap baker_shop", "wait 1", "click TownShopWindow/Worker1", "wait 1", "screen",
+			"click FriendsMenu/Friends/fermer", "wait 1", "screen");
+		Assert.Contains ("\"Hire one more worker: the shop needs 1.\" \"Hire\"", output);
+		Assert.Contains ("window FriendsMenu: \"Farmer Joe\"  buttons: FriendsMenu/Friends/fermer", output);
+		Assert.Contains ("\"All the workers are here.\" \"Farmer Joe\"", output);
+	}
+
+	[Fact]
+	public void AFriendsFarmIsVisitedAndThePlayerComesHome ()
+	{
+		string data = Farm (Idle);
+		Save (data, "Friends", "{\"stage\":\"0\",\"list\":[{\"id\":\"200002\",\"name\":\"Anna\",\"picture\":\"\",\"level\":\"10\",\"present\":\"0\"}]}");
+		// Anna's farm as the game server keeps it: one field of corn and a repaired shop.
+		string anna = Path.Combine (data, "server", "profiles", "200002");
+		Save (anna, "entities", "[{\"X\":0.5,\"Z\":2.5,\"asset\":\"garden_bed\",\"ID\":\"bed0\",\"state\":\"corn\",\"timer\":\"-1\"}]");
+		Save (anna, "mobs", "[{\"asset\":\"teacher\",\"state\":\"start\"}]");
+		Save (anna, "profile", "{\"experience\":450,\"level\":10}");
+		Save (anna, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"ready\"}]}]");
+		Save (anna, "terrains", "[{\"terrainNumber\":0,\"terrainEnabled\":true}]");
+		Save (anna, "store", "{\"X\":4,\"Z\":1,\"asset\":\"storage\",\"ID\":\"\",\"level\":0,\"capacity\":70}");
+
+		string visit = HostRun.Run (data, "click HUD/FriendsPanel/FriendsButton", "wait 1", "click FriendsMenu/Friends/200002", "wait 3", "screen",
+			"click HUD/ShopPanel/ShopButton", "wait 3", "screen");
+		int home = visit.LastIndexOf ("HUD:");
+		Assert.Contains ("object baker_shop ready", visit.Substring (0, home));
+		Assert.Contains ("object garden_bed corn", visit.Substring (0, home));
+		Assert.DoesNotContain ("object bakery", visit.Substring (0, home));
+		Assert.Contains ("object baker_shop sleep", visit.Substring (home));
+		Assert.Contains ("object bakery", visit.Substring (home));
+	}
+
+	[Fact]
+	public void StartingWithoutAWorkerOpensTheFriendsInsteadOfTrading ()
+	{
+		string output = HostRun.Run (Farm (Idle), "tap baker_shop", "wait 1", "drag TownShopWindow/Goods/Good(Clone) 500 534",
+			"click TownShopWindow/StartButton", "wait 1", "screen");
+		Assert.Contains ("window FriendsMenu", output);
+		Assert.Contains ("object baker_shop sleep", output);
+		Assert.Contains ("Coins 1000 | Rubies 50", output);
+	}
+
+	[Fact]
+	public void ABrokenShopIsRepairedForItsPriceAndMaterials ()
+	{
+		string data = Farm ("{\"asset\":\"baker_shop\",\"state\":\"broken\"}");
+		Save (data, "items", "[{\"type\":\"coin\",\"count\":1000},{\"type\":\"plank\",\"count\":1},{\"type\":\"stone\",\"count\":1}]");
+		string output = HostRun.Run (data, "tap baker_shop", "wait 1", "screen", "click RepairWindow/OkButton", "wait 1", "screen");
+		Assert.Contains ("window RepairWindow: \"Baker's shop\"", output);
+		Assert.Contains ("\"Price\" \"50\" \"Repair time\" \"10:00\" \"Repair\"", output);
+		Assert.Contains ("Coins 950", output);
+		Assert.Contains ("object baker_shop repair", output);
+	}
+
+	[Fact]
+	public void AVisitToAFriendWhoSavedNothingOnTheServerStaysHome ()
+	{
+		string output = HostRun.Run (Farm (Idle), "click HUD/FriendsPanel/FriendsButton", "wait 1", "click FriendsMenu/Friends/fermer", "wait 3", "screen");
+		Assert.Contains ("window MessageBox: \"No connection\"", output);
+		Assert.Contains ("object bakery", output);
+	}
+}

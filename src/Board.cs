@@ -54,6 +54,7 @@ public class Board : MonoBehaviour
 		for (int i = 0; i < items.Count; i++)
 		{
 			items[i].init(Quests.quests[i]);
+			items[i].name = "Sticker" + (i + 1);
 			if (Quests.quests[i] == stickers.req.myQuest)
 				chosen = items[i];
 		}

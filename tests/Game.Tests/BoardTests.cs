@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class BoardTests
+{
+	const string Quest = "[{\"name\":\"kindergarten\",\"building\":\"kindergarten\",\"onway\":false,"
+		+ "\"required\":[{\"name\":\"wheat\",\"count\":2}],\"reward\":[{\"name\":\"experience\",\"count\":5},{\"name\":\"coin\",\"count\":20}]}]";
+
+	// A farm past the tutorial (level 5), with no hidden-object round on the map; bonusDay is the day of
+	// the last daily bonus taken.
+	static string Farm (int wheat, string bonusDay)
+	{
+		string data = HostRun.NewDataFolder ();
+		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":100,\"level\":5,\"BONUSDAY\":\"" + bonusDay + "\"}");
+		File.WriteAllText (Path.Combine (data, "user_items.txt"), "[{\"type\":\"coin\",\"count\":100},{\"type\":\"wheat\",\"count\":" + wheat + "}]");
+		File.WriteAllText (Path.Combine (data, "user_quests.txt"), Quest);
+		File.WriteAllText (Path.Combine (data, "user_ho.txt"), "{\"no\":0,\"time\":\"99999999999\"}");
+		return data;
+	}
+
+	static string Today
+	{
+		get { return DateTime.Now.ToString ("yyyy-MM-dd"); }
+	}
+
+	[Fact]
+	public void TheCarTakesTheChosenQuestsGoodsAndBringsTheReward ()
+	{
+		string output = HostRun.Run (Farm (5, Today), "tap DeskBuilding", "wait 2", "screen",
+			"click Board/Quest/SendButton", "wait 12", "screen", "tap car", "wait 2", "screen");
+		Assert.Contains ("window Board: \"Kindergarten\" \"5/2\" \"5\" \"20\" \"Send\"", output);
+		Assert.Contains ("object car return", output);
+		Assert.Contains ("HUD: Coins 120 | Rubies 0 | Level 5 | Experience 5 / 50", output);
+	}
+
+	[Fact]
+	public void EscapeOpensTheQuitWindowWhoseButtonsStayAndQuit ()
+	{
+		string output = HostRun.Run (Farm (0, Today), "key Escape", "wait 1", "screen",
+			"click QuitWindow/StayButton", "wait 1", "screen", "key Escape", "wait 1", "click QuitWindow/QuitButton");
+		Assert.Contains ("window QuitWindow: \"Do you really want to leave the farm?\" \"Stay\" \"More games\" \"Quit\"", output);
+		string[] screens = output.Split ("HUD:");
+		Assert.DoesNotContain ("window QuitWindow", screens[2]);
+		Assert.Contains ("Application.Quit", output);
+	}
+
+	[Fact]
+	public void TheSettingsSwitchesTurnSoundAndMusicOff ()
+	{
+		string output = HostRun.Run (Farm (0, Today), "click HUD/RightBar/SettingsButton", "wait 1", "screen",
+			"click SettingsWindow/SoundButton", "click SettingsWindow/MusicButton", "screen");
+		Assert.Contains ("window SettingsWindow: \"Settings\" \"Sound\" \"Music\" \"Close\"", output);
+		Assert.Contains ("window SettingsWindow: \"Settings\" \"Sound\" \"Sound is off\" \"Music\" \"Music is off\" \"Close\"", output);
+	}
+
+	[Fact]
+	public void WithoutTheGoodsTheSendButtonOffersToBuyThemAndTheCarStays ()
+	{
+		string output = HostRun.Run (Farm (1, Today), "tap DeskBuilding", "wait 2", "click Board/Quest/SendButton", "wait 2", "screen");
+		Assert.Contains ("window NAWindow: \"Not enough\"", output);
+		Assert.Contains ("object car idle", output);
+	}
+
+	[Fact]
+	public void ACarOnItsWayIsBackWithTheRewardInTheNextRun ()
+	{
+		string data = Farm (5, Today);
+		HostRun.Run (data, "tap DeskBuilding", "wait 2", "click Board/Quest/SendButton", "wait 3");
+		Assert.Contains ("\"onway\":true", File.ReadAllText (Path.Combine (data, "user_quests.txt")));
+		string output = HostRun.Run (data, "screen", "tap car", "wait 2", "screen");
+		Assert.Contains ("object car return", output);
+		Assert.Contains ("Coins 120", output);
+	}
+
+	[Fact]
+	public void TheDailyBonusShowsOncePerDay ()
+	{
+		string yesterday = DateTime.Now.AddDays (-1).ToString ("yyyy-MM-dd");
+		Assert.Contains ("window DailyBonus: \"Daily bonus\"", HostRun.Run (Farm (0, yesterday), "wait 1", "screen"));
+		Assert.DoesNotContain ("window DailyBonus", HostRun.Run (Farm (0, Today), "wait 1", "screen"));
+	}
+}

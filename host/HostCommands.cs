@@ -370,7 +370,12 @@ public class HostCommands
 		}
 		if (cam == null)
 			return Vector3.zero;
-		Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+		// A world object is touched at the middle of its box, where nothing in front of it hides it.
+		Vector3 at = go.transform.position;
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (root == null && box != null)
+			at = go.transform.TransformPoint(box.center);
+		Vector3 p = cam.WorldToScreenPoint(at);
 		return new Vector3(Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.y), 0f);
 	}
 

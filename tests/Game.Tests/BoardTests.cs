@@ -19,15 +19,10 @@ public class BoardTests
 		return data;
 	}
 
-	static string Today
-	{
-		get { return DateTime.Now.ToString ("yyyy-MM-dd"); }
-	}
-
 	[Fact]
 	public void TheCarTakesTheChosenQuestsGoodsAndBringsTheReward ()
 	{
-		string output = HostRun.Run (Farm (5, Today), "tap DeskBuilding", "wait 2", "screen",
+		string output = HostRun.Run (Farm (5, HostRun.Today), "tap DeskBuilding", "wait 2", "screen",
 			"click Board/Quest/SendButton", "wait 12", "screen", "tap car", "wait 2", "screen");
 		Assert.Contains ("window Board: \"Kindergarten\" \"5/2\" \"5\" \"20\" \"Send\"", output);
 		Assert.Contains ("object car return", output);
@@ -37,7 +32,7 @@ public class BoardTests
 	[Fact]
 	public void EscapeOpensTheQuitWindowWhoseButtonsStayAndQuit ()
 	{
-		string output = HostRun.Run (Farm (0, Today), "key Escape", "wait 1", "screen",
+		string output = HostRun.Run (Farm (0, HostRun.Today), "key Escape", "wait 1", "screen",
 			"click QuitWindow/StayButton", "wait 1", "screen", "key Escape", "wait 1", "click QuitWindow/QuitButton");
 		Assert.Contains ("window QuitWindow: \"Do you really want to leave the farm?\" \"Stay\" \"More games\" \"Quit\"", output);
 		string[] screens = output.Split ("HUD:");
@@ -48,7 +43,7 @@ public class BoardTests
 	[Fact]
 	public void TheSettingsSwitchesTurnSoundAndMusicOff ()
 	{
-		string output = HostRun.Run (Farm (0, Today), "click HUD/RightBar/SettingsButton", "wait 1", "screen",
+		string output = HostRun.Run (Farm (0, HostRun.Today), "click HUD/RightBar/SettingsButton", "wait 1", "screen",
 			"click SettingsWindow/SoundButton", "click SettingsWindow/MusicButton", "screen");
 		Assert.Contains ("window SettingsWindow: \"Settings\" \"Sound\" \"Music\" \"Close\"", output);
 		Assert.Contains ("window SettingsWindow: \"Settings\" \"Sound\" \"Sound is off\" \"Music\" \"Music is off\" \"Close\"", output);
@@ -57,7 +52,7 @@ public class BoardTests
 	[Fact]
 	public void WithoutTheGoodsTheSendButtonOffersToBuyThemAndTheCarStays ()
 	{
-		string output = HostRun.Run (Farm (1, Today), "tap DeskBuilding", "wait 2", "click Board/Quest/SendButton", "wait 2", "screen");
+		string output = HostRun.Run (Farm (1, HostRun.Today), "tap DeskBuilding", "wait 2", "click Board/Quest/SendButton", "wait 2", "screen");
 		Assert.Contains ("window NAWindow: \"Not enough\"", output);
 		Assert.Contains ("object car idle", output);
 	}
@@ -65,7 +60,7 @@ public class BoardTests
 	[Fact]
 	public void ACarOnItsWayIsBackWithTheRewardInTheNextRun ()
 	{
-		string data = Farm (5, Today);
+		string data = Farm (5, HostRun.Today);
 		HostRun.Run (data, "tap DeskBuilding", "wait 2", "click Board/Quest/SendButton", "wait 3");
 		Assert.Contains ("\"onway\":true", File.ReadAllText (Path.Combine (data, "user_quests.txt")));
 		string output = HostRun.Run (data, "screen", "tap car", "wait 2", "screen");
@@ -78,6 +73,6 @@ public class BoardTests
 	{
 		string yesterday = DateTime.Now.AddDays (-1).ToString ("yyyy-MM-dd");
 		Assert.Contains ("window DailyBonus: \"Daily bonus\"", HostRun.Run (Farm (0, yesterday), "wait 1", "screen"));
-		Assert.DoesNotContain ("window DailyBonus", HostRun.Run (Farm (0, Today), "wait 1", "screen"));
+		Assert.DoesNotContain ("window DailyBonus", HostRun.Run (Farm (0, HostRun.Today), "wait 1", "screen"));
 	}
 }

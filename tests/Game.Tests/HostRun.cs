@@ -7,6 +7,14 @@ using System.IO;
 /// </summary>
 public static class HostRun
 {
+	/// <summary>
+	/// The day as the daily bonus saves it: a profile with BONUSDAY today gets no bonus window at start.
+	/// </summary>
+	public static string Today
+	{
+		get { return DateTime.Now.ToString ("yyyy-MM-dd"); }
+	}
+
 	public static string NewDataFolder ()
 	{
 		string dir = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));

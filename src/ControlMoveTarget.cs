@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Moving mode for Control.currentTargetEntity: a new purchase or an entity picked by a long
 /// press follows the pointer over the grid until Control confirms (free spot) or cancels
-/// (collision) on release. A purchase is paid on confirm.
+/// (collision) on release. A purchase is paid on confirm; while the window for missing coins or
+/// room is open the entity waits where it was put.
 /// </summary>
 public class ControlMoveTarget : MonoBehaviour
 {
@@ -97,6 +98,8 @@ public class ControlMoveTarget : MonoBehaviour
 			int price = entity.shopItem.priceVal;
 			if (PlayerItems.itemCount(PlayerItems.coinName) < price)
 			{
+				// The entity stays where it was put while the window is open.
+				enable = false;
 				GUID.instance.notEnought(entity);
 				return;
 			}
@@ -113,6 +116,7 @@ public class ControlMoveTarget : MonoBehaviour
 			}
 			if (yard.items.Count >= yard.stackSlotAvail)
 			{
+				enable = false;
 				GUID.instance.notEnoughtRoom(entity, yard);
 				return;
 			}

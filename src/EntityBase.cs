@@ -382,10 +382,13 @@ public abstract class EntityBase : MonoBehaviour, iClickable
 	}
 
 	/// <summary>
-	/// True while the entity stands where it may not stay (moving mode).
+	/// True while the entity stands where it may not stay (moving mode). An animal stands inside its
+	/// yard's cells; ControlMoveTarget checks its yard on confirm instead.
 	/// </summary>
 	public bool collided()
 	{
+		if (!string.IsNullOrEmpty(myBuilding))
+			return false;
 		return mapObject != null && !mapObject.CanLeaveThere;
 	}
 

@@ -357,6 +357,7 @@ public static partial class GameScene
 		w.buyButton.priceLabel = Label("Price", w.buyButton.transform, "");
 		w.butLabel = w.buyButton.transform.Find("Label").GetComponent<UILabel>();
 		GuiButton<NAWClose>("CloseButton", w.transform, new Vector3(300f, 200f, 0f), "X");
+		Add<NAWindowTween>(w.gameObject);
 		return w;
 	}
 

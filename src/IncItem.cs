@@ -22,6 +22,7 @@ public class IncItem : MonoBehaviour {
 			if(ruCost < 1)
 				ruCost = 1;
 		}
+		gameObject.name = pName;
 		NGUITools.SetActive(okIcon.gameObject, ruCost == 0);
 		label.text = pCount.ToString();
 		sprite.spriteName = pName;

@@ -150,6 +150,7 @@ public class ShopItem : MonoBehaviour
         set
         {
             myType = value;
+            gameObject.name = myType.name;
 
             priceLabel.text = myType.priceVal.ToString();
             countLabel.text = myType.countVal;

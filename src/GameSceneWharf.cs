@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+
+// The wharf and the casino, the chests, the hidden objects and the clickers: their windows under GUID, the
+// section with the wharf and the casino, the ship, the tourists' group template. Data in Resources/wharf.json.
+public static partial class GameScene
+{
+	// Needs GUID, Scene and Sections made; before Profile and Game.
+	static void BuildWharf()
+	{
+		TextAsset text = (TextAsset)Resources.Load("wharf", typeof(TextAsset));
+		JsonElement data = JsonDocument.Parse(text.text).RootElement;
+		GUID guid = Find<GUID>();
+		Transform g = guid.transform;
+		float adj = Find<UIRoot>().pixelSizeAdjustment;
+		Vector3 centre = new Vector3(Screen.width * adj / 2f, -Screen.height * adj / 2f, 0f);
+		guid.wharfWindow = WharfWindowObject(g, centre);
+		guid.wharfRewardWindow = WharfRewardWindowObject(g, centre);
+		guid.messageWindow = MessageWindowObject(g, centre);
+
+		// The ship wakes before the wharf, which asks it to sail away in its own wake.
+		Transform scene = Find<Scene>().transform;
+		JsonElement ship = data.GetProperty("ship");
+		ShipController shipController = Make<ShipController>("Ship", scene);
+		shipController.awayPoint = Point("ShipAway", scene, ship.GetProperty("away"));
+		shipController.dockPoint = Point("ShipDock", scene, ship.GetProperty("dock"));
+		shipController.shipObject = Make("ship", shipController.transform);
+		Sprite("Sprite", shipController.shipObject.transform, "ship");
+		shipController.gameObject.SetActive(true);
+
+		// The tourists come as one group: each walks from the first of its points to the last.
+		GameObject group = Make("tourists", Templates);
+		foreach (JsonElement t in data.GetProperty("tourists").EnumerateArray())
+			Tourist(t, group.transform);
+		group.SetActive(true);
+
+		// The section of the buildings opened by level; its entities hear of the level reached.
+		foreach (JsonElement s in data.GetProperty("sections").EnumerateArray())
+		{
+			Section section = Make<Section>("Section" + s.GetProperty("sectionNumber").GetInt32(), Find<Sections>().transform);
+			section.sectionNumber = s.GetProperty("sectionNumber").GetInt32();
+			section.userLevel = s.GetProperty("userLevel").GetInt32();
+			section.notificationMethodName = "OnLevelUp";
+			List<GameObject> notify = new List<GameObject>();
+			foreach (JsonElement e in s.GetProperty("entities").EnumerateArray())
+			{
+				// The section wakes its entities: the wharf gets its tourists' group before.
+				EntityBase entity = Entity(e, section.transform);
+				entity.transform.position = (Vector3)Value(typeof(Vector3), e.GetProperty("position"));
+				Footed(entity);
+				EntityWharf wharf = entity as EntityWharf;
+				if (wharf != null)
+					wharf.touristsPrefab = group;
+				notify.Add(entity.gameObject);
+			}
+			section.notifyObjectsOnLevelUp = notify.ToArray();
+			section.gameObject.SetActive(true);
+		}
+	}
+
+	// Off the map's grid a touch finds an entity by its collider: the box stands on the entity's place.
+	static void Footed(EntityBase entity)
+	{
+		BoxCollider box = entity.GetComponent<BoxCollider>();
+		box.center = new Vector3(0f, box.size.y / 2f, 0f);
+	}
+
+	static Transform Point(string name, Transform parent, JsonElement position)
+	{
+		GameObject point = Make(name, parent);
+		point.transform.localPosition = (Vector3)Value(typeof(Vector3), position);
+		point.SetActive(true);
+		return point.transform;
+	}
+
+	// A tourist of the group: an entity with its way (points in the group) and its badge of what it wants.
+	static void Tourist(JsonElement t, Transform group)
+	{
+		EntityTourist tourist = (EntityTourist)Entity(t, group);
+		Footed(tourist);
+		Pather pather = Add<Pather>(tourist.gameObject);
+		List<PathPoint> points = new List<PathPoint>();
+		int i = 0;
+		foreach (JsonElement p in t.GetProperty("way").EnumerateArray())
+		{
+			PathPoint point = new PathPoint();
+			point.name = tourist.name + i;
+			point.point = Point(point.name, group, p).gameObject;
+			if (i > 0)
+				point.prevPoint = tourist.name + (i - 1);
+			if (i < t.GetProperty("way").GetArrayLength() - 1)
+				point.nextPoint = tourist.name + (i + 1);
+			point.speed = 2f;
+			points.Add(point);
+			i++;
+		}
+		pather.points = points.ToArray();
+		tourist.transform.localPosition = points[0].point.transform.localPosition;
+		Bage bage = Add<Bage>(tourist.gameObject);
+		bage.needBack = Make("NeedBack", tourist.transform);
+		Add<MeshRenderer>(bage.needBack);
+		bage.needIcon = Make<UISprite>("NeedIcon", tourist.transform);
+	}
+
+	static WharfWindow WharfWindowObject(Transform parent, Vector3 centre)
+	{
+		WharfWindow w = Make<WharfWindow>("WharfWindow", parent);
+		w.transform.localPosition = centre;
+		Label("Title", w.transform, Language.GetValue("SHIP_NAME"));
+		w.timeLabel = Label("Time", w.transform, "");
+		w.progress = Make<UIFilledSprite>("Progress", w.transform);
+		w.progress.spriteName = "timer_fill";
+		w.progress.gameObject.SetActive(true);
+		ButtonClick speedUp = GuiButton<ButtonClick>("SpeedUp", w.transform, new Vector3(0f, -150f, 0f), Language.GetValue("WHARF_SPEEDUP"));
+		speedUp.clickAction = w.doBoost;
+		w.speedUpButton = speedUp.gameObject;
+		w.costLabel = Label("Price", speedUp.transform, "");
+		Sprite("RubyIcon", speedUp.transform, "ruby");
+		w.closeButton = GuiButton<ButtonClick>("CloseButton", w.transform, new Vector3(300f, 200f, 0f), "X");
+		return w;
+	}
+
+	static WharfRewardWindow WharfRewardWindowObject(Transform parent, Vector3 centre)
+	{
+		WharfRewardWindow w = Make<WharfRewardWindow>("WharfRewardWindow", parent);
+		w.transform.localPosition = centre;
+		Label("Title", w.transform, Language.GetValue("SHIP_NAME"));
+		Label("Text", w.transform, Language.GetValue("WHARF_REWARD"));
+		w.claimButton = GuiButton<ButtonClick>("ClaimButton", w.transform, new Vector3(0f, -200f, 0f), Language.GetValue("WHARF_CLAIM"));
+		return w;
+	}
+
+	static MessageWindow MessageWindowObject(Transform parent, Vector3 centre)
+	{
+		MessageWindow w = Make<MessageWindow>("MessageWindow", parent);
+		w.transform.localPosition = centre;
+		w.nameLabel = Label("Title", w.transform, "");
+		w.message = Label("Text", w.transform, "");
+		w.buttonName = GuiButton<CloseMessageWindow>("OkButton", w.transform, new Vector3(0f, -200f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		return w;
+	}
+}

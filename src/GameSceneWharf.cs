@@ -19,6 +19,12 @@ public static partial class GameScene
 		guid.wharfRewardWindow = WharfRewardWindowObject(g, centre);
 		guid.messageWindow = MessageWindowObject(g, centre);
 
+		// The chest that PostLoader places on the farm, and its window.
+		Chestprocessor chests = Find<Chestprocessor>();
+		chests.window = ChestWindowObject(g, centre);
+		chests.chestPrefab = ChestTemplate();
+		chests.rubyPercents = Rows<int[]>(data, "rubyPercents");
+
 		// The ship wakes before the wharf, which asks it to sail away in its own wake.
 		Transform scene = Find<Scene>().transform;
 		JsonElement ship = data.GetProperty("ship");
@@ -128,6 +134,68 @@ public static partial class GameScene
 		Label("Title", w.transform, Language.GetValue("SHIP_NAME"));
 		Label("Text", w.transform, Language.GetValue("WHARF_REWARD"));
 		w.claimButton = GuiButton<ButtonClick>("ClaimButton", w.transform, new Vector3(0f, -200f, 0f), Language.GetValue("WHARF_CLAIM"));
+		return w;
+	}
+
+	static chestObject ChestTemplate()
+	{
+		GameObject go = Make("chest", Templates);
+		go.layer = LayerClickable;
+		chestObject chest = Add<chestObject>(go);
+		chest.waitView = new PercentView { name = "wait", SymbolName = "chest_1" };
+		chest.destroyView = new PercentView { name = "open", SymbolName = "chest_open_1" };
+		Add<MapObject>(go).Gaborites = new Vector3(2f, 2f, 1f);
+		BoxCollider box = Collider(go, new Vector3(2f * TheMap.cellW, TheMap.cellH, 2f * TheMap.cellW));
+		box.center = new Vector3(0f, box.size.y / 2f, 0f);
+		GameObject textured = Make("texturedObject", go.transform);
+		StaticMovieClipBehaviour clip = Add<StaticMovieClipBehaviour>(textured);
+		clip.swf = "chest";
+		clip.symbolName = "chest";
+		Add<StatePlayerStatic>(textured);
+		textured.SetActive(true);
+		go.SetActive(true);
+		return chest;
+	}
+
+	// The chest's window: the six things in it (two shown open), three locks to open for rubies, and take or
+	// leave it.
+	static ChestWindow ChestWindowObject(Transform parent, Vector3 centre)
+	{
+		ChestWindow w = Make<ChestWindow>("ChestWindow", parent);
+		w.transform.localPosition = centre;
+		w.title = Label("Title", w.transform, "");
+		w.titleHave = Label("Have", w.transform, "");
+		w.titleCan = Label("Can", w.transform, "");
+		w.titlePlay = Label("Play", w.transform, "");
+		w.items = new ChestItem[6];
+		for (int i = 0; i < w.items.Length; i++)
+		{
+			ChestItem item = Make<ChestItem>("Item" + i, w.transform);
+			item.transform.localPosition = new Vector3(-250f + i * 100f, 100f, 0f);
+			item.sprite = Sprite("Icon", item.transform, "");
+			item.label = Label("Count", item.transform, "");
+			item.checker = Sprite("Open", item.transform, "ico_but_ok");
+			item.gameObject.SetActive(true);
+			w.items[i] = item;
+		}
+		w.buttons = new chestButton[3];
+		for (int i = 0; i < w.buttons.Length; i++)
+		{
+			GameObject go = GuiButton("Chest" + i, w.transform, new Vector3(150f, 150f, 1f));
+			go.transform.localPosition = new Vector3(-200f + i * 200f, -60f, 0f);
+			chestButton b = Add<chestButton>(go);
+			Add<UIPanel>(go);
+			Sprite("Icon", go.transform, "chest_small");
+			b.rubyButton = Make("Price", go.transform);
+			b.priceLabel = Label("Label", b.rubyButton.transform, "");
+			Sprite("RubyIcon", b.rubyButton.transform, "ruby");
+			b.rubyButton.SetActive(true);
+			go.SetActive(true);
+			w.buttons[i] = b;
+		}
+		w.closeLabel = GuiButton<ChestWindowCloser>("TakeButton", w.transform, new Vector3(0f, -220f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.closeLabel.transform.parent.GetComponent<ChestWindowCloser>().catchIt = true;
+		GuiButton<ChestWindowCloser>("CloseButton", w.transform, new Vector3(350f, 200f, 0f), "X");
 		return w;
 	}
 

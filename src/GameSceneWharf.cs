@@ -19,6 +19,18 @@ public static partial class GameScene
 		guid.wharfRewardWindow = WharfRewardWindowObject(g, centre);
 		guid.messageWindow = MessageWindowObject(g, centre);
 
+		// A found hidden object shrinks away before it goes.
+		Add<HOGameTween>(Find<HiddenObjectProcessor>().HOPrefab.gameObject);
+
+		// The flowers that grow with the hidden objects, and what a picked one gives.
+		FlowersProcessor flowers = Find<FlowersProcessor>();
+		GameObject flower = Make("flower", Templates);
+		Add<MapObject>(flower).Gaborites = Vector3.one;
+		Sprite("Sprite", flower.transform, "flower");
+		flower.SetActive(true);
+		flowers.flowerPrefab = flower;
+		flowers.dropItems = Rows<EntityDropItem[]>(data, "flowerDrops");
+
 		// The chest that PostLoader places on the farm, and its window.
 		Chestprocessor chests = Find<Chestprocessor>();
 		chests.window = ChestWindowObject(g, centre);

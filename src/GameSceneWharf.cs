@@ -60,6 +60,12 @@ public static partial class GameScene
 			section.sectionNumber = s.GetProperty("sectionNumber").GetInt32();
 			section.userLevel = s.GetProperty("userLevel").GetInt32();
 			section.notificationMethodName = "OnLevelUp";
+			// Until the level is reached a touch on the section finds the section, which tells the level.
+			section.gameObject.layer = LayerClickable;
+			section.transform.position = (Vector3)Value(typeof(Vector3), s.GetProperty("position"));
+			BoxCollider lockBox = Collider(section.gameObject, new Vector3(1f, 0.5f, 1f));
+			lockBox.center = new Vector3(0f, 0.25f, 0f);
+			section.collide = lockBox;
 			List<GameObject> notify = new List<GameObject>();
 			foreach (JsonElement e in s.GetProperty("entities").EnumerateArray())
 			{

@@ -18,6 +18,7 @@ public static partial class GameScene
 		guid.wharfWindow = WharfWindowObject(g, centre);
 		guid.wharfRewardWindow = WharfRewardWindowObject(g, centre);
 		guid.messageWindow = MessageWindowObject(g, centre);
+		guid.casinoWindow = CasinoWindowObject(g, centre);
 
 		// A found hidden object shrinks away before it goes.
 		Add<HOGameTween>(Find<HiddenObjectProcessor>().HOPrefab.gameObject);
@@ -76,6 +77,12 @@ public static partial class GameScene
 				EntityWharf wharf = entity as EntityWharf;
 				if (wharf != null)
 					wharf.touristsPrefab = group;
+				EntityCasino casino = entity as EntityCasino;
+				if (casino != null)
+				{
+					casino.freeSpinLabel = Make("FreeSpin", casino.transform);
+					Sprite("Sprite", casino.freeSpinLabel.transform, "casino_free");
+				}
 				notify.Add(entity.gameObject);
 			}
 			section.notifyObjectsOnLevelUp = notify.ToArray();
@@ -214,6 +221,121 @@ public static partial class GameScene
 		w.closeLabel = GuiButton<ChestWindowCloser>("TakeButton", w.transform, new Vector3(0f, -220f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
 		w.closeLabel.transform.parent.GetComponent<ChestWindowCloser>().catchIt = true;
 		GuiButton<ChestWindowCloser>("CloseButton", w.transform, new Vector3(350f, 200f, 0f), "X");
+		return w;
+	}
+
+	// A reel symbol: its picture and count, and the tweens of a win.
+	static CasinoStuff CasinoStuffObject(string name, Transform parent, Vector3 position)
+	{
+		CasinoStuff stuff = Make<CasinoStuff>(name, parent);
+		stuff.transform.localPosition = position;
+		stuff.sprite = Sprite("Sprite", stuff.transform, "");
+		stuff.count = Label("Count", stuff.transform, "");
+		TweenScale scale = Add<TweenScale>(stuff.gameObject);
+		scale.from = Vector3.one;
+		scale.to = new Vector3(1.2f, 1.2f, 1f);
+		Add<TweenAlpha>(stuff.gameObject);
+		stuff.gameObject.SetActive(true);
+		return stuff;
+	}
+
+	static CasinoSlotController CasinoReel(string name, Transform parent, int index, float y)
+	{
+		CasinoSlotController reel = Make<CasinoSlotController>(name, parent);
+		reel.transform.localPosition = new Vector3(-200f + (index - 1) * 200f, y, 0f);
+		reel.slotIndex = index;
+		reel.gameObject.SetActive(true);
+		return reel;
+	}
+
+	// The slot machine: three reels of three symbols (each row a line that pays when its three match), a
+	// second copy of each reel that scrolls in above it, the last win, the lamps, the spin, the table of
+	// prizes and the close button.
+	static CasinoWindow CasinoWindowObject(Transform parent, Vector3 centre)
+	{
+		CasinoWindow w = Make<CasinoWindow>("CasinoWindow", parent);
+		w.transform.localPosition = centre;
+		Add<AudioSource>(w.gameObject);
+		w.buttonSound = new AudioClip();
+		w.winSound = new AudioClip();
+		w.looseSound = new AudioClip();
+		w.windowName = Label("Title", w.transform, "");
+		w.windowText = Label("Text", w.transform, "");
+
+		GameObject reels = Make("Reels", w.transform);
+		reels.SetActive(true);
+		CasinoSlotController[] real = new CasinoSlotController[3];
+		CasinoSlotController[] fake = new CasinoSlotController[3];
+		CasinoStuff[][] lines = new CasinoStuff[][] { new CasinoStuff[3], new CasinoStuff[3], new CasinoStuff[3] };
+		for (int c = 0; c < 3; c++)
+		{
+			real[c] = CasinoReel("Reel" + (c + 1), reels.transform, c + 1, 383.1875f);
+			fake[c] = CasinoReel("Reel" + (c + 1) + "Above", reels.transform, c + 1, 1127.684f);
+			real[c].elements = new CasinoStuff[3];
+			fake[c].elements = new CasinoStuff[3];
+			for (int r = 0; r < 3; r++)
+			{
+				Vector3 at = new Vector3(0f, -150f - r * 150f, 0f);
+				real[c].elements[r] = lines[r][c] = CasinoStuffObject("Line" + (r + 1), real[c].transform, at);
+				fake[c].elements[r] = CasinoStuffObject("Line" + (r + 1), fake[c].transform, at);
+			}
+		}
+		w.line_1 = lines[0];
+		w.line_2 = lines[1];
+		w.line_3 = lines[2];
+		w.slot_1 = real[0];
+		w.slot_1_fake = fake[0];
+		w.slot_2 = real[1];
+		w.slot_2_fake = fake[1];
+		w.slot_3 = real[2];
+		w.slot_3_fake = fake[2];
+
+		w.lastWinContainer = Make("LastWin", w.transform);
+		w.lastWinContainer.transform.localPosition = new Vector3(350f, 0f, 0f);
+		w.lastWin = Label("Title", w.lastWinContainer.transform, "");
+		w.lastWinStuff_1 = CasinoStuffObject("Win1", w.lastWinContainer.transform, new Vector3(0f, -60f, 0f));
+		w.lastWinStuff_2 = CasinoStuffObject("Win2", w.lastWinContainer.transform, new Vector3(0f, -120f, 0f));
+		w.lastWinStuff_3 = CasinoStuffObject("Win3", w.lastWinContainer.transform, new Vector3(0f, -180f, 0f));
+		w.lastWinContainer.SetActive(true);
+		w.motivationContainer = Label("Motivation", w.transform, "").gameObject;
+		w.motivationContainer.transform.localPosition = new Vector3(350f, 60f, 0f);
+
+		// What a paid spin takes, flying off the button.
+		w.dropContainer = Make("Drop", w.transform);
+		Sprite("CoinIcon", w.dropContainer.transform, "coin");
+		Label("Count", w.dropContainer.transform, "-" + CasinoGameLogic.SPIN_PRICE);
+		TweenAlpha fade = Add<TweenAlpha>(w.dropContainer);
+		fade.from = 1f;
+		fade.to = 0f;
+		w.dropContainer.SetActive(true);
+
+		w.lamps = Make<CasinoLampsController>("Lamps", w.transform);
+		w.lamps.lamps = new CasinoLamp[8];
+		for (int i = 0; i < w.lamps.lamps.Length; i++)
+		{
+			CasinoLamp lamp = Make<CasinoLamp>("Lamp" + i, w.lamps.transform);
+			lamp.transform.localPosition = new Vector3(-350f + i * 100f, 300f, 0f);
+			lamp.enableLamp = Sprite("On", lamp.transform, "casino_lamp_on").gameObject;
+			lamp.disableLamp = Sprite("Off", lamp.transform, "casino_lamp_off").gameObject;
+			lamp.gameObject.SetActive(true);
+			w.lamps.lamps[i] = lamp;
+		}
+		w.lamps.gameObject.SetActive(true);
+
+		CasinoSpinButton spin = GuiButton<CasinoSpinButton>("SpinButton", w.transform, new Vector3(0f, -350f, 0f), "");
+		spin.label = spin.transform.Find("Label").GetComponent<UILabel>();
+		spin.costLabel = Label("Price", spin.transform, "");
+		spin.coinIcon = Sprite("CoinIcon", spin.transform, "coin");
+		w.spinButton = spin;
+		w.playTableBtn = GuiButton<SwitchCasinoPlayTable>("PlayTableButton", w.transform, new Vector3(-350f, -350f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		GuiButton<CloseCasinoWindow>("CloseButton", w.transform, new Vector3(450f, 300f, 0f), "X");
+
+		// The table of prizes; it hides itself when the window first wakes.
+		CasinoPlayTable table = Make<CasinoPlayTable>("PlayTable", w.transform);
+		table.windowName = Label("Title", table.transform, "");
+		Label("Text", table.transform, Language.GetValue("CASINO_PRIZES"));
+		Add<TweenAlpha>(table.gameObject);
+		table.gameObject.SetActive(true);
 		return w;
 	}
 

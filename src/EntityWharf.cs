@@ -287,9 +287,8 @@ public class EntityWharf : EntityBase
 
         if (Clocks.time < nextArrivalTime || Clocks.time < nextEscapeTime)
         {
-            // Inside an active cycle, a pending arrival that is later than the pending escape
-            // means the ship is currently docked.
-            if (nextArrivalTime > nextEscapeTime)
+            // Inside an active cycle, an arrival already passed means the ship is docked.
+            if (nextArrivalTime <= Clocks.time)
             {
                 wharfState = WharfState.TASK;
             }

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class WharfTests
+{
+	// A farm past the tutorial at level 12 (the wharf opens at 11) with the given items.
+	static string Farm (string items)
+	{
+		string data = HostRun.NewDataFolder ();
+		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":670,\"level\":12,\"version\":1}");
+		File.WriteAllText (Path.Combine (data, "user_items.txt"), items);
+		return data;
+	}
+
+	static string Items (string data)
+	{
+		return File.ReadAllText (Path.Combine (data, "user_items.txt"));
+	}
+
+	[Fact]
+	public void TheShipBroughtForRubiesBringsTouristsAndServingThemAllGivesTheReward ()
+	{
+		string data = Farm ("[{\"type\":\"ruby\",\"count\":30},{\"type\":\"wheat\",\"count\":20}]");
+		string output = HostRun.Run (data, "tap wharf", "click WharfWindow/SpeedUp", "wait 35", "screen",
+			"tap tourist_1", "click QuestWindow/SellButton", "wait 1", "tap tourist_2", "click QuestWindow/SellButton", "wait 3",
+			"screen", "click WharfRewardWindow/ClaimButton");
+		Assert.Contains ("Rubies 18", output);
+		Assert.Contains ("object tourist_1 wait", output);
+		Assert.Contains ("window WharfRewardWindow: \"The ship\" \"All the tourists are served!", output);
+		Assert.Contains ("{\"type\":\"metal\",\"count\":1}", Items (data));
+		Assert.Contains ("{\"type\":\"icon_saw\",\"count\":1}", Items (data));
+	}
+
+	[Fact]
+	public void ASpeedUpShortOfRubiesTakesNothingAndTheShipStaysAway ()
+	{
+		string output = HostRun.Run (Farm ("[{\"type\":\"ruby\",\"count\":5}]"), "tap wharf", "click WharfWindow/SpeedUp", "wait 35", "screen");
+		Assert.Contains ("Rubies 5", output);
+		Assert.DoesNotContain ("object tourist_1", output);
+	}
+
+	[Fact]
+	public void BelowItsLevelTheWharfTellsTheLevelItOpensAt ()
+	{
+		string data = HostRun.NewDataFolder ();
+		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":450,\"level\":10,\"version\":1}");
+		string output = HostRun.Run (data, "tap wharf", "screen");
+		Assert.Contains ("This part of the town opens at level 11.", output);
+	}
+
+	[Fact]
+	public void ASavedDockedShipComesBackDockedWithOnlyTheUnservedTourist ()
+	{
+		string data = Farm ("[]");
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds ();
+		File.WriteAllText (Path.Combine (data, "user_sections.txt"), "[{\"sectionNumber\":1,\"entities\":[{\"asset\":\"wharf\",\"ID\":\"\"," +
+			"\"nextArrive\":\"" + (now - 100) + "\",\"nextEscape\":\"" + (now + 21500) + "\",\"t0\":\"True\",\"t1\":{\"name\":\"wheat\",\"count\":4}}]}]");
+		string output = HostRun.Run (data, "wait 5", "screen");
+		Assert.Contains ("object tourist_2 wait", output);
+		Assert.DoesNotContain ("object tourist_1", output);
+	}
+
+	[Fact]
+	public void TheFirstSpinIsFreeTheNextCosts200AndAFirstGameWins500Each ()
+	{
+		string output = HostRun.Run (Farm ("[{\"type\":\"coin\",\"count\":1000}]"), "tap casino", "screen",
+			"click CasinoWindow/SpinButton", "wait 6", "screen", "click CasinoWindow/SpinButton", "wait 6", "screen");
+		Assert.Contains ("\"Free spin\"", output);
+		Assert.Contains ("Coins 1500", output);
+		Assert.Contains ("Coins 1800", output);
+	}
+
+	[Fact]
+	public void AChestLockTakesItsRubiesAndTakingTheChestGivesTheOpenThings ()
+	{
+		string data = Farm ("[{\"type\":\"ruby\",\"count\":30},{\"type\":\"wheat\",\"count\":20},{\"type\":\"corn\",\"count\":20}]");
+		// The chest of the signed-in account, on a free place; no hidden objects or flowers near it today.
+		File.WriteAllText (Path.Combine (data, "user_FB.txt"), "{\"id\":\"1\",\"name\":\"Me\",\"chest\":{\"type\":\"IRON\",\"time\":\"0\"," +
+			"\"repos\":\"9999999999\",\"x\":3,\"y\":0.25,\"itm0\":\"wheat\",\"itm1\":\"corn\",\"itm2\":\"plank\",\"itm3\":\"stone\",\"itm4\":\"metal\",\"itm5\":\"ruby\"}}");
+		File.WriteAllText (Path.Combine (data, "user_ho.txt"), "{\"no\":0,\"time\":\"9999999999\"}");
+		File.WriteAllText (Path.Combine (data, "user_flowers.txt"), "[{\"X\":14,\"Z\":14}]");
+		string output = HostRun.Run (data, "wait 1", "tap chest", "click ChestWindow/Chest1", "screen", "click ChestWindow/TakeButton", "wait 2");
+		Assert.Contains ("Rubies 27", output);
+		Assert.Contains ("{\"type\":\"wheat\",\"count\":21}", Items (data));
+		Assert.Contains ("{\"type\":\"corn\",\"count\":21}", Items (data));
+	}
+
+	[Fact]
+	public void AFoundHiddenObjectIsMarkedAndTheNextHintCostsMore ()
+	{
+		string output = HostRun.Run (Farm ("[]"), "wait 1", "tap hiddenObject", "wait 1", "screen");
+		Assert.Contains ("| Price 2 | Price 2  buttons", output);
+	}
+}

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using System.Text.Json;
 using UnityEngine;
 
-// The wharf and the casino, the chests, the hidden objects and the clickers: their windows under GUID, the
-// section with the wharf and the casino, the ship, the tourists' group template. Data in Resources/wharf.json.
+// The wharf, the casino, the chest, the hidden objects and the flowers: their windows under GUID, the sections
+// with the wharf and the casino, the ship, the tourists' group, the chest and flower templates. Data in
+// Resources/wharf.json.
 public static partial class GameScene
 {
 	// Needs GUID, Scene and Sections made; before Profile and Game.

@@ -15,7 +15,7 @@ public class BoardTests
 		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":100,\"level\":5,\"BONUSDAY\":\"" + bonusDay + "\"}");
 		File.WriteAllText (Path.Combine (data, "user_items.txt"), "[{\"type\":\"coin\",\"count\":100},{\"type\":\"wheat\",\"count\":" + wheat + "}]");
 		File.WriteAllText (Path.Combine (data, "user_quests.txt"), Quest);
-		File.WriteAllText (Path.Combine (data, "user_ho.txt"), "{\"no\":0,\"time\":\"99999999999\"}");
+		HostRun.NothingAtRandom (data);
 		return data;
 	}
 

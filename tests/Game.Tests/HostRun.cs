@@ -15,6 +15,15 @@ public static class HostRun
 		get { return DateTime.Now.ToString ("yyyy-MM-dd"); }
 	}
 
+	/// <summary>
+	/// No hidden-object round today and the one flower far off: nothing lands at random where a test taps.
+	/// </summary>
+	public static void NothingAtRandom (string data)
+	{
+		File.WriteAllText (Path.Combine (data, "user_ho.txt"), "{\"no\":0,\"time\":\"9999999999\"}");
+		File.WriteAllText (Path.Combine (data, "user_flowers.txt"), "[{\"X\":14,\"Z\":14}]");
+	}
+
 	public static string NewDataFolder ()
 	{
 		string dir = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));

@@ -9,6 +9,7 @@ public class MobsTests
 		string data = HostRun.NewDataFolder ();
 		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":60,\"tutstep\":0,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
 		File.WriteAllText (Path.Combine (data, "user_items.txt"), "[{\"type\":\"coin\",\"count\":" + coins + "},{\"type\":\"ruby\",\"count\":10}]");
+		HostRun.NothingAtRandom (data);
 		return data;
 	}
 

@@ -9,7 +9,7 @@ public class ShopTests
 	{
 		string data = HostRun.NewDataFolder ();
 		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":100,\"level\":5,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
-		File.WriteAllText (Path.Combine (data, "user_ho.txt"), "{\"no\":0,\"time\":\"9999999999\"}");
+		HostRun.NothingAtRandom (data);
 		File.WriteAllText (Path.Combine (data, "user_items.txt"), items);
 		if (prefs != null)
 			File.WriteAllText (Path.Combine (data, "PlayerPrefs.json"), prefs);

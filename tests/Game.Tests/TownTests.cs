@@ -10,6 +10,7 @@ public class TownTests
 		Save (data, "profile", "{\"experience\":450,\"level\":10,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
 		Save (data, "items", "[{\"type\":\"coin\",\"count\":1000},{\"type\":\"ruby\",\"count\":50},{\"type\":\"batton\",\"count\":10}]");
 		Save (data, "sections", "[{\"sectionNumber\":0,\"entities\":[" + shop + "]}]");
+		HostRun.NothingAtRandom (data);
 		return data;
 	}
 

@@ -5,11 +5,19 @@ using Xunit;
 public class WharfTests
 {
 	// A farm past the tutorial at level 12 (the wharf opens at 11) with the given items.
-	static string Farm (string items)
+	static string Level12 (string items)
 	{
 		string data = HostRun.NewDataFolder ();
-		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":670,\"level\":12,\"version\":1}");
+		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":670,\"level\":12,\"version\":1,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
 		File.WriteAllText (Path.Combine (data, "user_items.txt"), items);
+		return data;
+	}
+
+	// The same with nothing placed at random where a tap goes.
+	static string Farm (string items)
+	{
+		string data = Level12 (items);
+		HostRun.NothingAtRandom (data);
 		return data;
 	}
 
@@ -44,7 +52,7 @@ public class WharfTests
 	public void BelowItsLevelTheWharfTellsTheLevelItOpensAt ()
 	{
 		string data = HostRun.NewDataFolder ();
-		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":450,\"level\":10,\"version\":1}");
+		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":450,\"level\":10,\"version\":1,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
 		string output = HostRun.Run (data, "tap wharf", "screen");
 		Assert.Contains ("This part of the town opens at level 11.", output);
 	}
@@ -75,11 +83,9 @@ public class WharfTests
 	public void AChestLockTakesItsRubiesAndTakingTheChestGivesTheOpenThings ()
 	{
 		string data = Farm ("[{\"type\":\"ruby\",\"count\":30},{\"type\":\"wheat\",\"count\":20},{\"type\":\"corn\",\"count\":20}]");
-		// The chest of the signed-in account, on a free place; no hidden objects or flowers near it today.
+		// The chest of the signed-in account, on a free place.
 		File.WriteAllText (Path.Combine (data, "user_FB.txt"), "{\"id\":\"1\",\"name\":\"Me\",\"chest\":{\"type\":\"IRON\",\"time\":\"0\"," +
 			"\"repos\":\"9999999999\",\"x\":3,\"y\":0.25,\"itm0\":\"wheat\",\"itm1\":\"corn\",\"itm2\":\"plank\",\"itm3\":\"stone\",\"itm4\":\"metal\",\"itm5\":\"ruby\"}}");
-		File.WriteAllText (Path.Combine (data, "user_ho.txt"), "{\"no\":0,\"time\":\"9999999999\"}");
-		File.WriteAllText (Path.Combine (data, "user_flowers.txt"), "[{\"X\":14,\"Z\":14}]");
 		string output = HostRun.Run (data, "wait 1", "tap chest", "click ChestWindow/Chest1", "screen", "click ChestWindow/TakeButton", "wait 2");
 		Assert.Contains ("Rubies 27", output);
 		Assert.Contains ("{\"type\":\"wheat\",\"count\":21}", Items (data));
@@ -89,7 +95,7 @@ public class WharfTests
 	[Fact]
 	public void AFoundHiddenObjectIsMarkedAndTheNextHintCostsMore ()
 	{
-		string output = HostRun.Run (Farm ("[]"), "wait 1", "tap hiddenObject", "wait 1", "screen");
+		string output = HostRun.Run (Level12 ("[]"), "wait 1", "tap hiddenObject", "wait 1", "screen");
 		Assert.Contains ("| Price 2 | Price 2  buttons", output);
 	}
 }

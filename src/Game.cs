@@ -77,6 +77,7 @@ public class Game : MonoBehaviour
 		Language.doLoad(Language.curLang);
 		TapJoyInit.init();
 		TapJoyInit.TJEvent(TJEvents.app_launch);
+		StartCoroutine(StatisticsCollector.Init(CurrentBundle.identifier));
 		yield return StartCoroutine(Profile.instance.Load(false));
 	}
 

@@ -15,6 +15,16 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TheStartSendsTheDeviceReportToTheStatisticsServer ()
+	{
+		string data = HostRun.NewDataFolder ();
+		HostRun.Run (data, "wait 1");
+		string report = File.ReadAllText (Path.Combine (data, "server", "statistics.log"));
+		Assert.Contains ("\"action\":\"start\"", report);
+		Assert.Contains ("\"appId\":\"com.example.farmtown\"", report);
+	}
+
+	[Fact]
 	public void AHarvestIsSavedOnQuitAndTheNextRunContinuesFromIt ()
 	{
 		string data = HostRun.NewDataFolder ();

@@ -157,10 +157,14 @@ public abstract class EntityBase : MonoBehaviour, iClickable
 	}
 
 	/// <summary>
-	/// A short bounce of the picture; a bounce still running is not restarted.
+	/// A short bounce of the picture; a bounce still running is not restarted. On a friend's farm, where
+	/// Control clicks nothing else, the click is also the help click of the entity's mark while it is up.
 	/// </summary>
 	public virtual void AnimateClick()
 	{
+		clickIco help = Profile.MyFarm ? null : GetComponentInChildren<clickIco>();
+		if (help != null)
+			help.go(this);
 		if (clickTween != null && !clickTween.isComplete)
 			return;
 		Transform t = texturedObject != null ? texturedObject.transform : transform;

@@ -94,6 +94,7 @@ public class Game : MonoBehaviour
 			return;
 		Quests.Unserialize();
 		Gifts.Unserialize();
+		Gifts.instance.checkBoxState();
 		Gifts.instance.checkGifts();
 		if (Traning.Active)
 			Traning.Resume();

@@ -51,7 +51,8 @@ public class Gift {
 	public int count(Friend pFriend) {
 		// For example, multiplier 0.5 with a level 7 friend and adder 1 gives (int)4.5, which is
 		// 4.
-		return (int)(multiplier * pFriend.level + adder);
+		// Without an account the player's own level, which the account's level follows, is used.
+		return (int)(multiplier * (pFriend != null ? pFriend.level : Player.instance.level) + adder);
 	}
 
 	public JSONObject serialize() {

@@ -1,0 +1,138 @@
+using System;
+using System.IO;
+using Xunit;
+
+public class SocialTests
+{
+	// A farm past the tutorial (level 5) with 100 coins, no hidden-object round, and Anna known to the game
+	// server; bonusDay is the day of the last daily bonus taken.
+	static string Farm (string bonusDay)
+	{
+		string data = HostRun.NewDataFolder ();
+		Save (data, "profile", "{\"experience\":100,\"level\":5,\"BONUSDAY\":\"" + bonusDay + "\"}");
+		Save (data, "items", "[{\"type\":\"coin\",\"count\":100}]");
+		Save (data, "ho", "{\"no\":0,\"time\":\"99999999999\"}");
+		Directory.CreateDirectory (Path.Combine (data, "server", "users"));
+		File.WriteAllText (Path.Combine (data, "server", "users", "200002.txt"), "Anna");
+		return data;
+	}
+
+	// The same farm signed in as the stand-in's account, with Anna as a friend.
+	static string SignedInFarm ()
+	{
+		string data = Farm (HostRun.Today);
+		Save (data, "FB", "{\"id\":\"100001\",\"name\":\"Player\",\"picture\":\"\",\"level\":\"5\",\"present\":\"0\"}");
+		Save (data, "Friends", "{\"stage\":\"1\",\"list\":[{\"id\":\"200002\",\"name\":\"Anna\",\"picture\":\"\",\"level\":\"10\",\"present\":\"0\"}]}");
+		return data;
+	}
+
+	static void Save (string folder, string key, string text)
+	{
+		Directory.CreateDirectory (folder);
+		File.WriteAllText (Path.Combine (folder, "user_" + key + ".txt"), text);
+	}
+
+	static string Read (string folder, string key)
+	{
+		return File.ReadAllText (Path.Combine (folder, "user_" + key + ".txt"));
+	}
+
+	[Fact]
+	public void SigningInMakesTheServersPlayersFriendsAndSendsTheFarmThere ()
+	{
+		string data = Farm (HostRun.Today);
+		string output = HostRun.Run (data, "click HUD/RightBar/SettingsButton", "wait 1", "click SettingsWindow/FBButton", "wait 3",
+			"click HUD/FriendsPanel/FriendsButton", "wait 1", "screen");
+		Assert.Contains ("window FriendsMenu: \"Farmer Joe\" \"Anna\"", output);
+		Assert.Contains ("\"id\":\"100001\"", Read (data, "FB"));
+		Assert.Contains ("\"count\":100", Read (Path.Combine (data, "server", "profiles", "100001"), "items"));
+	}
+
+	[Fact]
+	public void APresentIsTakenFromTheMailbox ()
+	{
+		string data = Farm (HostRun.Today);
+		Save (data, "gift", "[{\"code\":1,\"name\":\"coin\",\"mul\":2,\"add\":10,\"uid\":\"200002\"}]");
+		string output = HostRun.Run (data, "wait 1", "screen", "tap mailbox", "wait 1", "click Presents/Items/Present(Clone)/TakeButton", "wait 2", "screen");
+		Assert.Contains ("object mailbox full", output);
+		// Without an account the gift counts by the player's level: 2 * 5 + 10.
+		Assert.Contains ("Coins 120", output);
+		Assert.Contains ("object mailbox empty", output);
+		Assert.Equal ("", Read (data, "gift"));
+	}
+
+	[Fact]
+	public void TheDailyBonusIsClaimedAndSaved ()
+	{
+		string data = Farm (DateTime.Now.AddDays (-1).ToString ("yyyy-MM-dd"));
+		string output = HostRun.Run (data, "wait 1", "click DailyBonus/GetButton", "wait 2", "screen");
+		Assert.Contains ("HUD: Coins 120", output);
+		Assert.DoesNotContain ("window DailyBonus", output);
+		Assert.Contains ("\"BONUSDAY\":\"" + HostRun.Today + "\",\"BONUSDAYNO\":1", Read (data, "profile"));
+	}
+
+	[Fact]
+	public void AFriendsGiftArrivesInTheMailbox ()
+	{
+		string data = SignedInFarm ();
+		Directory.CreateDirectory (Path.Combine (data, "server", "gifts"));
+		File.WriteAllText (Path.Combine (data, "server", "gifts", "100001.txt"), "200002\t2\n");
+		string output = HostRun.Run (data, "wait 3", "screen", "tap mailbox", "wait 1", "screen",
+			"click Presents/Items/Present(Clone)/TakeButton", "wait 2");
+		Assert.Contains ("object mailbox full", output);
+		Assert.Contains ("window Presents: \"Presents from your friends\" \"Anna\" \"Take\"", output);
+		// Wheat: 0.5 * level 5 + 2.
+		Assert.Contains ("{\"type\":\"wheat\",\"count\":4}", Read (data, "items"));
+	}
+
+	[Fact]
+	public void TheFriendsQuestRewardsLoggingInOnce ()
+	{
+		string data = Farm (HostRun.Today);
+		string output = HostRun.Run (data, "click HUD/RightBar/FBQuestButton", "wait 1", "click FBQuestWindow/Quest1", "wait 3", "screen",
+			"click FBQuestWindow/Quest1", "wait 1", "screen");
+		Assert.Contains ("window FBQuestWindow: \"Farm with friends\" \"Log in\" \"Like our page\" \"+5 rubies\"", output);
+		Assert.DoesNotContain ("Rubies 10", output);
+		Assert.Contains ("Rubies 5", output.Substring (output.LastIndexOf ("HUD:")));
+		Assert.Contains ("\"stage\":\"1\"", Read (data, "Friends"));
+		Assert.Contains ("\"id\":\"100001\"", Read (data, "FB"));
+	}
+
+	[Fact]
+	public void AFirstLoginOffersTheFarmSavedOnTheServer ()
+	{
+		// The farm sent from another device: 777 coins at level 10.
+		string other = Farm (HostRun.Today);
+		Save (other, "items", "[{\"type\":\"coin\",\"count\":777}]");
+		Save (other, "profile", "{\"experience\":450,\"level\":10,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
+		HostRun.Run (other, "click HUD/RightBar/SettingsButton", "wait 1", "click SettingsWindow/FBButton", "wait 3");
+		string data = Farm (HostRun.Today);
+		foreach (string file in Directory.GetFiles (Path.Combine (other, "server", "profiles", "100001")))
+			Save (Path.Combine (data, "server", "profiles", "100001"), Path.GetFileNameWithoutExtension (file).Substring (5), File.ReadAllText (file));
+
+		string output = HostRun.Run (data, "click HUD/RightBar/SettingsButton", "wait 1", "click SettingsWindow/FBButton", "wait 3", "screen",
+			"click RateWindow/OkButton", "wait 20", "screen");
+		Assert.Contains ("window RateWindow: \"A farm of yours is saved on the server. Load it instead of this one?\" \"Load\"", output);
+		Assert.Contains ("HUD: Coins 777 | Rubies 0 | Level 10", output.Substring (output.LastIndexOf ("HUD:")));
+	}
+
+	[Fact]
+	public void AHelpClickOnAFriendsFarmDropsCoinsAndUsesOneOfTheDaysClicks ()
+	{
+		string data = SignedInFarm ();
+		string anna = Path.Combine (data, "server", "profiles", "200002");
+		Save (anna, "entities", "[{\"X\":0.5,\"Z\":2.5,\"asset\":\"garden_bed\",\"ID\":\"bed0\",\"state\":\"corn\",\"timer\":\"-1\"}]");
+		Save (anna, "mobs", "[{\"asset\":\"teacher\",\"state\":\"start\"}]");
+		Save (anna, "profile", "{\"experience\":450,\"level\":10}");
+		Save (anna, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"ready\"}]}]");
+		Save (anna, "terrains", "[{\"terrainNumber\":0,\"terrainEnabled\":true}]");
+		Save (anna, "store", "{\"X\":4,\"Z\":1,\"asset\":\"storage\",\"ID\":\"\",\"level\":0,\"capacity\":70}");
+
+		string output = HostRun.Run (data, "click HUD/FriendsPanel/FriendsButton", "wait 1", "click FriendsMenu/Friends/200002", "wait 3", "screen",
+			"tap garden_bed", "wait 1", "tap garden_bed", "wait 2", "tap garden_bed", "wait 2", "screen");
+		Assert.Contains ("HUD: Count 5 | Coins 100", output);
+		// One click only: the bed's help mark is gone after it.
+		Assert.Contains ("HUD: Count 4 | Coins 10", output.Substring (output.LastIndexOf ("HUD:")));
+		Assert.Contains ("\"clicks\":\"1\"", Read (data, "Friends"));
+	}
+}

@@ -57,6 +57,9 @@ public class WrapperBase : MonoBehaviour
 			JsonObject data = Json.decode(value) as JsonObject;
 			if (data != null && data.ContainsKey("id"))
 				myAcc = new Friend(data);
+			// The network keeps the saved account's session: it is taken up again.
+			if (myAcc != null && !SocialSignIn.isLoggedIn)
+				SocialSignIn.login();
 		}
 	}
 

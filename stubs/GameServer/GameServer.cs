@@ -246,7 +246,8 @@ public static class GameServer
 				else
 					gifts.Add(new object[] { cells[0], cells[1] });
 			}
-			File.Delete(Path.Combine(Folder, file));
+			if (File.Exists(Path.Combine(Folder, file)))
+				File.Delete(Path.Combine(Folder, file));
 		}
 		return JsonSerializer.Serialize(gifts);
 	}

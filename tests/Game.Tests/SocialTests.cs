@@ -86,6 +86,17 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void AGiftIsSentToAFriendWorkingInTheShop ()
+	{
+		string data = SignedInFarm ();
+		Save (data, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"sleep\",\"shopWorkers\":\"{\\\"Worker0\\\":\\\"200002\\\"}\"}]}]");
+		string output = HostRun.Run (data, "tap baker_shop", "wait 1", "click TownShopWindow/Worker1/GiftButton", "wait 3", "screen");
+		Assert.Contains ("HUD: Coins 105", output);
+		Assert.Contains ("\"Anna\" \"11:59:5", output);
+		Assert.Equal ("100001\t1\n", File.ReadAllText (Path.Combine (data, "server", "gifts", "200002.txt")));
+	}
+
+	[Fact]
 	public void TheFriendsQuestRewardsLoggingInOnce ()
 	{
 		string data = Farm (HostRun.Today);
@@ -96,6 +107,19 @@ public class SocialTests
 		Assert.Contains ("Rubies 5", output.Substring (output.LastIndexOf ("HUD:")));
 		Assert.Contains ("\"stage\":\"1\"", Read (data, "Friends"));
 		Assert.Contains ("\"id\":\"100001\"", Read (data, "FB"));
+	}
+
+	[Fact]
+	public void ASignedInPlayersLevelUpGivesOneMoreRubyAndIsPosted ()
+	{
+		string data = SignedInFarm ();
+		Save (data, "profile", "{\"experience\":149,\"level\":5,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
+		Save (data, "gift", "[{\"name\":\"experience\",\"add\":5,\"uid\":\"200002\"}]");
+		string output = HostRun.Run (data, "tap mailbox", "wait 1", "click Presents/Items/Present(Clone)/TakeButton", "wait 3", "screen",
+			"click LevelUpWindow/CloseButton", "wait 2");
+		Assert.Contains ("\"Level 6\" \"Your reward:\" \"+60\" \"+2\"", output);
+		Assert.Contains ("buttons: LevelUpWindow/Share, LevelUpWindow/CloseButton", output);
+		Assert.Contains ("[social] post: I have reached level 6 on my farm!", output);
 	}
 
 	[Fact]

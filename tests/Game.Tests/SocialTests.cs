@@ -4,14 +4,14 @@ using Xunit;
 
 public class SocialTests
 {
-	// A farm past the tutorial (level 5) with 100 coins, no hidden-object round, and Anna known to the game
+	// A farm past the tutorial (level 5) with 100 coins, nothing at random, and Anna known to the game
 	// server; bonusDay is the day of the last daily bonus taken.
 	static string Farm (string bonusDay)
 	{
 		string data = HostRun.NewDataFolder ();
 		Save (data, "profile", "{\"experience\":100,\"level\":5,\"BONUSDAY\":\"" + bonusDay + "\"}");
 		Save (data, "items", "[{\"type\":\"coin\",\"count\":100}]");
-		Save (data, "ho", "{\"no\":0,\"time\":\"99999999999\"}");
+		HostRun.NothingAtRandom (data);
 		Directory.CreateDirectory (Path.Combine (data, "server", "users"));
 		File.WriteAllText (Path.Combine (data, "server", "users", "200002.txt"), "Anna");
 		return data;

@@ -83,6 +83,9 @@ public class ClickerQuest : MonoBehaviour {
                 // hit. For example, with regenerateTime 60 and nextGenDate 150 seconds in the
                 // past, up to three bonuses are added.
                 while (clicker.nextGenDate < Clocks.time) {
+                    // The first generation starts a series of seriesTime hours (0: endless).
+                    if (clicker.generatedCount == 0 && clicker.seriesTime > 0)
+                        clicker.nextSerDate = Clocks.time + clicker.seriesTime * 3600L;
                     clicker.nextGenDate += clicker.regenerateTime;
                     clicker.generatedCount++;
                     clicker.currentCount++;

@@ -105,6 +105,10 @@ public class ClickerQuest : MonoBehaviour {
     private IEnumerator makeClickers(Clicker pClicker) {
         List<EntityGarbage> trees = PlayerEntities.GetEntities<EntityGarbage>(EntityTypes.TREE);
         yield return null;
+        // With every tree cleared there is nowhere to put a clicker.
+        if (trees.Count == 0) {
+            yield break;
+        }
         // clickerObjects holds spawned objects from every clicker, and each one is compared
         // against this clicker's count.
         while (clickerObjects.Count < pClicker.currentCount) {

@@ -62,4 +62,37 @@ public class ClickersTests
 		string output = HostRun.Run (Farm (450, null), "wait 2", "screen");
 		Assert.DoesNotContain ("object mushroom ", output);
 	}
+
+	// A tree tapped (the camera centres on it) and its harvest entry dragged onto it.
+	static readonly string[] CutTree = { "wait 2", "tap tree", "wait 1", "drag SeedMenu/Items/harvest 512 400", "wait 5", "screen" };
+
+	[Fact]
+	public void ATreeClearedWithAnAxeGivesPlanksAndStaysGone ()
+	{
+		string data = Farm (450, null);
+		File.WriteAllText (Path.Combine (data, "user_items.txt"), "[{\"type\":\"icon_axe\",\"count\":1}]");
+		string output = HostRun.Run (data, CutTree);
+		Assert.Equal (1, Count (output, "object tree "));
+		Assert.Equal ("[{\"type\":\"plank\",\"count\":2}]", File.ReadAllText (Path.Combine (data, "user_items.txt")));
+		Assert.Equal (1, Count (HostRun.Run (data, "wait 2", "screen"), "object tree "));
+	}
+
+	[Fact]
+	public void WithoutAnAxeATreeOpensTheNotEnoughWindow ()
+	{
+		string output = HostRun.Run (Farm (450, null), CutTree);
+		Assert.Contains ("window NAWindow: \"Not enough\" \"You need a tool to clear this.", output);
+		Assert.Equal (2, Count (output, "object tree idle"));
+	}
+
+	[Fact]
+	public void WithEveryTreeClearedNoMushroomGrowsAndNothingFails ()
+	{
+		string data = Farm (100, null);
+		File.WriteAllText (Path.Combine (data, "user_entities.txt"), "[{\"asset\":\"del\",\"ids\":\"tree1,tree2,\"}]");
+		string output = HostRun.Run (data, "wait 12", "screen");
+		Assert.DoesNotContain ("object tree ", output);
+		Assert.DoesNotContain ("object mushroom ", output);
+		Assert.DoesNotContain ("Exception", output);
+	}
 }

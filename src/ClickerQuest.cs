@@ -83,6 +83,9 @@ public class ClickerQuest : MonoBehaviour {
                 // hit. For example, with regenerateTime 60 and nextGenDate 150 seconds in the
                 // past, up to three bonuses are added.
                 while (clicker.nextGenDate < Clocks.time) {
+                    // The first generation starts a series of seriesTime hours (0: endless).
+                    if (clicker.generatedCount == 0 && clicker.seriesTime > 0)
+                        clicker.nextSerDate = Clocks.time + clicker.seriesTime * 3600L;
                     clicker.nextGenDate += clicker.regenerateTime;
                     clicker.generatedCount++;
                     clicker.currentCount++;
@@ -102,6 +105,10 @@ public class ClickerQuest : MonoBehaviour {
     private IEnumerator makeClickers(Clicker pClicker) {
         List<EntityGarbage> trees = PlayerEntities.GetEntities<EntityGarbage>(EntityTypes.TREE);
         yield return null;
+        // With every tree cleared there is nowhere to put a clicker.
+        if (trees.Count == 0) {
+            yield break;
+        }
         // clickerObjects holds spawned objects from every clicker, and each one is compared
         // against this clicker's count.
         while (clickerObjects.Count < pClicker.currentCount) {

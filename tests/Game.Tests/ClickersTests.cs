@@ -67,18 +67,18 @@ public class ClickersTests
 	static readonly string[] CutTree = { "wait 2", "tap tree", "wait 1", "drag SeedMenu/Items/harvest 512 400", "wait 5", "screen" };
 
 	[Fact]
-	public void ATreeClearedWithAnAxeGivesPlanksAndStaysGone ()
+	public void ATreeClearedWithASawGivesAPlankAndStaysGone ()
 	{
 		string data = Farm (450, null);
-		File.WriteAllText (Path.Combine (data, "user_items.txt"), "[{\"type\":\"icon_axe\",\"count\":1}]");
+		File.WriteAllText (Path.Combine (data, "user_items.txt"), "[{\"type\":\"icon_saw\",\"count\":1}]");
 		string output = HostRun.Run (data, CutTree);
 		Assert.Equal (1, Count (output, "object tree "));
-		Assert.Equal ("[{\"type\":\"plank\",\"count\":2}]", File.ReadAllText (Path.Combine (data, "user_items.txt")));
+		Assert.Equal ("[{\"type\":\"plank\",\"count\":1}]", File.ReadAllText (Path.Combine (data, "user_items.txt")));
 		Assert.Equal (1, Count (HostRun.Run (data, "wait 2", "screen"), "object tree "));
 	}
 
 	[Fact]
-	public void WithoutAnAxeATreeOpensTheNotEnoughWindow ()
+	public void WithoutASawATreeOpensTheNotEnoughWindow ()
 	{
 		string output = HostRun.Run (Farm (450, null), CutTree);
 		Assert.Contains ("window NAWindow: \"Not enough\" \"You need a tool to clear this.", output);

@@ -430,11 +430,12 @@ public class HostCommands
 		}
 		foreach (GameObject go in EngineLoop.Objects)
 		{
+			// The entities, and the things lying on the map (hidden objects, flowers) with no state.
 			EntityBase e = go.GetComponent<EntityBase>();
-			if (e == null || !e.enabled || !go.activeInHierarchy)
+			if (e == null && go.GetComponent<MapObject>() == null || e != null && !e.enabled || !go.activeInHierarchy)
 				continue;
 			Vector3 p = ScreenPoint(go);
-			Print("object " + go.name + " " + (e.currentState != null ? e.currentState.name : "-") + " at " + p.x + " " + p.y);
+			Print("object " + go.name + " " + (e != null && e.currentState != null ? e.currentState.name : "-") + " at " + p.x + " " + p.y);
 		}
 	}
 

@@ -4,7 +4,10 @@ using UnityEngine;
 /// Moving mode for Control.currentTargetEntity: a new purchase or an entity picked by a long
 /// press follows the pointer over the grid until Control confirms (free spot) or cancels
 /// (collision) on release. A purchase is paid on confirm; while the window for missing coins or
-/// room is open the entity waits where it was put.
+/// room is open the entity waits where it was put. A purchase follows the pointer itself; a picked
+/// entity moves as far as the pointer moves from where a touch went down, and a touch that does not
+/// move it (the long press that picked it up, or a press on the rotate button beside it) leaves it
+/// picked up when it ends.
 /// </summary>
 public class ControlMoveTarget : MonoBehaviour
 {
@@ -14,6 +17,15 @@ public class ControlMoveTarget : MonoBehaviour
 	static EntityBase entity;
 	static bool isNewEntity;
 	static Vector3 startPosition;
+	/// <summary>
+	/// The release of the current touch leaves the entity picked up.
+	/// </summary>
+	static bool keepOnRelease;
+	/// <summary>
+	/// Where the current touch went down on the ground, and where the entity stood then.
+	/// </summary>
+	static Vector3 grabPoint;
+	static Vector3 grabPosition;
 
 	/// <summary>
 	/// Starts moving the current target. A new entity is first put on a free spot near the middle
@@ -26,6 +38,9 @@ public class ControlMoveTarget : MonoBehaviour
 			return false;
 		if (instance == null)
 			instance = new GameObject("ControlMoveTarget").AddComponent<ControlMoveTarget>();
+		// One picked up before (a purchase dragged out of the shop meanwhile) goes back first.
+		if (enable && entity != null && entity != target)
+			OnCancelButton();
 
 		entity = target;
 		isNewEntity = isNew;
@@ -62,25 +77,95 @@ public class ControlMoveTarget : MonoBehaviour
 		}
 
 		enable = true;
+		keepOnRelease = !isNew;
+		grab();
+		if (!isNew)
+		{
+			// The long press's bar stays where the finger is, with the rotate button.
+			if (!DragRotateBar.instance.isEnabled)
+			{
+				DragRotateBar.instance.Enabled(true);
+				DragRotateBar.instance.SetCoord(Input.mousePosition);
+			}
+			DragRotateBar.instance.RotateButton.SetActive(true);
+		}
 		Control.Disable();
 		return true;
+	}
+
+	/// <summary>
+	/// The rotate button: the picked entity turns about, and the touch on the button does not put it down.
+	/// </summary>
+	public static void Rotate()
+	{
+		if (!enable || entity == null)
+			return;
+		entity.revert = !entity.revert;
+		keepOnRelease = true;
+	}
+
+	static bool groundPoint(out Vector3 point)
+	{
+		RaycastHit hit;
+		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		bool found = Physics.Raycast(ray, out hit, 100f, Control.instance.groundMask);
+		point = hit.point;
+		return found;
+	}
+
+	static void grab()
+	{
+		groundPoint(out grabPoint);
+		grabPosition = entity.transform.position;
+	}
+
+	/// <summary>
+	/// The release of the touch that picked the entity up (or turned it) keeps it picked up: true when
+	/// Control's release is to do nothing.
+	/// </summary>
+	static bool keptOnRelease()
+	{
+		if (!keepOnRelease || !Input.GetMouseButtonUp(0))
+			return false;
+		keepOnRelease = false;
+		return true;
+	}
+
+	/// <summary>
+	/// The end of moving mode: the rotate button and the bar go.
+	/// </summary>
+	static void finish()
+	{
+		entity = null;
+		enable = false;
+		keepOnRelease = false;
+		DragRotateBar.instance.Enabled(false);
 	}
 
 	void Update()
 	{
 		if (!enable || entity == null)
 			return;
+		if (Input.GetMouseButtonDown(0))
+		{
+			keepOnRelease = false;
+			grab();
+		}
 		if (!Input.GetMouseButton(0))
 			return;
-		RaycastHit hit;
-		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		if (Physics.Raycast(ray, out hit, 100f, Control.instance.groundMask))
-		{
-			if (entity.mapObject != null)
-				entity.mapObject.Normalize(hit.point);
-			else
-				entity.transform.position = new Vector3(hit.point.x, entity.transform.position.y, hit.point.z);
-		}
+		Vector3 point;
+		if (!groundPoint(out point))
+			return;
+		if (!isNewEntity)
+			point = grabPosition + point - grabPoint;
+		Vector3 was = entity.transform.position;
+		if (entity.mapObject != null)
+			entity.mapObject.Normalize(point);
+		else
+			entity.transform.position = new Vector3(point.x, was.y, point.z);
+		// Moved by this touch: its release puts the entity down.
+		if (entity.transform.position != was)
+			keepOnRelease = false;
 	}
 
 	/// <summary>
@@ -90,8 +175,17 @@ public class ControlMoveTarget : MonoBehaviour
 	/// </summary>
 	public static void OnConfirmButton()
 	{
-		if (entity == null)
+		if (entity == null || keptOnRelease())
 			return;
+		if (!isNewEntity)
+		{
+			// A moved entity keeps its state and its work: only its place is new.
+			EntityBase movedEntity = entity;
+			finish();
+			movedEntity.standsPlaced();
+			Control.Enable();
+			return;
+		}
 
 		if (entity.shopItem != null)
 		{
@@ -128,8 +222,7 @@ public class ControlMoveTarget : MonoBehaviour
 			PlayerItems.RemoveItem(PlayerItems.coinName, entity.shopItem.priceVal, entity.gameObject, "buy");
 
 		EntityBase placedEntity = entity;
-		entity = null;
-		enable = false;
+		finish();
 		placedEntity.placed();
 		Control.Enable();
 	}
@@ -139,14 +232,15 @@ public class ControlMoveTarget : MonoBehaviour
 	/// </summary>
 	public static void OnCancelButton()
 	{
+		if (keptOnRelease())
+			return;
 		if (entity == null)
 		{
 			enable = false;
 			return;
 		}
 		EntityBase e = entity;
-		entity = null;
-		enable = false;
+		finish();
 		if (isNewEntity)
 		{
 			Entities.DestroyEntity(e.gameObject);

@@ -253,10 +253,23 @@ public abstract class EntityBase : MonoBehaviour, iClickable
 	}
 
 	/// <summary>
-	/// Bookkeeping once the entity stands on its new place: the grid, its territory, an ID, and
-	/// the save flags.
+	/// Bookkeeping once a purchase stands on its place: standsPlaced, an ID, and the tutorial's step.
 	/// </summary>
 	protected void afterPlaced()
+	{
+		standsPlaced();
+		if (string.IsNullOrEmpty(ID))
+			ID = Guid.NewGuid().ToString("N");
+		shopItem = null;
+		if (WhoAmI != EntityTypes.ANIMAL)
+			Traning.changeState(EnableAction.ENTITY_PLACED_BUILD, gameObject);
+	}
+
+	/// <summary>
+	/// The grid, its territory and the save flags once the entity stands on a new place (bought or
+	/// moved).
+	/// </summary>
+	public void standsPlaced()
 	{
 		if (mapObject != null)
 		{
@@ -274,13 +287,8 @@ public abstract class EntityBase : MonoBehaviour, iClickable
 				}
 			}
 		}
-		if (string.IsNullOrEmpty(ID))
-			ID = Guid.NewGuid().ToString("N");
-		shopItem = null;
 		changed = true;
 		Sections.changed = true;
-		if (WhoAmI != EntityTypes.ANIMAL)
-			Traning.changeState(EnableAction.ENTITY_PLACED_BUILD, gameObject);
 	}
 
 	/// <summary>

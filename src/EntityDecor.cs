@@ -67,6 +67,9 @@ public class EntityDecor : EntityBase
 			territory_id = (int)data.GetField("territoryNumber").n;
 		else if (data.HasField("terrID"))
 			territory_id = (int)data.GetField("terrID").n;
+		// Turned about by the player (the rotate button while moving it).
+		if (data.HasField("revert"))
+			revert = data.GetField("revert").b;
 	}
 
 	public override JSONObject Serialize()
@@ -80,6 +83,8 @@ public class EntityDecor : EntityBase
 		data.AddField("ID", ID);
 		if (territory_id > 0)
 			data.AddField("terrID", territory_id);
+		if (revert)
+			data.AddField("revert", true);
 		if (currentState != null)
 			data.AddField("state", currentState.name);
 		return data;

@@ -82,6 +82,9 @@ public class EntityFactory : EntityBase
 			territory_id = (int)data.GetField("territoryNumber").n;
 		else if (data.HasField("terrID"))
 			territory_id = (int)data.GetField("terrID").n;
+		// Turned about by the player (the rotate button while moving it).
+		if (data.HasField("revert"))
+			revert = data.GetField("revert").b;
 		if (data.HasField("state"))
 		{
 			currentState = GetStateByName(data.GetField("state").str);
@@ -121,6 +124,8 @@ public class EntityFactory : EntityBase
 		data.AddField("ID", ID);
 		if (territory_id > 0)
 			data.AddField("terrID", territory_id);
+		if (revert)
+			data.AddField("revert", true);
 		if (currentState != null && !string.IsNullOrEmpty(currentState.name))
 			data.AddField("state", currentState.name);
 		data.AddField("timer", currentTimer == 0 ? "-5" : currentTimer.ToString());

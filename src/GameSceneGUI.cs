@@ -104,9 +104,7 @@ public static partial class GameScene
 		rotateBar.Arrows = new UISprite[4];
 		for (int i = 0; i < rotateBar.Arrows.Length; i++)
 			rotateBar.Arrows[i] = Sprite("Arrow" + (i + 1), rotateBar.transform, "rotate_arrow");
-		rotateBar.RotateButton = Make("RotateButton", rotateBar.transform);
-		Sprite("Icon", rotateBar.RotateButton.transform, "rotate");
-		rotateBar.RotateButton.SetActive(true);
+		rotateBar.RotateButton = RotateButtonObject(rotateBar.transform);
 		rotateBar.gameObject.SetActive(true);
 		hud.SetActive(true);
 

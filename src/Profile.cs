@@ -29,10 +29,6 @@ public class Profile : MonoBehaviour
 	public static Friend curFriend = null;
 	public static string[] keys = { "entities", "store", "mobs", "terrains", "sections", "items", "FB", "Friends", "quests", "cq", "profile", "story", "ho", "flowers", "gift", "lang" };
 	/// <summary>
-	/// Keys that hold the farm itself; a friend's farm replaces them, so they are not saved there.
-	/// </summary>
-	static string[] farmKeys = { "entities", "store", "mobs", "terrains", "sections" };
-	/// <summary>
 	/// Version of the game that wrote the data loaded; "0" for data from the server.
 	/// </summary>
 	public static string gameVersion = CurrentBundle.version;

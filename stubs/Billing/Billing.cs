@@ -1,19 +1,11 @@
 // Stand-in for the app-store billing services (the Android market's and Amazon's in-app purchases): a
-// purchase request ends at once and is reported to the listeners as not paid. Only a test's own call of
-// setPaidForTests(true) makes the next requests end paid.
+// purchase request ends at once and is reported to the listeners as not paid.
 using System;
 
 public class Billing
 {
 	public static readonly Billing market = new Billing("market");
 	public static readonly Billing amazon = new Billing("amazon");
-
-	static bool paid = false;
-
-	public static void setPaidForTests(bool pPaid)
-	{
-		paid = pPaid;
-	}
 
 	public readonly string store;
 	/// <summary>
@@ -32,13 +24,8 @@ public class Billing
 
 	public void purchaseProduct(string sku)
 	{
-		Console.WriteLine("[billing " + store + "] purchase " + sku + (paid ? ": paid" : ": not paid"));
-		if (paid)
-		{
-			if (purchaseSucceeded != null)
-				purchaseSucceeded(sku);
-		}
-		else if (purchaseFailed != null)
+		Console.WriteLine("[billing " + store + "] purchase " + sku + ": not paid");
+		if (purchaseFailed != null)
 			purchaseFailed(sku, "not paid");
 	}
 }

@@ -9,8 +9,6 @@ using UnityEngine;
 /// </summary>
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { PixelPerfect, FixedSize, FixedSizeOnMobiles }
-
 	static List<UIRoot> mList = new List<UIRoot>();
 
 	/// <summary>
@@ -18,8 +16,6 @@ public class UIRoot : MonoBehaviour
 	/// </summary>
 	public static List<UIRoot> list { get { mList.RemoveAll(r => r == null); return mList; } }
 
-	public Scaling scalingStyle = Scaling.PixelPerfect;
-	public int manualHeight = 720;
 	public int minimumHeight = 320;
 	public int maximumHeight = 1536;
 
@@ -28,7 +24,6 @@ public class UIRoot : MonoBehaviour
 		get
 		{
 			int height = Mathf.Max(2, Screen.height);
-			if (scalingStyle == Scaling.FixedSize) return manualHeight;
 			if (height < minimumHeight) return minimumHeight;
 			if (height > maximumHeight) return maximumHeight;
 			return height;
@@ -71,13 +66,10 @@ public class UIPanel : MonoBehaviour
 public class UIAnchor : MonoBehaviour { }
 
 /// <summary>
-/// Lays out its active children in cells, row by row (or column by column), starting at its origin.
+/// Lays out its active children in cells, row by row, starting at its origin.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -116,9 +108,7 @@ public class UIGrid : MonoBehaviour
 			Transform child = t.GetChild(i);
 			if (!child.gameObject.activeSelf) continue;
 			float z = child.localPosition.z;
-			child.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * y, z) :
-				new Vector3(cellWidth * y, -cellHeight * x, z);
+			child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;

@@ -66,36 +66,6 @@ public class UICamera : MonoBehaviour
 		End();
 	}
 
-	/// <summary>
-	/// A press on the object at `from`, moved to `to` in `steps` equal steps (OnDrag with each step's
-	/// delta in screen pixels), then OnDrop(target) to the object whose collider is under `to` (if
-	/// any other than the target) and OnPress(false) to the target.
-	/// </summary>
-	public static void DragTo(GameObject target, Vector2 from, Vector2 to, int steps)
-	{
-		if (!Touchable(target)) return;
-		if (steps < 1) steps = 1;
-		Begin(target, from);
-		Notify(target, "OnPress", true);
-		Vector2 last = from;
-		for (int i = 1; i <= steps; ++i)
-		{
-			Vector2 p = (i == steps) ? to : from + (to - from) * ((float)i / steps);
-			currentTouch.delta = p - last;
-			currentTouch.totalDelta += currentTouch.delta;
-			currentTouch.pos = p;
-			last = p;
-			Notify(target, "OnDrag", currentTouch.delta);
-		}
-		currentTouch.delta = Vector2.zero;
-		GameObject under = Pick(to);
-		currentTouch.current = under;
-		if (under != null && under != target) Notify(under, "OnDrop", target);
-		Notify(target, "OnPress", false);
-		hoveredObject = under;
-		End();
-	}
-
 	static bool Touchable(GameObject target)
 	{
 		if (target != null && target.activeInHierarchy)
@@ -149,22 +119,5 @@ public class UICamera : MonoBehaviour
 			}
 		}
 		return Vector2.zero;
-	}
-
-	/// <summary>
-	/// The object of the nearest enabled collider under the screen point, through the UI cameras.
-	/// </summary>
-	static GameObject Pick(Vector2 screenPos)
-	{
-		foreach (UICamera uc in cameras)
-		{
-			Camera cam = uc.GetComponent<Camera>();
-			if (cam == null || !uc.enabled) continue;
-			Ray ray = cam.ScreenPointToRay(new Vector3(screenPos.x, screenPos.y, 0f));
-			RaycastHit hit;
-			if (Physics.Raycast(ray, out hit, float.PositiveInfinity, uc.eventReceiverMask))
-				return hit.collider.gameObject;
-		}
-		return null;
 	}
 }

@@ -25,13 +25,6 @@ public abstract class UITweener : MonoBehaviour
 	bool mStarted = false;
 	float mStartTime = 0f;
 
-	/// <summary>
-	/// How far the tween is, 0 at the start value and 1 at the end value.
-	/// </summary>
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
-	public Direction direction { get { return mSign < 0f ? Direction.Reverse : Direction.Forward; } }
-
 	float amountPerSecond { get { return (duration > 0f ? 1f / duration : 1000f) * mSign; } }
 
 	// Protected so that the engine finds it on the subclasses.

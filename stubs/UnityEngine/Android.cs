@@ -10,11 +10,6 @@ namespace UnityEngine
 		public UnityException()
 		{
 		}
-
-		public UnityException(string message)
-			: base(message)
-		{
-		}
 	}
 
 	public class AndroidJavaObject : IDisposable

@@ -10,11 +10,9 @@ namespace UnityEngine
 		bool playing;
 
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
 		public bool mute { get; set; }
-		public bool loop { get; set; }
 
-		// True from Play until Stop or Pause; a source without a clip never plays.
+		// True from Play until Stop; a source without a clip never plays.
 		public bool isPlaying { get { return playing; } }
 
 		public void Play()
@@ -30,20 +28,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			playing = false;
-		}
-
-		public void Pause()
-		{
-			playing = false;
-		}
-
-		// A one-shot plays over whatever is playing and does not change isPlaying.
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
 		}
 	}
 }

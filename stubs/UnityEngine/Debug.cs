@@ -10,20 +10,13 @@ namespace UnityEngine
 			Console.WriteLine(message == null ? "Null" : message.ToString());
 		}
 
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine("Warning: " + (message == null ? "Null" : message.ToString()));
-		}
-
 		public static void LogError(object message)
 		{
 			Console.WriteLine("Error: " + (message == null ? "Null" : message.ToString()));
 		}
 
-		// Also kept in EngineLoop.Exceptions.
 		public static void LogException(Exception exception)
 		{
-			EngineLoop.LogException(exception);
 			Console.WriteLine(exception.ToString());
 		}
 	}

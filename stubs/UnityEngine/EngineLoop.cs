@@ -17,7 +17,6 @@ namespace UnityEngine
 		static readonly List<GameObject> s_Objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		static readonly List<Pending> s_Destroys = new List<Pending>();
-		static readonly List<Exception> s_Exceptions = new List<Exception>();
 		static float s_FixedTime;
 		static bool s_Quitted;
 
@@ -29,9 +28,6 @@ namespace UnityEngine
 
 		// Set by Application.Quit; OnApplicationQuit follows at the end of that frame.
 		public static bool QuitRequested { get; internal set; }
-
-		// Every exception the game's code threw into the engine (logged, as the engine does) since Reset.
-		public static IList<Exception> Exceptions { get { return s_Exceptions; } }
 
 		// Every live GameObject, in the order they were made.
 		public static IEnumerable<GameObject> Objects { get { return s_Objects.ToArray(); } }
@@ -51,8 +47,6 @@ namespace UnityEngine
 				list.RemoveAt(i);
 		}
 
-		internal static void LogException(Exception e) { s_Exceptions.Add(e); }
-
 		internal static void QueueDestroy(Object target, float time)
 		{
 			s_Destroys.Add(new Pending { target = target, time = time });
@@ -67,7 +61,6 @@ namespace UnityEngine
 			s_Objects.Clear();
 			s_Behaviours.Clear();
 			s_Destroys.Clear();
-			s_Exceptions.Clear();
 			Coroutine.Clear();
 			Time.Reset();
 			Input.Reset();

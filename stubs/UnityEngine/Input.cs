@@ -13,10 +13,6 @@ namespace UnityEngine
 		static readonly bool[] s_ButtonsDown = new bool[3];
 		static readonly bool[] s_ButtonsUp = new bool[3];
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_LastKeys = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
 		public static void SetMouse(Vector3 position) { s_Mouse = position; }
 		public static void SetMouseButton(int button, bool down) { s_Buttons[button] = down; }
@@ -37,8 +33,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return s_ButtonsUp[button]; }
 
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 
 		// The mouse stands for the only finger: one touch while the left button is held.
 		public static int touchCount { get { return s_Buttons[0] ? 1 : 0; } }
@@ -50,14 +44,11 @@ namespace UnityEngine
 			return new Touch { position = new Vector2(s_Mouse.x, s_Mouse.y) };
 		}
 
-		// A named axis as the host set it ("Mouse ScrollWheel"), 0 if never set.
+		// A named axis ("Mouse ScrollWheel"): the host moves none, so 0.
 		public static float GetAxis(string axisName)
 		{
-			float value;
-			return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
+			return 0f;
 		}
-
-		public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
 
 		internal static void BeginFrame()
 		{
@@ -67,16 +58,6 @@ namespace UnityEngine
 				s_ButtonsUp[i] = !s_Buttons[i] && s_LastButtons[i];
 				s_LastButtons[i] = s_Buttons[i];
 			}
-			s_KeysDown.Clear();
-			s_KeysUp.Clear();
-			foreach (KeyCode k in s_Keys)
-				if (!s_LastKeys.Contains(k))
-					s_KeysDown.Add(k);
-			foreach (KeyCode k in s_LastKeys)
-				if (!s_Keys.Contains(k))
-					s_KeysUp.Add(k);
-			s_LastKeys.Clear();
-			s_LastKeys.UnionWith(s_Keys);
 		}
 
 		internal static void Reset()
@@ -85,10 +66,6 @@ namespace UnityEngine
 			for (int i = 0; i < s_Buttons.Length; i++)
 				s_Buttons[i] = s_LastButtons[i] = s_ButtonsDown[i] = s_ButtonsUp[i] = false;
 			s_Keys.Clear();
-			s_LastKeys.Clear();
-			s_KeysDown.Clear();
-			s_KeysUp.Clear();
-			s_Axes.Clear();
 		}
 	}
 

@@ -11,8 +11,6 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
@@ -50,19 +48,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int currentSeed = Environment.TickCount;
-		static System.Random generator = new System.Random(currentSeed);
 
-		// Setting the seed restarts the sequence, so the same seed gives the same numbers.
-		public static int seed
-		{
-			get { return currentSeed; }
-			set
-			{
-				currentSeed = value;
-				generator = new System.Random(value);
-			}
-		}
+		static System.Random generator = new System.Random(Environment.TickCount);
 
 		// 0..1, both ends included.
 		public static float value

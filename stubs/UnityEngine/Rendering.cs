@@ -184,8 +184,6 @@ namespace UnityEngine
 		Material shared;
 		Material own;
 
-		public bool enabled { get; set; } = true;
-
 		// The renderer's own copy of the shared material, made on first use, as the engine does.
 		public Material material
 		{

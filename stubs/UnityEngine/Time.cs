@@ -4,16 +4,12 @@ namespace UnityEngine
 	public static class Time
 	{
 		static double s_Time;
-		static double s_RealTime;
 
 		// Seconds of game time since the start (scaled by timeScale).
 		public static float time { get { return (float)s_Time; } }
 
 		// Seconds of game time this frame took (fixedDeltaTime inside FixedUpdate).
 		public static float deltaTime { get; internal set; }
-
-		// Seconds the host has run, whatever the timeScale.
-		public static float realtimeSinceStartup { get { return (float)s_RealTime; } }
 
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -22,7 +18,6 @@ namespace UnityEngine
 		internal static void Advance(float seconds)
 		{
 			frameCount++;
-			s_RealTime += seconds;
 			deltaTime = seconds * timeScale;
 			s_Time += deltaTime;
 		}
@@ -30,7 +25,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_Time = 0;
-			s_RealTime = 0;
 			deltaTime = 0f;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;

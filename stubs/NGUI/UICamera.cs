@@ -1,5 +1,5 @@
 // Stand-in for the NGUI UI library (2.x-era API): UICamera, the UI's input. Touches are not read
-// from the screen; the host and tests name the touched object through Touch and DragTo, which send
+// from the screen; the host names the touched object through Touch, which sends
 // the messages a real touch on that object's collider would, with currentTouch set meanwhile.
 using System.Collections.Generic;
 using UnityEngine;

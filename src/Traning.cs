@@ -846,9 +846,9 @@ public class Traning
 				for (int num9 = 0; num9 < array11.Length; num9++)
 				{
 					EntityAnimal entityAnimal4 = array11[num9];
-					// Animals in the NONE state are the hungry ones. Each must be fed to finish
-					// FEED_2.
-					if (entityAnimal4.currentState.plaintState == PlaintState.NONE)
+					// Animals in the EMPTY state are the hungry ones (the state they are fed in).
+					// Each must be fed to finish FEED_2.
+					if (entityAnimal4.currentState.plaintState == PlaintState.EMPTY)
 					{
 						num8++;
 					}
@@ -875,7 +875,7 @@ public class Traning
 					EntityAnimal entityAnimal5 = array12[num10];
 					// Only real animals are used. A ready animal changes which point the arrow
 					// starts from.
-					if (entityAnimal5.WhoAmI == EntityTypes.ANIMAL && entityAnimal5.currentState.plaintState == PlaintState.NONE)
+					if (entityAnimal5.WhoAmI == EntityTypes.ANIMAL && entityAnimal5.currentState.plaintState == PlaintState.EMPTY)
 					{
 						list.Add(TArrow.ConvertCoord(entityAnimal5.gameObject.transform.position));
 					}
@@ -915,7 +915,7 @@ public class Traning
 				for (int num11 = 0; num11 < array13.Length; num11++)
 				{
 					EntityAnimal entityAnimal6 = array13[num11];
-					if (entityAnimal6.currentState.plaintState == PlaintState.NONE)
+					if (entityAnimal6.currentState.plaintState == PlaintState.EMPTY)
 					{
 						list.Add(TArrow.ConvertCoord(entityAnimal6.gameObject.transform.position));
 					}

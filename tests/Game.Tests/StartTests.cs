@@ -11,7 +11,7 @@ public class StartTests
 		Assert.Contains ("window TraningWindow: \"Hello, dear! I'm your granny.", output);
 		Assert.Contains ("object garden_bed wheat", output);
 		Assert.Contains ("object bakery idle", output);
-		Assert.Contains ("object chicken chicken", output);
+		Assert.Contains ("object chicken eggs", output);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: WWW (a GET or POST over real HTTP, started at once; a coroutine that
-// yields it resumes when it is done) and WWWForm (fields sent as a url-encoded form).
+// Stand-in for the Unity engine: WWW (a GET or POST over real HTTP, started at once; the first look at it
+// waits for its answer, since the host runs game time faster than the network's) and WWWForm (fields sent
+// as a url-encoded form).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -78,9 +79,16 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return m_Task.IsCompleted; } }
+		public bool isDone
+		{
+			get
+			{
+				WaitUntilDone();
+				return true;
+			}
+		}
 
-		// null while loading and after a success.
+		// null after a success.
 		public string error { get { return isDone ? m_Error : null; } }
 
 		public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }

@@ -124,6 +124,7 @@ public static partial class GameScene
 		guid.buyTerrWND = TerrainBuyWindowObject(g, centre);
 		guid.LevelUpWindow = LevelUpWindowObject(g, centre);
 		guid.questWindow = QuestWindowObject(g, centre);
+		guid.storyWind = StoryWindowObject(g, centre);
 
 		guid.BgFill = Make<UIFilledSprite>("BgFill", g);
 		guid.BgFill.spriteName = "bg_fill";
@@ -178,7 +179,7 @@ public static partial class GameScene
 		QuestListItem item = Add<QuestListItem>(GuiButton("QuestItem", Templates, new Vector3(200f, 200f, 1f)));
 		item.face = Sprite("Face", item.transform, "");
 		item.done = Sprite("Done", item.transform, "");
-		item.label = Label("New", item.transform, "");
+		item.label = Label("New", item.transform, "NEW");
 		item.bubble = Make<UIPanel>("Bubble", item.transform);
 		item.text = Label("Text", item.bubble.transform, "");
 		TweenAlpha fade = Add<TweenAlpha>(item.bubble.gameObject);

@@ -85,13 +85,24 @@ public class StoryWindow : MonoBehaviour
 
 	/// <summary>
 	/// Gives the reward, takes the spent items, and closes the quest for good, which opens the quests
-	/// that follow it.
+	/// that follow it. A spending quest stays marked done once its items were held; if they have gone
+	/// since, it is open again and nothing is taken or given.
 	/// </summary>
 	public void completeQuest()
 	{
 		if (quest.myType == StoryQuestType.SPENDITEM)
+		{
+			foreach (StoryItem r in quest.request)
+				if (PlayerItems.itemCount(r.name) < r.count)
+					quest.isComplete = 0;
+			if (quest.isComplete == 0)
+			{
+				GUID.instance.facedQList.init();
+				return;
+			}
 			foreach (StoryItem r in quest.request)
 				PlayerItems.RemoveItem(r.name, r.count, null, "story");
+		}
 		foreach (ItemPrice p in quest.reward)
 			PlayerItems.AddItem(p.typeName, p.count, null, false, false);
 		quest.isComplete = -1;

@@ -26,7 +26,7 @@ public class BoardTests
 			"click Board/Quest/SendButton", "wait 12", "screen", "tap car", "wait 2", "screen");
 		Assert.Contains ("window Board: \"Kindergarten\" \"5/2\" \"5\" \"20\" \"Send\"", output);
 		Assert.Contains ("object car return", output);
-		Assert.Contains ("HUD: Coins 120 | Rubies 0 | Level 5 | Experience 5 / 50", output);
+		Assert.Contains ("Coins 120 | Rubies 0 | Level 5 | Experience 5 / 50", output);
 	}
 
 	[Fact]

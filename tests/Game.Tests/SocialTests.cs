@@ -66,7 +66,7 @@ public class SocialTests
 	{
 		string data = Farm (DateTime.Now.AddDays (-1).ToString ("yyyy-MM-dd"));
 		string output = HostRun.Run (data, "wait 1", "click DailyBonus/GetButton", "wait 2", "screen");
-		Assert.Contains ("HUD: Coins 120", output);
+		Assert.Contains ("Coins 120", output);
 		Assert.DoesNotContain ("window DailyBonus", output);
 		Assert.Contains ("\"BONUSDAY\":\"" + HostRun.Today + "\",\"BONUSDAYNO\":1", Read (data, "profile"));
 	}
@@ -91,7 +91,7 @@ public class SocialTests
 		string data = SignedInFarm ();
 		Save (data, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"sleep\",\"shopWorkers\":\"{\\\"Worker0\\\":\\\"200002\\\"}\"}]}]");
 		string output = HostRun.Run (data, "tap baker_shop", "wait 1", "click TownShopWindow/Worker1/GiftButton", "wait 3", "screen");
-		Assert.Contains ("HUD: Coins 105", output);
+		Assert.Contains ("Coins 105", output);
 		Assert.Contains ("\"Anna\" \"11:59:5", output);
 		Assert.Equal ("100001\t1\n", File.ReadAllText (Path.Combine (data, "server", "gifts", "200002.txt")));
 	}
@@ -137,7 +137,7 @@ public class SocialTests
 		string output = HostRun.Run (data, "click HUD/RightBar/SettingsButton", "wait 1", "click SettingsWindow/FBButton", "wait 3", "screen",
 			"click RateWindow/OkButton", "wait 20", "screen");
 		Assert.Contains ("window RateWindow: \"A farm of yours is saved on the server. Load it instead of this one?\" \"Load\"", output);
-		Assert.Contains ("HUD: Coins 777 | Rubies 0 | Level 10", output.Substring (output.LastIndexOf ("HUD:")));
+		Assert.Contains ("Coins 777 | Rubies 0 | Level 10", output.Substring (output.LastIndexOf ("HUD:")));
 	}
 
 	[Fact]

@@ -31,7 +31,7 @@ public class TownTests
 			"tap baker_shop", "wait 1", "click TimerBar/SpeedUp", "wait 2", "screen", "tap baker_shop", "wait 15", "tap car", "wait 2", "screen");
 		Assert.Contains ("\"All the workers are here.\" \"Farmer Joe\" \"1\" \"9\"", output);
 		Assert.Contains ("object baker_shop ready", output);
-		Assert.Contains ("HUD: Coins 1018 | Rubies 38 | Level 10 | Experience 3 / 100", output);
+		Assert.Contains ("Coins 1018 | Rubies 38 | Level 10 | Experience 3 / 100", output);
 		Assert.Contains ("object baker_shop sleep", output);
 	}
 

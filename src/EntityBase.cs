@@ -253,6 +253,132 @@ public abstract class EntityBase : MonoBehaviour, iClickable
 	}
 
 	/// <summary>
+	/// The start of lounch: false when it already ran and forcibly is not set; else it marks the
+	/// entity lounched and gives it the default state when it has none.
+	/// </summary>
+	protected bool lounchDefault(bool forcibly)
+	{
+		if (lounched && !forcibly)
+			return false;
+		lounched = true;
+		if (currentState == null || currentState.name == string.Empty)
+		{
+			currentState = GetStateByName(defaultState);
+			currentSituation = null;
+		}
+		return true;
+	}
+
+	protected void stopState()
+	{
+		lounched = false;
+		currentState = null;
+		currentSituation = null;
+	}
+
+	protected void attachToEntities()
+	{
+		if (myTrans.parent == null)
+			myTrans.parent = PlayerEntities.instance.gameObject.transform;
+	}
+
+	/// <summary>
+	/// The saved ID, place, territory and turn.
+	/// </summary>
+	protected void loadPlace(JSONObject data)
+	{
+		if (data.HasField("ID"))
+			ID = data.GetField("ID").str;
+		AttachToParent();
+		if (data.HasField("positionX"))
+			myTrans.position = new Vector3(data.GetField("positionX").n, myTrans.position.y, data.GetField("positionZ").n);
+		if (data.HasField("X"))
+			myTrans.position = new Vector3(data.GetField("X").n, myTrans.position.y, data.GetField("Z").n);
+		if (data.HasField("territoryNumber"))
+			territory_id = (int)data.GetField("territoryNumber").n;
+		else if (data.HasField("terrID"))
+			territory_id = (int)data.GetField("terrID").n;
+		// Turned about by the player (the rotate button while moving it).
+		if (data.HasField("revert"))
+			revert = data.GetField("revert").b;
+	}
+
+	/// <summary>
+	/// stop, then the place (loadPlace), the state and the timer.
+	/// </summary>
+	protected void loadSaved(JSONObject data)
+	{
+		stop();
+		loadPlace(data);
+		if (data.HasField("state"))
+		{
+			currentState = GetStateByName(data.GetField("state").str);
+			currentSituation = null;
+		}
+		if (data.HasField("timer") && data.GetField("timer").str != string.Empty)
+			currentTimer = long.Parse(data.GetField("timer").str);
+	}
+
+	/// <summary>
+	/// The place, ID, territory and turn as loadPlace reads them; null for the shop preview, which
+	/// is not an entity of the farm yet.
+	/// </summary>
+	protected JSONObject serializePlace()
+	{
+		if (shopItem != null && shopItem.name == name)
+			return null;
+		JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
+		data.AddField("X", myTrans.position.x);
+		data.AddField("Z", myTrans.position.z);
+		data.AddField("asset", gameObject.name);
+		data.AddField("ID", ID);
+		if (territory_id > 0)
+			data.AddField("terrID", territory_id);
+		if (revert)
+			data.AddField("revert", true);
+		return data;
+	}
+
+	/// <summary>
+	/// serializePlace with the state and the timer, as loadSaved reads them.
+	/// </summary>
+	protected JSONObject serializeSaved()
+	{
+		JSONObject data = serializePlace();
+		if (data == null)
+			return null;
+		if (currentState != null && !string.IsNullOrEmpty(currentState.name))
+			data.AddField("state", currentState.name);
+		// 0 is written as "-5": a short remaining time on load, not a finished timer.
+		data.AddField("timer", currentTimer == 0 ? "-5" : currentTimer.ToString());
+		return data;
+	}
+
+	/// <summary>
+	/// Pays the price of the job pName (state st): a last seed asks first, a missing item opens the
+	/// purchase; false then, and nothing is taken.
+	/// </summary>
+	protected bool payJob(EntityStateType st, string pName)
+	{
+		if (st.requiredItems != null)
+		{
+			List<string> last = PlayerEntities.checkSeeds(st.requiredItems);
+			if (last != null)
+			{
+				GUID.instance.lastSeed(last, this, pName);
+				return false;
+			}
+		}
+		ItemPrice[] missing = takePrice(pName);
+		if (missing != null)
+		{
+			GUID.instance.notEnought(missing, this, pName);
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>
 	/// Bookkeeping once a purchase stands on its place: standsPlaced, an ID, and the tutorial's step.
 	/// </summary>
 	protected void afterPlaced()

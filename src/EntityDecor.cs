@@ -31,15 +31,12 @@ public class EntityDecor : EntityBase
 
 	public override void stop()
 	{
-		lounched = false;
-		currentState = null;
-		currentSituation = null;
+		stopState();
 	}
 
 	public override void AttachToParent()
 	{
-		if (myTrans.parent == null)
-			myTrans.parent = PlayerEntities.instance.gameObject.transform;
+		attachToEntities();
 	}
 
 	/// <summary>
@@ -56,36 +53,13 @@ public class EntityDecor : EntityBase
 		currentState = GetStateByName(variant);
 		if (currentState != null)
 			gameObject.name = currentState.name;
-		if (data.HasField("ID"))
-			ID = data.GetField("ID").str;
-		AttachToParent();
-		if (data.HasField("positionX"))
-			myTrans.position = new Vector3(data.GetField("positionX").n, myTrans.position.y, data.GetField("positionZ").n);
-		if (data.HasField("X"))
-			myTrans.position = new Vector3(data.GetField("X").n, myTrans.position.y, data.GetField("Z").n);
-		if (data.HasField("territoryNumber"))
-			territory_id = (int)data.GetField("territoryNumber").n;
-		else if (data.HasField("terrID"))
-			territory_id = (int)data.GetField("terrID").n;
-		// Turned about by the player (the rotate button while moving it).
-		if (data.HasField("revert"))
-			revert = data.GetField("revert").b;
+		loadPlace(data);
 	}
 
 	public override JSONObject Serialize()
 	{
-		if (shopItem != null && shopItem.name == name)
-			return null;
-		JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
-		data.AddField("X", myTrans.position.x);
-		data.AddField("Z", myTrans.position.z);
-		data.AddField("asset", gameObject.name);
-		data.AddField("ID", ID);
-		if (territory_id > 0)
-			data.AddField("terrID", territory_id);
-		if (revert)
-			data.AddField("revert", true);
-		if (currentState != null)
+		JSONObject data = serializePlace();
+		if (data != null && currentState != null)
 			data.AddField("state", currentState.name);
 		return data;
 	}

@@ -38,14 +38,8 @@ public class EntityFactory : EntityBase
 
 	public override void lounch(bool forcibly = false)
 	{
-		if (lounched && !forcibly)
+		if (!lounchDefault(forcibly))
 			return;
-		lounched = true;
-		if (currentState == null || currentState.name == string.Empty)
-		{
-			currentState = GetStateByName(defaultState);
-			currentSituation = null;
-		}
 		// A loaded remaining duration becomes an end time again; a timer that ran out while the
 		// game was off ends now.
 		if (currentTimer < -2)
@@ -57,41 +51,17 @@ public class EntityFactory : EntityBase
 
 	public override void stop()
 	{
-		lounched = false;
-		currentState = null;
-		currentSituation = null;
+		stopState();
 	}
 
 	public override void AttachToParent()
 	{
-		if (myTrans.parent == null)
-			myTrans.parent = PlayerEntities.instance.gameObject.transform;
+		attachToEntities();
 	}
 
 	public override void LoadParameters(JSONObject data)
 	{
-		stop();
-		if (data.HasField("ID"))
-			ID = data.GetField("ID").str;
-		AttachToParent();
-		if (data.HasField("positionX"))
-			myTrans.position = new Vector3(data.GetField("positionX").n, myTrans.position.y, data.GetField("positionZ").n);
-		if (data.HasField("X"))
-			myTrans.position = new Vector3(data.GetField("X").n, myTrans.position.y, data.GetField("Z").n);
-		if (data.HasField("territoryNumber"))
-			territory_id = (int)data.GetField("territoryNumber").n;
-		else if (data.HasField("terrID"))
-			territory_id = (int)data.GetField("terrID").n;
-		// Turned about by the player (the rotate button while moving it).
-		if (data.HasField("revert"))
-			revert = data.GetField("revert").b;
-		if (data.HasField("state"))
-		{
-			currentState = GetStateByName(data.GetField("state").str);
-			currentSituation = null;
-		}
-		if (data.HasField("timer") && data.GetField("timer").str != string.Empty)
-			currentTimer = long.Parse(data.GetField("timer").str);
+		loadSaved(data);
 		jobStack.Clear();
 		if (data.HasField("jobs"))
 			jobStack.AddRange(splitNames(data.GetField("jobs").str));
@@ -115,20 +85,9 @@ public class EntityFactory : EntityBase
 
 	public override JSONObject Serialize()
 	{
-		if (shopItem != null && shopItem.name == name)
+		JSONObject data = serializeSaved();
+		if (data == null)
 			return null;
-		JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
-		data.AddField("X", myTrans.position.x);
-		data.AddField("Z", myTrans.position.z);
-		data.AddField("asset", gameObject.name);
-		data.AddField("ID", ID);
-		if (territory_id > 0)
-			data.AddField("terrID", territory_id);
-		if (revert)
-			data.AddField("revert", true);
-		if (currentState != null && !string.IsNullOrEmpty(currentState.name))
-			data.AddField("state", currentState.name);
-		data.AddField("timer", currentTimer == 0 ? "-5" : currentTimer.ToString());
 		data.AddField("jobs", string.Join(",", jobStack.ToArray()));
 		data.AddField("table", string.Join(",", table.ToArray()));
 		data.AddField("slots", stackSlotAvail);
@@ -199,21 +158,8 @@ public class EntityFactory : EntityBase
 		bool idle = currentState.plaintState == PlaintState.EMPTY;
 		if (!idle && jobStack.Count >= stackSlotAvail)
 			return false;
-		if (st.requiredItems != null)
-		{
-			List<string> last = PlayerEntities.checkSeeds(st.requiredItems);
-			if (last != null)
-			{
-				GUID.instance.lastSeed(last, this, pName);
-				return false;
-			}
-		}
-		ItemPrice[] missing = takePrice(pName);
-		if (missing != null)
-		{
-			GUID.instance.notEnought(missing, this, pName);
+		if (!payJob(st, pName))
 			return false;
-		}
 		if (idle)
 			ChangeState(pName);
 		else

@@ -36,16 +36,8 @@ public class EntityGardenBed : EntityBase
 
 	public override void lounch(bool forcibly = false)
 	{
-		if (lounched && !forcibly)
+		if (!lounchDefault(forcibly))
 			return;
-		lounched = true;
-
-		if (currentState == null || currentState.name == string.Empty)
-		{
-			currentState = GetStateByName(defaultState);
-			currentSituation = null;
-		}
-
 		// A loaded remaining duration (-3 and below) becomes an end time again; -2 to 0 count as
 		// finished.
 		if (currentTimer < -2)
@@ -57,62 +49,22 @@ public class EntityGardenBed : EntityBase
 
 	public override void stop()
 	{
-		lounched = false;
-		currentState = null;
-		currentSituation = null;
+		stopState();
 	}
 
 	public override void AttachToParent()
 	{
-		if (myTrans.parent == null)
-			myTrans.parent = PlayerEntities.instance.gameObject.transform;
+		attachToEntities();
 	}
 
 	public override void LoadParameters(JSONObject data)
 	{
-		stop();
-		if (data.HasField("ID"))
-			ID = data.GetField("ID").str;
-		AttachToParent();
-		if (data.HasField("positionX"))
-			myTrans.position = new Vector3(data.GetField("positionX").n, myTrans.position.y, data.GetField("positionZ").n);
-		if (data.HasField("X"))
-			myTrans.position = new Vector3(data.GetField("X").n, myTrans.position.y, data.GetField("Z").n);
-		if (data.HasField("territoryNumber"))
-			territory_id = (int)data.GetField("territoryNumber").n;
-		else if (data.HasField("terrID"))
-			territory_id = (int)data.GetField("terrID").n;
-		// Turned about by the player (the rotate button while moving it).
-		if (data.HasField("revert"))
-			revert = data.GetField("revert").b;
-		if (data.HasField("state"))
-		{
-			currentState = GetStateByName(data.GetField("state").str);
-			currentSituation = null;
-		}
-		if (data.HasField("timer") && data.GetField("timer").str != string.Empty)
-			currentTimer = long.Parse(data.GetField("timer").str);
+		loadSaved(data);
 	}
 
 	public override JSONObject Serialize()
 	{
-		// The shop preview is not a bed of the farm yet.
-		if (shopItem != null && shopItem.name == name)
-			return null;
-		JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
-		data.AddField("X", myTrans.position.x);
-		data.AddField("Z", myTrans.position.z);
-		data.AddField("asset", gameObject.name);
-		data.AddField("ID", ID);
-		if (territory_id > 0)
-			data.AddField("terrID", territory_id);
-		if (revert)
-			data.AddField("revert", true);
-		if (currentState != null && !string.IsNullOrEmpty(currentState.name))
-			data.AddField("state", currentState.name);
-		// 0 is written as "-5": a short remaining time on load, not a finished timer.
-		data.AddField("timer", currentTimer == 0 ? "-5" : currentTimer.ToString());
-		return data;
+		return serializeSaved();
 	}
 
 	void Update()
@@ -181,21 +133,8 @@ public class EntityGardenBed : EntityBase
 		EntityStateType st = GetStateByName(pName);
 		if (st == null)
 			return false;
-		if (st.requiredItems != null)
-		{
-			List<string> last = PlayerEntities.checkSeeds(st.requiredItems);
-			if (last != null)
-			{
-				GUID.instance.lastSeed(last, this, pName);
-				return false;
-			}
-		}
-		ItemPrice[] missing = takePrice(pName);
-		if (missing != null)
-		{
-			GUID.instance.notEnought(missing, this, pName);
+		if (!payJob(st, pName))
 			return false;
-		}
 		ChangeState(pName);
 		return true;
 	}

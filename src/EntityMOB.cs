@@ -44,26 +44,18 @@ public class EntityMOB : EntityBase
 
 	public override void lounch(bool forcibly = false)
 	{
-		if (lounched && !forcibly)
+		if (!lounchDefault(forcibly))
 			return;
-		lounched = true;
 		if (bage != null)
 			bage.switchIconsOff();
 		if (path)
 			path.first = true;
-		if (currentState == null || currentState.name == string.Empty)
-		{
-			currentState = GetStateByName(defaultState);
-			currentSituation = null;
-		}
 		OnStateUpdate(AnimationSituation.NONE);
 	}
 
 	public override void stop()
 	{
-		lounched = false;
-		currentState = null;
-		currentSituation = null;
+		stopState();
 	}
 
 	public override void AttachToParent()

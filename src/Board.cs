@@ -25,21 +25,16 @@ public class Board : MonoBehaviour
 		get { return gameObject.activeSelf; }
 		set
 		{
-			ShowHideTweener sht = GetComponent<ShowHideTweener>();
 			if (value)
 			{
 				Control.Disable();
 				gameObject.SetActive(true);
 				refresh();
-				if (sht)
-					sht.Show();
-				else
+				if (!ShowHide.show(gameObject))
 					OnShow();
 			}
-			else if (sht)
-				sht.Hide();
 			else
-				OnHide();
+				ShowHide.hide(gameObject, OnHide);
 		}
 	}
 

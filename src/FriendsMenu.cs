@@ -13,18 +13,14 @@ public class FriendsMenu : MonoBehaviour
 		get { return gameObject.activeSelf; }
 		set
 		{
-			ShowHideTweener sht = GetComponent<ShowHideTweener>();
 			if (value)
 			{
 				gameObject.SetActive(true);
 				friendsContainer.init();
-				if (sht)
-					sht.Show();
+				ShowHide.show(gameObject);
 			}
-			else if (sht)
-				sht.Hide();
 			else
-				OnHide();
+				ShowHide.hide(gameObject, OnHide);
 		}
 	}
 

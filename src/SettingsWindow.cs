@@ -22,19 +22,15 @@ public class SettingsWindow : MonoBehaviour
 		get { return gameObject.activeSelf; }
 		set
 		{
-			ShowHideTweener sht = GetComponent<ShowHideTweener>();
 			if (value)
 			{
 				Control.Disable();
 				gameObject.SetActive(true);
 				refresh();
-				if (sht)
-					sht.Show();
+				ShowHide.show(gameObject);
 			}
-			else if (sht)
-				sht.Hide();
 			else
-				OnHide();
+				ShowHide.hide(gameObject, OnHide);
 		}
 	}
 

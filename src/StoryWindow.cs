@@ -62,18 +62,14 @@ public class StoryWindow : MonoBehaviour
 		get { return gameObject.activeSelf; }
 		set
 		{
-			ShowHideTweener sht = GetComponent<ShowHideTweener>();
 			if (value)
 			{
 				Control.Disable();
 				gameObject.SetActive(true);
-				if (sht)
-					sht.Show();
+				ShowHide.show(gameObject);
 			}
-			else if (sht)
-				sht.Hide();
 			else
-				OnHide();
+				ShowHide.hide(gameObject, OnHide);
 		}
 	}
 

@@ -31,17 +31,13 @@ public class TraningWindow : MonoBehaviour
 		get { return gameObject.activeSelf; }
 		set
 		{
-			ShowHideTweener sht = GetComponent<ShowHideTweener>();
 			if (value)
 			{
 				gameObject.SetActive(true);
-				if (sht)
-					sht.Show();
+				ShowHide.show(gameObject);
 			}
-			else if (sht)
-				sht.Hide();
 			else
-				OnHide();
+				ShowHide.hide(gameObject, OnHide);
 		}
 	}
 

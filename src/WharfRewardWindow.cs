@@ -19,20 +19,16 @@ public class WharfRewardWindow : MonoBehaviour
 		get { return gameObject.activeSelf; }
 		set
 		{
-			ShowHideTweener sht = GetComponent<ShowHideTweener>();
 			if (value)
 			{
 				// Each showing gives one reward.
 				canGet = true;
 				Control.Disable();
 				gameObject.SetActive(true);
-				if (sht)
-					sht.Show();
+				ShowHide.show(gameObject);
 			}
-			else if (sht)
-				sht.Hide();
 			else
-				OnHide();
+				ShowHide.hide(gameObject, OnHide);
 		}
 	}
 

@@ -84,8 +84,7 @@ public static partial class GameScene
 
 	static Board BoardObject(Transform parent, Vector3 centre)
 	{
-		Board board = Make<Board>("Board", parent);
-		board.transform.localPosition = centre;
+		Board board = Window<Board>("Board", parent, centre);
 		Sprite("Background", board.transform, "board_back");
 
 		// A sticker: its page lifts when chosen.
@@ -128,8 +127,7 @@ public static partial class GameScene
 
 	static DailyBonus DailyBonusObject(Transform parent, Vector3 centre, ItemPrice[] rewards)
 	{
-		DailyBonus w = Make<DailyBonus>("DailyBonus", parent);
-		w.transform.localPosition = centre;
+		DailyBonus w = Window<DailyBonus>("DailyBonus", parent, centre);
 		w.rewards = rewards;
 		w.title = Label("Title", w.transform, "");
 		w.topText = Label("TopText", w.transform, "");
@@ -159,10 +157,9 @@ public static partial class GameScene
 
 	static RateWindow RateWindowObject(Transform parent, Vector3 centre)
 	{
-		RateWindow w = Make<RateWindow>("RateWindow", parent);
-		w.transform.localPosition = centre;
+		RateWindow w = Window<RateWindow>("RateWindow", parent, centre);
 		w.text = Label("Text", w.transform, "");
-		w.LabelYes = GuiButton<RateWindowOK>("OkButton", w.transform, new Vector3(-150f, -200f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.LabelYes = GuiButtonLabel<RateWindowOK>("OkButton", w.transform, new Vector3(-150f, -200f, 0f));
 		GameObject no = GuiButton("CancelButton", w.transform, new Vector3(200f, 80f, 1f));
 		no.transform.localPosition = new Vector3(150f, -200f, 0f);
 		RateWindowClose close = Add<RateWindowClose>(no);
@@ -174,8 +171,7 @@ public static partial class GameScene
 
 	static PresentWindow PresentWindowObject(Transform parent, Vector3 centre)
 	{
-		PresentWindow w = Make<PresentWindow>("Presents", parent);
-		w.transform.localPosition = centre;
+		PresentWindow w = Window<PresentWindow>("Presents", parent, centre);
 		w.label = Label("Title", w.transform, "");
 
 		// A present: the sender's face and name, and its take button.
@@ -202,8 +198,7 @@ public static partial class GameScene
 
 	static QuitWindow QuitWindowObject(Transform parent, Vector3 centre)
 	{
-		QuitWindow w = Make<QuitWindow>("QuitWindow", parent);
-		w.transform.localPosition = centre;
+		QuitWindow w = Window<QuitWindow>("QuitWindow", parent, centre);
 		BoardLabel("Text", w.transform, new Vector3(0f, 250f, 0f), "QUIT_TEXT");
 		w.buttons = new Mimenia.SDK.BannerRouter.BannerButton[2];
 		for (int i = 0; i < w.buttons.Length; i++)
@@ -225,8 +220,7 @@ public static partial class GameScene
 
 	static SettingsWindow SettingsWindowObject(Transform parent, Vector3 centre)
 	{
-		SettingsWindow w = Make<SettingsWindow>("SettingsWindow", parent);
-		w.transform.localPosition = centre;
+		SettingsWindow w = Window<SettingsWindow>("SettingsWindow", parent, centre);
 		BoardLabel("Title", w.transform, new Vector3(0f, 250f, 0f), "SETTINGS");
 		w.soundButton = BoardButton("SoundButton", w.transform, new Vector3(-150f, 50f, 0f), "SOUND");
 		w.soundOff = BoardLabel("SoundOff", w.transform, new Vector3(-150f, -50f, 0f), "SOUND_OFF");

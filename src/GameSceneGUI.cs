@@ -173,6 +173,12 @@ public static partial class GameScene
 		return handler;
 	}
 
+	// The label of a new GuiButton<T> with an empty text.
+	static UILabel GuiButtonLabel<T>(string name, Transform parent, Vector3 position) where T : Component
+	{
+		return GuiButton<T>(name, parent, position, "").transform.Find("Label").GetComponent<UILabel>();
+	}
+
 	static QuestListItem QuestListItemTemplate()
 	{
 		QuestListItem item = Add<QuestListItem>(GuiButton("QuestItem", Templates, new Vector3(200f, 200f, 1f)));
@@ -347,8 +353,7 @@ public static partial class GameScene
 
 	static NAWindow NAWindowObject(Transform parent, Vector3 centre)
 	{
-		NAWindow w = Make<NAWindow>("NAWindow", parent);
-		w.transform.localPosition = centre;
+		NAWindow w = Window<NAWindow>("NAWindow", parent, centre);
 		w.label = Label("Title", w.transform, "");
 		w.comment = Label("Text", w.transform, "");
 		w.NAItems = NAItems(w.transform);
@@ -362,15 +367,14 @@ public static partial class GameScene
 
 	static LastSeed LastSeedObject(Transform parent, Vector3 centre)
 	{
-		LastSeed w = Make<LastSeed>("LastSeedWindow", parent);
-		w.transform.localPosition = centre;
+		LastSeed w = Window<LastSeed>("LastSeedWindow", parent, centre);
 		w.label = Label("Title", w.transform, "");
 		w.text = Label("Text", w.transform, "");
 		w.seeds = NAItems(w.transform);
 		LSClose ok = GuiButton<LSClose>("OkButton", w.transform, new Vector3(-150f, -200f, 0f), "");
 		ok.OkCancel = true;
 		w.okBut = ok.transform.Find("Label").GetComponent<UILabel>();
-		w.cancelBut = GuiButton<LSClose>("CancelButton", w.transform, new Vector3(150f, -200f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.cancelBut = GuiButtonLabel<LSClose>("CancelButton", w.transform, new Vector3(150f, -200f, 0f));
 		return w;
 	}
 
@@ -385,8 +389,7 @@ public static partial class GameScene
 
 	static LUWindow LevelUpWindowObject(Transform parent, Vector3 centre)
 	{
-		LUWindow w = Make<LUWindow>("LevelUpWindow", parent);
-		w.transform.localPosition = centre;
+		LUWindow w = Window<LUWindow>("LevelUpWindow", parent, centre);
 		w.congrats = Label("Congrats", w.transform, "");
 		w.levelName = Label("Level", w.transform, "");
 		w.reward = Label("Reward", w.transform, "");
@@ -410,15 +413,14 @@ public static partial class GameScene
 		w.share = Label("Label", w.checker.transform, "");
 		w.loginButton = Make("Login", w.transform);
 		w.connect = Label("Label", w.loginButton.transform, "");
-		w.close = GuiButton<LUPCloseButton>("CloseButton", w.transform, new Vector3(0f, -300f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.close = GuiButtonLabel<LUPCloseButton>("CloseButton", w.transform, new Vector3(0f, -300f, 0f));
 		return w;
 	}
 
 	// What a visitor (a mob or a tourist) asks for; its tweener sends OnShow, which the tutorial waits for.
 	static QuestWindow QuestWindowObject(Transform parent, Vector3 centre)
 	{
-		QuestWindow w = Make<QuestWindow>("QuestWindow", parent);
-		w.transform.localPosition = centre;
+		QuestWindow w = Window<QuestWindow>("QuestWindow", parent, centre);
 		w.face = Sprite("Face", w.transform, "");
 		w.dialogName = Label("Name", w.transform, "");
 		w.dialogText = Label("Text", w.transform, "");
@@ -433,9 +435,9 @@ public static partial class GameScene
 		w.fillMaxWitdh = 400f;
 		w.timeName = Label("Title", timer.transform, "");
 		w.timeLabel = Label("Time", timer.transform, "");
-		w.butSell = GuiButton<confirmButtonMob>("SellButton", w.transform, new Vector3(-200f, -200f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
-		w.butWait = GuiButton<closeButtonMob>("WaitButton", w.transform, new Vector3(0f, -200f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
-		w.butRej = GuiButton<cancelButtonMob>("RejectButton", w.transform, new Vector3(200f, -200f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.butSell = GuiButtonLabel<confirmButtonMob>("SellButton", w.transform, new Vector3(-200f, -200f, 0f));
+		w.butWait = GuiButtonLabel<closeButtonMob>("WaitButton", w.transform, new Vector3(0f, -200f, 0f));
+		w.butRej = GuiButtonLabel<cancelButtonMob>("RejectButton", w.transform, new Vector3(200f, -200f, 0f));
 		Add<QuestWindowTween>(w.gameObject);
 		return w;
 	}
@@ -443,15 +445,14 @@ public static partial class GameScene
 	// The territory purchase window, which is also the game's message box.
 	static TerrainBuyWindow TerrainBuyWindowObject(Transform parent, Vector3 centre)
 	{
-		TerrainBuyWindow w = Make<TerrainBuyWindow>("MessageBox", parent);
-		w.transform.localPosition = centre;
+		TerrainBuyWindow w = Window<TerrainBuyWindow>("MessageBox", parent, centre);
 		w.label = Label("Title", w.transform, "");
 		w.text = Label("Text", w.transform, "");
 		w.icon = Make("CoinIcon", w.transform);
 		Sprite("Icon", w.icon.transform, "coin");
 		w.icon.SetActive(true);
 		w.price = Label("Price", w.transform, "");
-		w.buttonLabel = GuiButton<CTOkBTN>("OkButton", w.transform, new Vector3(0f, -200f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.buttonLabel = GuiButtonLabel<CTOkBTN>("OkButton", w.transform, new Vector3(0f, -200f, 0f));
 		GuiButton<CTCloseBTN>("CloseButton", w.transform, new Vector3(300f, 200f, 0f), "X");
 		return w;
 	}

@@ -104,8 +104,7 @@ public static partial class GameScene
 	// The storage: the goods of one category at a time, how full it is, the upgrade and close buttons.
 	static Store StoreObject(Transform parent, Vector3 centre)
 	{
-		Store store = Make<Store>("Store", parent);
-		store.transform.localPosition = centre;
+		Store store = Window<Store>("Store", parent, centre);
 		store.storeLabel = Label("Title", store.transform, "");
 		store.storeProgress = StoreProgress(store.transform);
 		for (int i = 0; i < storePages.Length; i++)
@@ -132,7 +131,7 @@ public static partial class GameScene
 		item.SetActive(true);
 		store.itemPrefab = item;
 
-		store.upLabel = GuiButton<UpgradeButton>("UpgradeButton", store.transform, new Vector3(0f, -250f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		store.upLabel = GuiButtonLabel<UpgradeButton>("UpgradeButton", store.transform, new Vector3(0f, -250f, 0f));
 		GuiButton<CloseButton>("CloseButton", store.transform, new Vector3(450f, 250f, 0f), "X");
 		Add<StoreTween>(store.gameObject);
 		return store;
@@ -141,8 +140,7 @@ public static partial class GameScene
 	// The storage upgrade: the materials it needs (each bought for rubies when short), the new capacity.
 	static StoreInc StoreIncObject(Transform parent, Vector3 centre)
 	{
-		StoreInc w = Make<StoreInc>("StoreUpgrade", parent);
-		w.transform.localPosition = centre;
+		StoreInc w = Window<StoreInc>("StoreUpgrade", parent, centre);
 		w.upToLabel = Label("Title", w.transform, "");
 		w.capacityLabel = Label("Capacity", w.transform, "");
 		w.comment = Label("Text", w.transform, "");
@@ -192,8 +190,7 @@ public static partial class GameScene
 	// The bank: a coin and a ruby tab, six goods of the open tab.
 	static BankWindow BankObject(Transform parent, Vector3 centre)
 	{
-		BankWindow bank = Make<BankWindow>("Bank", parent);
-		bank.transform.localPosition = centre;
+		BankWindow bank = Window<BankWindow>("Bank", parent, centre);
 		bank.title = Label("Title", bank.transform, "");
 
 		GameObject tabs = Make("Tabs", bank.transform);
@@ -230,8 +227,7 @@ public static partial class GameScene
 	// time left, a close button.
 	static SpecWindow SpecWindowObject(Transform parent, Vector3 centre)
 	{
-		SpecWindow w = Make<SpecWindow>("SpecWindow1", parent);
-		w.transform.localPosition = centre;
+		SpecWindow w = Window<SpecWindow>("SpecWindow1", parent, centre);
 		w.title = Label("Title", w.transform, "");
 		w.limiTime = Label("LimitedTime", w.transform, "");
 		w.fillBg = Make<UISlicedSprite>("TimeBack", w.transform);

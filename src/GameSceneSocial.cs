@@ -22,8 +22,7 @@ public static partial class GameScene
 		lu.checker.transform.localPosition = new Vector3(0f, -200f, 0f);
 		Collider(lu.checker.gameObject, new Vector3(300f, 80f, 1f));
 
-		FBQuestWindow w = Make<FBQuestWindow>("FBQuestWindow", g);
-		w.transform.localPosition = centre;
+		FBQuestWindow w = Window<FBQuestWindow>("FBQuestWindow", g, centre);
 		w.title = Label("Title", w.transform, "");
 		w.buttons = new FBQuestItem[3];
 		for (int i = 0; i < w.buttons.Length; i++)

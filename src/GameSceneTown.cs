@@ -75,8 +75,7 @@ public static partial class GameScene
 
 	static TownShop TownShopObject(Transform parent, Vector3 centre)
 	{
-		TownShop w = Make<TownShop>("TownShopWindow", parent);
-		w.transform.localPosition = centre;
+		TownShop w = Window<TownShop>("TownShopWindow", parent, centre);
 		w.shopName = Label("Title", w.transform, "");
 		w.workerComment = Label("Workers", w.transform, "");
 
@@ -138,7 +137,7 @@ public static partial class GameScene
 		w.time = Label("Time", w.transform, "");
 		w.coin = Label("Coins", w.transform, "");
 		w.exp = Label("Experience", w.transform, "");
-		w.butText = GuiButton<StartRecButton>("StartButton", w.transform, new Vector3(0f, -300f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.butText = GuiButtonLabel<StartRecButton>("StartButton", w.transform, new Vector3(0f, -300f, 0f));
 		GuiButton<shopWindowClose>("CloseButton", w.transform, new Vector3(700f, 350f, 0f), "X");
 		Add<StoreTween>(w.gameObject);
 		return w;
@@ -146,8 +145,7 @@ public static partial class GameScene
 
 	static RepairWindow RepairWindowObject(Transform parent, Vector3 centre)
 	{
-		RepairWindow w = Make<RepairWindow>("RepairWindow", parent);
-		w.transform.localPosition = centre;
+		RepairWindow w = Window<RepairWindow>("RepairWindow", parent, centre);
 		w.Label = Label("Title", w.transform, "");
 		w.info = Label("Info", w.transform, "");
 		GameObject frame = Make("IconFrame", w.transform);
@@ -171,7 +169,7 @@ public static partial class GameScene
 		w.coinLabel = Label("Price", w.transform, "");
 		w.timeText = Label("TimeTitle", w.transform, "");
 		w.timeLabel = Label("Time", w.transform, "");
-		w.butLabel = GuiButton<RWButtonOk>("OkButton", w.transform, new Vector3(0f, -250f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.butLabel = GuiButtonLabel<RWButtonOk>("OkButton", w.transform, new Vector3(0f, -250f, 0f));
 		GuiButton<RWCloseButton>("CloseButton", w.transform, new Vector3(400f, 250f, 0f), "X");
 		Add<StoreTween>(w.gameObject);
 		return w;

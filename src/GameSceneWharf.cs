@@ -137,8 +137,7 @@ public static partial class GameScene
 
 	static WharfWindow WharfWindowObject(Transform parent, Vector3 centre)
 	{
-		WharfWindow w = Make<WharfWindow>("WharfWindow", parent);
-		w.transform.localPosition = centre;
+		WharfWindow w = Window<WharfWindow>("WharfWindow", parent, centre);
 		Label("Title", w.transform, Language.GetValue("SHIP_NAME"));
 		w.timeLabel = Label("Time", w.transform, "");
 		w.progress = Make<UIFilledSprite>("Progress", w.transform);
@@ -155,8 +154,7 @@ public static partial class GameScene
 
 	static WharfRewardWindow WharfRewardWindowObject(Transform parent, Vector3 centre)
 	{
-		WharfRewardWindow w = Make<WharfRewardWindow>("WharfRewardWindow", parent);
-		w.transform.localPosition = centre;
+		WharfRewardWindow w = Window<WharfRewardWindow>("WharfRewardWindow", parent, centre);
 		Label("Title", w.transform, Language.GetValue("SHIP_NAME"));
 		Label("Text", w.transform, Language.GetValue("WHARF_REWARD"));
 		w.claimButton = GuiButton<ButtonClick>("ClaimButton", w.transform, new Vector3(0f, -200f, 0f), Language.GetValue("WHARF_CLAIM"));
@@ -187,8 +185,7 @@ public static partial class GameScene
 	// leave it.
 	static ChestWindow ChestWindowObject(Transform parent, Vector3 centre)
 	{
-		ChestWindow w = Make<ChestWindow>("ChestWindow", parent);
-		w.transform.localPosition = centre;
+		ChestWindow w = Window<ChestWindow>("ChestWindow", parent, centre);
 		w.title = Label("Title", w.transform, "");
 		w.titleHave = Label("Have", w.transform, "");
 		w.titleCan = Label("Can", w.transform, "");
@@ -219,7 +216,7 @@ public static partial class GameScene
 			go.SetActive(true);
 			w.buttons[i] = b;
 		}
-		w.closeLabel = GuiButton<ChestWindowCloser>("TakeButton", w.transform, new Vector3(0f, -220f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.closeLabel = GuiButtonLabel<ChestWindowCloser>("TakeButton", w.transform, new Vector3(0f, -220f, 0f));
 		w.closeLabel.transform.parent.GetComponent<ChestWindowCloser>().catchIt = true;
 		GuiButton<ChestWindowCloser>("CloseButton", w.transform, new Vector3(350f, 200f, 0f), "X");
 		return w;
@@ -254,8 +251,7 @@ public static partial class GameScene
 	// prizes and the close button.
 	static CasinoWindow CasinoWindowObject(Transform parent, Vector3 centre)
 	{
-		CasinoWindow w = Make<CasinoWindow>("CasinoWindow", parent);
-		w.transform.localPosition = centre;
+		CasinoWindow w = Window<CasinoWindow>("CasinoWindow", parent, centre);
 		Add<AudioSource>(w.gameObject);
 		w.buttonSound = new AudioClip();
 		w.winSound = new AudioClip();
@@ -328,7 +324,7 @@ public static partial class GameScene
 		spin.costLabel = Label("Price", spin.transform, "");
 		spin.coinIcon = Sprite("CoinIcon", spin.transform, "coin");
 		w.spinButton = spin;
-		w.playTableBtn = GuiButton<SwitchCasinoPlayTable>("PlayTableButton", w.transform, new Vector3(-350f, -350f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.playTableBtn = GuiButtonLabel<SwitchCasinoPlayTable>("PlayTableButton", w.transform, new Vector3(-350f, -350f, 0f));
 		GuiButton<CloseCasinoWindow>("CloseButton", w.transform, new Vector3(450f, 300f, 0f), "X");
 
 		// The table of prizes; it hides itself when the window first wakes.
@@ -342,11 +338,10 @@ public static partial class GameScene
 
 	static MessageWindow MessageWindowObject(Transform parent, Vector3 centre)
 	{
-		MessageWindow w = Make<MessageWindow>("MessageWindow", parent);
-		w.transform.localPosition = centre;
+		MessageWindow w = Window<MessageWindow>("MessageWindow", parent, centre);
 		w.nameLabel = Label("Title", w.transform, "");
 		w.message = Label("Text", w.transform, "");
-		w.buttonName = GuiButton<CloseMessageWindow>("OkButton", w.transform, new Vector3(0f, -200f, 0f), "").transform.Find("Label").GetComponent<UILabel>();
+		w.buttonName = GuiButtonLabel<CloseMessageWindow>("OkButton", w.transform, new Vector3(0f, -200f, 0f));
 		return w;
 	}
 }

@@ -31,13 +31,8 @@ public static partial class GameScene
 		BoxCollider box = Collider(go, new Vector3(TheMap.cellW, TheMap.cellH, TheMap.cellW));
 		// Over the tree it stands on, so a touch finds it before the tree.
 		box.center = new Vector3(0f, box.size.y * 1.5f, 0f);
-		GameObject textured = Make("texturedObject", go.transform);
-		StaticMovieClipBehaviour clip = Add<StaticMovieClipBehaviour>(textured);
-		clip.swf = name;
-		clip.symbolName = name;
-		clicker.player = Add<StatePlayerStatic>(textured);
-		clicker.texturedObject = textured;
-		textured.SetActive(true);
+		clicker.player = Textured(go);
+		clicker.texturedObject = clicker.player.gameObject;
 		go.SetActive(true);
 		return clicker;
 	}

@@ -27,13 +27,8 @@ public static partial class GameScene
 		Vector3 size = (Vector3)Value(typeof(Vector3), data.GetProperty("size"));
 		BoxCollider box = Collider(go, new Vector3(size.x * TheMap.cellW, size.z * TheMap.cellH, size.y * TheMap.cellW));
 		box.center = new Vector3(0f, box.size.y / 2f, 0f);
-		GameObject textured = Make("texturedObject", go.transform);
-		StaticMovieClipBehaviour clip = Add<StaticMovieClipBehaviour>(textured);
-		clip.swf = go.name;
-		clip.symbolName = go.name;
-		mob.player = Add<StatePlayerStatic>(textured);
-		mob.texturedObject = textured;
-		textured.SetActive(true);
+		mob.player = Textured(go);
+		mob.texturedObject = mob.player.gameObject;
 
 		Pather path = Add<Pather>(go);
 		List<PathPoint> points = new List<PathPoint>();

@@ -178,8 +178,7 @@ public static partial class GameScene
 	// The friends in a row along the bottom of the screen.
 	static FriendsMenu FriendsMenuObject(Transform parent, Vector3 position)
 	{
-		FriendsMenu menu = Make<FriendsMenu>("FriendsMenu", parent);
-		menu.transform.localPosition = position;
+		FriendsMenu menu = Window<FriendsMenu>("FriendsMenu", parent, position);
 		FriendsContainer row = Make<FriendsContainer>("Friends", menu.transform);
 		row.transform.localPosition = new Vector3(-300f, 0f, 0f);
 		FriendItem item = Add<FriendItem>(GuiButton("Friend", Templates, new Vector3(180f, 180f, 1f)));

@@ -171,12 +171,7 @@ public static partial class GameScene
 		Add<MapObject>(go).Gaborites = new Vector3(2f, 2f, 1f);
 		BoxCollider box = Collider(go, new Vector3(2f * TheMap.cellW, TheMap.cellH, 2f * TheMap.cellW));
 		box.center = new Vector3(0f, box.size.y / 2f, 0f);
-		GameObject textured = Make("texturedObject", go.transform);
-		StaticMovieClipBehaviour clip = Add<StaticMovieClipBehaviour>(textured);
-		clip.swf = "chest";
-		clip.symbolName = "chest";
-		Add<StatePlayerStatic>(textured);
-		textured.SetActive(true);
+		Textured(go);
 		go.SetActive(true);
 		return chest;
 	}

@@ -191,12 +191,13 @@ public class Control : MonoBehaviour
 			movement = byte.MaxValue;
 			fWaitForMove = -1f;
 		}
-		// With control disabled, a release is still passed to hidden objects or the training
-		// target check, but no panning or long press happens.
+		// With control disabled, a release off the GUI is still passed to hidden objects or the
+		// training target check, but no panning or long press happens.
 		if(!enableControl)
 		{
+			bool onGUI = GUIClick;
 			GUIClick = false;
-			if(Input.GetMouseButtonUp(0))
+			if(Input.GetMouseButtonUp(0) && !onGUI)
 			{
 				if(HiddenObjectProcessor.hit())
 				{

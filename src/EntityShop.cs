@@ -535,7 +535,7 @@ public class EntityShop : EntityBase
     {
         if (currentQuest == null) return;
 
-        // The car takes the quest only while idle (CREATED). Otherwise the shop window closes and
+        // The car takes the quest only while idle. Otherwise the shop window closes and
         // the camera follows the car.
         if (GUID.instance.Car.carState == carStateEnum.IDLE)
         {

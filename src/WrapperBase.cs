@@ -151,10 +151,7 @@ public class WrapperBase : MonoBehaviour
 	public void doPost(string pKind, string pMessage, string pPicture, string pLink, string pLinkName, string pCaption, string pDescription)
 	{
 		if (connectionValid())
-		{
-			Debug.Log("post " + pKind);
 			SocialSignIn.post(pMessage, pPicture, pLink, pLinkName, pCaption, pDescription);
-		}
 	}
 
 	/// <summary>

@@ -51,9 +51,9 @@ public class HoButtonScript : MonoBehaviour {
 				// Paying for a hint moves the camera to the object; the hit is counted once the
 				// camera arrives.
 				if (PlayerItems.itemCount(price.typeName) >= price.count) {
+					PlayerItems.RemoveItem(price.typeName, price.count, ho.gameObject, "hidden");
 					HiddenObjectProcessor.hintCount++;
 					HiddenObjectProcessor.instance.reInit();
-					PlayerItems.RemoveItem(price.typeName, price.count, ho.gameObject, "hidden");
 					IsoCameraMove.cameraAtPosition += CameraAtPos;
 					IsoCameraMove.SetTarget(ho.gameObject, false, true);
 				} else GUID.instance.ShowBank(price.typeName, false, "Hidden Object");

@@ -273,7 +273,8 @@ public class Traning
 	/// <summary>
 	/// Sets up the farm for the first step. The first two beds get wheat and the rest corn, and
 	/// every animal becomes a chicken. TimerEnd finishes each timer, so everything is ready to
-	/// collect.
+	/// collect. What is ready already (a farm resumed at this step) is left as it is: leaving a
+	/// ready state pays out its drops.
 	/// </summary>
 	private static void FarmOnStart()
 	{
@@ -281,6 +282,10 @@ public class Traning
 		// The wheat/corn split follows the order GetEntities returns.
 		for (int i = 0; i < entities.Count; i++)
 		{
+			if (entities[i].ActionState() == PlaintState.READY)
+			{
+				continue;
+			}
 			if (i < 2)
 			{
 				entities[i].ChangeState("wheat");
@@ -297,6 +302,10 @@ public class Traning
 			while (enumerator2.MoveNext())
 			{
 				EntityAnimal entityAnimal = enumerator2.Current;
+				if (entityAnimal.ActionState() == PlaintState.READY)
+				{
+					continue;
+				}
 				entityAnimal.ChangeState("chicken");
 				entityAnimal.TimerEnd();
 			}

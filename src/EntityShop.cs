@@ -550,6 +550,20 @@ public class EntityShop : EntityBase
         }
     }
 
+    /// <summary>
+    /// The quest of a shop whose money the car was fetching when the game closed (the shop asleep
+    /// with its quest on the way), or null.
+    /// </summary>
+    public static QuestType moneyOnWay()
+    {
+        foreach (EntityShop shop in Sections.instance.GetComponentsInChildren<EntityShop>())
+        {
+            if (shop.currentState != null && shop.currentState.name == "sleep" && shop.currentQuest != null && shop.currentQuest.onWay)
+                return shop.currentQuest;
+        }
+        return null;
+    }
+
     public void OnSuccess(ItemPrice[] requiredItems)
     {
         // Removes the items without checking counts, then advances through UpdateState with the

@@ -290,6 +290,9 @@ public class EntityCar:EntityBase
 	public	void initAwakeQuest()
 	{
 		myQuest	=	Quests.getAwakeQuest();
+		// A shop's money the car was fetching when the game closed comes back with it too.
+		if (myQuest == null && (myQuest = EntityShop.moneyOnWay()) != null)
+			dest	=	carDestEnum.SHOP_MONEY;
 		if (myQuest != null)
 		{
 			carCome();

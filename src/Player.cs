@@ -96,9 +96,8 @@ public class Player : MonoBehaviour
 		else
 			instance.experience = 0;
 			
-		// The key is written only while needLike is true, so its absence means it was already
-		// handled.
-		needLike = !obj.HasField("needLike");
+		// The key is written while needLike is true; a profile never saved (no version) asks too.
+		needLike = obj.HasField("needLike") || !obj.HasField("version");
 		
 		if (obj.HasField("version"))
 		{

@@ -172,7 +172,7 @@ public class Profile : MonoBehaviour
 
 	/// <summary>
 	/// The text of every key to save: pNow rebuilds the cached ones. On a friend's farm the farm keys
-	/// are left out.
+	/// are left out and the hidden-object round is the own one as cached (the friend's farm has none).
 	/// </summary>
 	static Dictionary<string, string> collect(bool pNow)
 	{
@@ -193,7 +193,7 @@ public class Profile : MonoBehaviour
 		data["cq"] = ClickerQuest.Serialize(pNow);
 		data["profile"] = Player.Serialize();
 		data["story"] = StoryList.Serialize();
-		data["ho"] = HiddenObjectProcessor.serialize(pNow);
+		data["ho"] = HiddenObjectProcessor.serialize(pNow && MyFarm);
 		data["flowers"] = FlowersProcessor.serialized;
 		data["gift"] = Gifts.Serialize(pNow);
 		data["lang"] = Language.curLang;

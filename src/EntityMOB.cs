@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// A visiting character of the farm ("teacher" and the others under Scene), driven by its states
 /// like a wharf tourist: from "start" it walks its Pather route in (MOVING), waits in "wait" with a
-/// request (EMPTY, requiredItems), pays through the drops of the state after it and walks back
-/// (MOVINGBACK). Back at the end it returns to "start" and hides; Mobs decides who comes next.
+/// request (EMPTY, requiredItems), pays through the drops of "wait" itself once served and walks
+/// back (MOVINGBACK). Back at the end it returns to "start" and hides; Mobs decides who comes next.
 /// </summary>
 public class EntityMOB : EntityBase
 {

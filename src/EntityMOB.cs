@@ -77,6 +77,10 @@ public class EntityMOB : EntityBase
 		{
 			currentState = GetStateByName(data.GetField("state").str);
 			currentSituation = null;
+			// A farm loaded while the mob is out (a visit, the way home): a walk saved half done
+			// goes on from here, else the mob stands in it for good.
+			if (lounched)
+				OnStateUpdate(AnimationSituation.NONE);
 		}
 	}
 

@@ -440,7 +440,8 @@ public class TownShop : MonoBehaviour
     {
         for (int i = 0; i < this.SocialItems.Length; i++)
         {
-            this.SocialItems[i].setFull(null);
+            if (this.SocialItems[i].gameObject.activeSelf && !this.SocialItems[i].empty)
+                this.SocialItems[i].setFull(null);
         }
     }
 }

@@ -57,9 +57,13 @@ public class WrapperBase : MonoBehaviour
 			JsonObject data = Json.decode(value) as JsonObject;
 			if (data != null && data.ContainsKey("id"))
 				myAcc = new Friend(data);
-			// The network keeps the saved account's session: it is taken up again.
+			// The network keeps the saved account's session: it is taken up again, as that account.
 			if (myAcc != null && !SocialSignIn.isLoggedIn)
+			{
+				SocialSignIn.accountId = myAcc.FBid;
+				SocialSignIn.accountName = myAcc.Name;
 				SocialSignIn.login();
+			}
 		}
 	}
 

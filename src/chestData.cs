@@ -80,8 +80,22 @@ public class chestData
             chestsOpened = string.Empty;
         for (int i = 0; i < dropItems.Length; i++) {
             if (data.ContainsKey("itm" + i.ToString()))
-                dropItems[i] = new ItemPrice(data["itm" + i.ToString()].ToString(), 1);
+                dropItems[i] = savedDrop(data["itm" + i.ToString()].ToString());
         }
+    }
+
+    /// <summary>
+    /// Only the name of a slot is saved; its count is the one the slot was drawn with (2 for a crop,
+    /// 50 for the rubies, 1 for the rest).
+    /// </summary>
+    ItemPrice savedDrop(string pName) {
+        if (pName == superiorDrop.typeName)
+            return superiorDrop;
+        foreach (ItemPrice item in dropItemsBad) {
+            if (item.typeName == pName)
+                return item;
+        }
+        return new ItemPrice(pName, 1);
     }
 
     public JsonObject serialize() {

@@ -88,8 +88,8 @@ public class WharfTests
 			"\"repos\":\"9999999999\",\"x\":3,\"y\":0.25,\"itm0\":\"wheat\",\"itm1\":\"corn\",\"itm2\":\"plank\",\"itm3\":\"stone\",\"itm4\":\"metal\",\"itm5\":\"ruby\"}}");
 		string output = HostRun.Run (data, "wait 1", "tap chest", "click ChestWindow/Chest1", "screen", "click ChestWindow/TakeButton", "wait 2");
 		Assert.Contains ("Rubies 27", output);
-		Assert.Contains ("{\"type\":\"wheat\",\"count\":21}", Items (data));
-		Assert.Contains ("{\"type\":\"corn\",\"count\":21}", Items (data));
+		Assert.Contains ("{\"type\":\"wheat\",\"count\":22}", Items (data));
+		Assert.Contains ("{\"type\":\"corn\",\"count\":22}", Items (data));
 	}
 
 	[Fact]

@@ -91,6 +91,9 @@ public class Control : MonoBehaviour
 	{
 
 		if( !Game.Show ) {
+			// A release while a farm loads ends that touch too, so a GUI press (the friend tapped to
+			// visit) does not swallow the first tap on the farm loaded.
+			if(Input.GetMouseButtonUp(0)) GUIClick = false;
 			return;
 		}
 

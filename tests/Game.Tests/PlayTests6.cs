@@ -48,6 +48,22 @@ public class PlayTests6
 	[Fact]
 	public void AVisitWhileTheTeacherWalksInLeavesHimWaitingAtHome ()
 	{
+		string output = HostRun.Run (AnnaVisitable (), "click HUD/FriendsPanel/FriendsButton", "wait 1", "click FriendsMenu/Friends/200002", "wait 3",
+			"click HUD/ShopPanel/ShopButton", "wait 40", "screen");
+		Assert.Contains ("object teacher wait", output.Substring (output.LastIndexOf ("HUD:")));
+	}
+
+	[Fact]
+	public void TheFirstTapAfterComingHomeFromAVisitIsTaken ()
+	{
+		string output = HostRun.Run (AnnaVisitable (), "click HUD/FriendsPanel/FriendsButton", "wait 1", "click FriendsMenu/Friends/200002", "wait 3",
+			"click HUD/ShopPanel/ShopButton", "wait 3", "tap garden_bed", "wait 1", "screen");
+		Assert.Contains ("window SeedMenu", output);
+	}
+
+	// The player's farm with Anna's saved on the game server: a field of corn, a waiting teacher, a repaired shop.
+	static string AnnaVisitable ()
+	{
 		string data = Farm ("100001", "Player", "200002", "Anna");
 		string anna = Path.Combine (data, "server", "profiles", "200002");
 		Save (anna, "entities", "[{\"X\":0.5,\"Z\":2.5,\"asset\":\"garden_bed\",\"ID\":\"bed0\",\"state\":\"corn\",\"timer\":\"-1\"}]");
@@ -56,8 +72,6 @@ public class PlayTests6
 		Save (anna, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"ready\"}]}]");
 		Save (anna, "terrains", "[{\"terrainNumber\":0,\"terrainEnabled\":true}]");
 		Save (anna, "store", "{\"X\":4,\"Z\":1,\"asset\":\"storage\",\"ID\":\"\",\"level\":0,\"capacity\":70}");
-		string output = HostRun.Run (data, "click HUD/FriendsPanel/FriendsButton", "wait 1", "click FriendsMenu/Friends/200002", "wait 3",
-			"click HUD/ShopPanel/ShopButton", "wait 40", "screen");
-		Assert.Contains ("object teacher wait", output.Substring (output.LastIndexOf ("HUD:")));
+		return data;
 	}
 }

@@ -44,7 +44,9 @@ public class Shop : MonoBehaviour
 				GUID.instance.SwitchVideoButton(false);
 				tp.onFinished = delegate(UITweener tween)
 				{
-					Control.Enable();
+					// A menu opened by a tap on the farm while the shop slid out keeps the control on.
+					if (!Control.instance.anyWindowOpened(true))
+						Control.Enable();
 					
 					gameObject.SetActive(false);
 				};

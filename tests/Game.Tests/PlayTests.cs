@@ -27,4 +27,15 @@ public class PlayTests
 		Assert.Contains ("| Price 3 |", s[1]);
 		Assert.Contains ("Rubies 7 |", s[2]);
 	}
+
+	[Fact]
+	public void ASaveAtTheLastFeedingStepReplaysTheLevel3LevelUpBeforeTheBuilding ()
+	{
+		string data = HostRun.NewDataFolder ();
+		// Saved at FEED_3 ("Well fed!"), still level 2: the food processor of the building steps opens at level 3.
+		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":15,\"tutstep\":29,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
+		File.WriteAllText (Path.Combine (data, "user_items.txt"), "[{\"type\":\"coin\",\"count\":101},{\"type\":\"ruby\",\"count\":11}]");
+		string output = HostRun.Run (data, "click TraningWindow/OkButton", "wait 3", "screen");
+		Assert.Contains ("window LevelUpWindow: \"Congratulations!\" \"Level 3\"", output);
+	}
 }

@@ -174,16 +174,7 @@ public class Traning
 		}
 		else if ((int)tranStateNums < 37)
 		{
-			// A save at FEED_3 comes before the level 2 level-up: it is replayed while the player
-			// is still level 2, since the food processor of BUILD opens at level 3.
-			if (Player.instance.level == 2)
-			{
-				Traning.loadState = TranStateNums.LEVELUP_2;
-			}
-			else
-			{
-				Traning.loadState = TranStateNums.BUILD_1;
-			}
+			Traning.loadState = TranStateNums.BUILD_1;
 		}
 		else if ((int)tranStateNums < 40)
 		{

@@ -29,13 +29,15 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void ASaveAtTheLastFeedingStepReplaysTheLevel3LevelUpBeforeTheBuilding ()
+	public void ASaveAtTheLastFeedingStepGoesOnToBuildTheFoodProcessorAtLevel2 ()
 	{
 		string data = HostRun.NewDataFolder ();
-		// Saved at FEED_3 ("Well fed!"), still level 2: the food processor of the building steps opens at level 3.
+		// Saved at FEED_3 ("Well fed!"), still level 2: the building steps come next.
 		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":15,\"tutstep\":29,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
 		File.WriteAllText (Path.Combine (data, "user_items.txt"), "[{\"type\":\"coin\",\"count\":101},{\"type\":\"ruby\",\"count\":11}]");
-		string output = HostRun.Run (data, "click TraningWindow/OkButton", "wait 3", "screen");
-		Assert.Contains ("window LevelUpWindow: \"Congratulations!\" \"Level 3\"", output);
+		string output = HostRun.Run (data, "click TraningWindow/OkButton", "wait 2", "click HUD/ShopPanel/ShopButton", "wait 1",
+			"click Shop/Tabs/CRAFT", "wait 1", "drag Shop/ItemsPanel/food_processor 500 120", "wait 2", "click NAWindow/BuyButton", "wait 3", "screen");
+		Assert.Contains ("window TraningWindow: \"It is being built.\"", output);
+		Assert.Contains ("object food_processor build", output);
 	}
 }

@@ -63,7 +63,12 @@ public class LastSeed : MonoBehaviour
 		else
 		{
 			if (myEntityState.WhoAmI == EntityTypes.MOB)
-				myEntityState.gameObject.GetComponent<EntityMOB>().execQuest();
+			{
+				if (myEntityState.gameObject.GetComponent<EntityMOB>() != null)
+					myEntityState.gameObject.GetComponent<EntityMOB>().execQuest();
+				else
+					myEntityState.gameObject.GetComponent<EntityTourist>().execQuest();
+			}
 			else
 				myEntityState.setJob(newState);
 		}

@@ -70,6 +70,20 @@ public class WharfTests
 	}
 
 	[Fact]
+	public void ConfirmingTheLastSeedsServesTheTouristAskingForThem ()
+	{
+		string data = Farm ("[{\"type\":\"wheat\",\"count\":4}]");
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds ();
+		File.WriteAllText (Path.Combine (data, "user_sections.txt"), "[{\"sectionNumber\":1,\"entities\":[{\"asset\":\"wharf\",\"ID\":\"\"," +
+			"\"nextArrive\":\"" + (now - 100) + "\",\"nextEscape\":\"" + (now + 21500) + "\",\"t0\":\"True\",\"t1\":{\"name\":\"wheat\",\"count\":4}}]}]");
+		string output = HostRun.Run (data, "wait 5", "tap tourist_2", "click QuestWindow/SellButton", "wait 1", "screen",
+			"click LastSeedWindow/OkButton", "wait 1");
+		Assert.Contains ("window LastSeedWindow", output);
+		Assert.DoesNotContain ("Exception", output);
+		Assert.Equal ("[{\"type\":\"coin\",\"count\":10}]", Items (data));
+	}
+
+	[Fact]
 	public void TheFirstSpinIsFreeTheNextCosts200AndAFirstGameWins500Each ()
 	{
 		string output = HostRun.Run (Farm ("[{\"type\":\"coin\",\"count\":1000}]"), "tap casino", "screen",

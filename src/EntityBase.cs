@@ -92,8 +92,20 @@ public abstract class EntityBase : MonoBehaviour, iClickable
 	public abstract void NextState();
 	public abstract PlaintState ActionState();
 	public abstract void ChangeViewState(AnimationSituation pSituation);
-	public abstract void Show();
-	public abstract void Hide();
+	/// <summary>
+	/// Shows or hides the picture (texturedObject); subclasses with more to show override them.
+	/// </summary>
+	public virtual void Show()
+	{
+		if (texturedObject && !texturedObject.activeSelf)
+			texturedObject.SetActive(true);
+	}
+
+	public virtual void Hide()
+	{
+		if (texturedObject && texturedObject.activeSelf)
+			texturedObject.SetActive(false);
+	}
 	public abstract bool setJob(string pName);
 	public abstract bool IsReadyForDrop(DropType dropType = DropType.FIELD);
 	public abstract void harvest();

@@ -106,18 +106,6 @@ public class EntityDecor : EntityBase
 			Hide();
 	}
 
-	public override void Show()
-	{
-		if (texturedObject && !texturedObject.activeSelf)
-			texturedObject.SetActive(true);
-	}
-
-	public override void Hide()
-	{
-		if (texturedObject && texturedObject.activeSelf)
-			texturedObject.SetActive(false);
-	}
-
 	public override bool setJob(string pName)
 	{
 		return false;

@@ -293,18 +293,6 @@ public class EntityFactory : EntityBase
 			Control.instance.updateState(gameObject);
 	}
 
-	public override void Show()
-	{
-		if (texturedObject && !texturedObject.activeSelf)
-			texturedObject.SetActive(true);
-	}
-
-	public override void Hide()
-	{
-		if (texturedObject && texturedObject.activeSelf)
-			texturedObject.SetActive(false);
-	}
-
 	void OnAnimationComplete()
 	{
 		if (currentState == null || currentSituation == null)

@@ -251,18 +251,6 @@ public class EntityGardenBed : EntityBase
 		Traning.changeState(EnableAction.ENTITY_HARVEST);
 	}
 
-	public override void Show()
-	{
-		if (texturedObject && !texturedObject.activeSelf)
-			texturedObject.SetActive(true);
-	}
-
-	public override void Hide()
-	{
-		if (texturedObject && texturedObject.activeSelf)
-			texturedObject.SetActive(false);
-	}
-
 	void OnAnimationComplete()
 	{
 		if (currentState == null || currentSituation == null)

@@ -272,18 +272,6 @@ public class EntityMOB : EntityBase
 		return 0;
 	}
 
-	public override void Show()
-	{
-		if (texturedObject && !texturedObject.activeSelf)
-			texturedObject.SetActive(true);
-	}
-
-	public override void Hide()
-	{
-		if (texturedObject && texturedObject.activeSelf)
-			texturedObject.SetActive(false);
-	}
-
 	void OnAnimationComplete()
 	{
 		if (currentState == null || currentSituation == null)

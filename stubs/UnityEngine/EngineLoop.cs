@@ -122,13 +122,19 @@ namespace UnityEngine
 					Messages.Send(mb, "OnApplicationPause", paused, true);
 		}
 
-		// OnApplicationQuit to every script of an active object; PlayerPrefs are saved.
+		// OnApplicationQuit to every script of an active object, then the scene is unloaded (OnDisable to
+		// every enabled script, then every object destroyed: OnDestroy); PlayerPrefs are saved last.
 		public static void Quit()
 		{
 			s_Quitted = true;
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_Awoken && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
 					Messages.Call(mb, "OnApplicationQuit");
+			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+				mb.Disable();
+			foreach (GameObject go in s_Objects.ToArray())
+				if (!go.m_Destroyed && go.transform.parent == null)
+					go.DestroyNow();
 			PlayerPrefs.Save();
 		}
 	}

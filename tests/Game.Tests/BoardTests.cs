@@ -50,6 +50,17 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void SoundAndMusicSwitchedOffStayOffAfterARestartTillSwitchedOn ()
+	{
+		string data = Farm (0, HostRun.Today);
+		HostRun.Run (data, "click HUD/RightBar/SettingsButton", "wait 1", "click SettingsWindow/SoundButton", "click SettingsWindow/MusicButton");
+		string output = HostRun.Run (data, "click HUD/RightBar/SettingsButton", "wait 1", "screen", "click SettingsWindow/SoundButton");
+		output += HostRun.Run (data, "click HUD/RightBar/SettingsButton", "wait 1", "screen");
+		Assert.Contains ("window SettingsWindow: \"Settings\" \"Sound\" \"Sound is off\" \"Music\" \"Music is off\" \"Close\"", output);
+		Assert.Contains ("window SettingsWindow: \"Settings\" \"Sound\" \"Music\" \"Music is off\" \"Close\"", output);
+	}
+
+	[Fact]
 	public void WithoutTheGoodsTheSendButtonOffersToBuyThemAndTheCarStays ()
 	{
 		string output = HostRun.Run (Farm (1, HostRun.Today), "tap DeskBuilding", "wait 2", "click Board/Quest/SendButton", "wait 2", "screen");

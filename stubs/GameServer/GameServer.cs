@@ -13,7 +13,7 @@
 //   GET  users/                            every known player as [{"id", "name"}, ...]
 //   POST users/  id, name                  registers or renames a player
 //   POST content/...                       banner router events (logged); answers banners.txt of the folder
-//   GET  content/.../NAME                  the file NAME of the folder content/
+//   GET  content/.../NAME                  the file NAME of the folder content/, as its bytes
 //   POST getb.php, statistic/              the body is appended to statistics.log
 using System;
 using System.Collections.Generic;
@@ -125,7 +125,7 @@ public static class GameServer
 		bool post = request.HttpMethod == "POST";
 		string[] path = request.Url.AbsolutePath.Trim('/').Split('/');
 
-		string answer;
+		object answer;
 		lock (sync)
 			answer = route(post, path, query, form, body);
 
@@ -135,17 +135,17 @@ public static class GameServer
 			response.StatusCode = 404;
 			answer = string.Empty;
 		}
-		byte[] bytes = Encoding.UTF8.GetBytes(answer);
-		response.ContentType = "text/plain; charset=utf-8";
+		byte[] bytes = answer as byte[] ?? Encoding.UTF8.GetBytes((string)answer);
+		response.ContentType = answer is byte[] ? "application/octet-stream" : "text/plain; charset=utf-8";
 		response.ContentLength64 = bytes.Length;
 		response.OutputStream.Write(bytes, 0, bytes.Length);
 		response.Close();
 	}
 
 	/// <summary>
-	/// The answer to a request, null for "not found".
+	/// The answer to a request (a text, or a file's bytes), null for "not found".
 	/// </summary>
-	static string route(bool post, string[] path, NameValueCollection query, NameValueCollection form, string body)
+	static object route(bool post, string[] path, NameValueCollection query, NameValueCollection form, string body)
 	{
 		switch (path[0])
 		{
@@ -170,7 +170,7 @@ public static class GameServer
 					return read("banners.txt") ?? string.Empty;
 				}
 				string name = path[path.Length - 1];
-				return safe(name) ? read(Path.Combine("content", name)) : null;
+				return safe(name) && File.Exists(Path.Combine(Folder, "content", name)) ? File.ReadAllBytes(Path.Combine(Folder, "content", name)) : null;
 			case "getb.php":
 			case "statistic":
 				if (!post)

@@ -117,7 +117,11 @@ public class WrapperBase : MonoBehaviour
 				yield return StartCoroutine(NetworkProfile.instance.loadProfileURI(myAcc.FBid, false));
 				if (NetworkProfile.profURI != string.Empty)
 				{
-					GUID.instance.showLoadNetProfileWindow(loadNetProfile, saveProfile);
+					// The account is held back until the player has chosen, so that no save before that
+					// sends this farm over the one on the server (or keeps the account for the next start).
+					Friend acc = myAcc;
+					myAcc = null;
+					GUID.instance.showLoadNetProfileWindow(delegate { myAcc = acc; loadNetProfile(); }, delegate { myAcc = acc; saveProfile(); });
 					yield break;
 				}
 			}

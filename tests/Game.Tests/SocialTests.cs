@@ -122,10 +122,10 @@ public class SocialTests
 		Assert.Contains ("[social] post: I have reached level 6 on my farm!", output);
 	}
 
-	[Fact]
-	public void AFirstLoginOffersTheFarmSavedOnTheServer ()
+	// A new device's farm (level 5, 100 coins) whose game server keeps the account's farm sent from
+	// another device: 777 coins at level 10.
+	static string NewDeviceOfAServerFarm ()
 	{
-		// The farm sent from another device: 777 coins at level 10.
 		string other = Farm (HostRun.Today);
 		Save (other, "items", "[{\"type\":\"coin\",\"count\":777}]");
 		Save (other, "profile", "{\"experience\":450,\"level\":10,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
@@ -133,11 +133,29 @@ public class SocialTests
 		string data = Farm (HostRun.Today);
 		foreach (string file in Directory.GetFiles (Path.Combine (other, "server", "profiles", "100001")))
 			Save (Path.Combine (data, "server", "profiles", "100001"), Path.GetFileNameWithoutExtension (file).Substring (5), File.ReadAllText (file));
+		return data;
+	}
 
+	[Fact]
+	public void AFirstLoginOffersTheFarmSavedOnTheServer ()
+	{
+		string data = NewDeviceOfAServerFarm ();
 		string output = HostRun.Run (data, "click HUD/RightBar/SettingsButton", "wait 1", "click SettingsWindow/FBButton", "wait 3", "screen",
 			"click RateWindow/OkButton", "wait 20", "screen");
 		Assert.Contains ("window RateWindow: \"A farm of yours is saved on the server. Load it instead of this one?\" \"Load\"", output);
 		Assert.Contains ("Coins 777 | Rubies 0 | Level 10", output.Substring (output.LastIndexOf ("HUD:")));
+	}
+
+	[Fact]
+	public void NothingIsSentOverTheServersFarmBeforeThePlayerHasChosen ()
+	{
+		// A pause and a quit while the offer is open, then a pause in the next run.
+		string data = NewDeviceOfAServerFarm ();
+		string output = HostRun.Run (data, "click HUD/RightBar/SettingsButton", "wait 1", "click SettingsWindow/FBButton", "wait 3", "screen",
+			"pause", "resume", "wait 1");
+		HostRun.Run (data, "pause", "resume", "wait 1");
+		Assert.Contains ("window RateWindow: \"A farm of yours is saved on the server. Load it instead of this one?\"", output);
+		Assert.Contains ("\"count\":777", Read (Path.Combine (data, "server", "profiles", "100001"), "items"));
 	}
 
 	[Fact]

@@ -1,0 +1,39 @@
+using System.IO;
+using Xunit;
+
+public class FarmObjectsTests
+{
+	// A farm past the tutorial (level 5) with these items, and no hidden-object round on the map.
+	static string Farm (string items)
+	{
+		string data = HostRun.NewDataFolder ();
+		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":100,\"level\":5,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
+		File.WriteAllText (Path.Combine (data, "user_items.txt"), items);
+		HostRun.NothingAtRandom (data);
+		return data;
+	}
+
+	[Fact]
+	public void ABoughtAppleTreeGivesThreeApplesThenDiesAndIsCutWithABoughtAxe ()
+	{
+		string data = Farm ("[{\"type\":\"coin\",\"count\":500},{\"type\":\"ruby\",\"count\":10}]");
+		string[] s = HostRun.Run (data, "click ShopButton", "wait 1", "drag Shop/ItemsPanel/apple_tree 640 110", "wait 1",
+			"click ShopButton", "screen", "wait 61", "tap 642 149", "wait 1", "drag SeedMenu/Items/harvest 512 393", "wait 1", "screen",
+			"wait 60", "tap 512 393", "wait 1", "drag SeedMenu/Items/harvest 512 393", "wait 1", "screen",
+			"tap apple_tree", "wait 1", "drag SeedMenu/Items/harvest 518 430", "wait 1", "screen",
+			"click NAWindow/BuyButton", "wait 2", "screen").Split ("HUD: ");
+		// Two apples grow on the tree; both are picked in one stroke, the third grows, and the tree dies.
+		Assert.Contains ("Coins 460 | Rubies 10", s[1]);
+		Assert.Equal (2, s[1].Split ("object apple fruit").Length - 1);
+		Assert.Contains ("Experience 4 / 50", s[2]);
+		Assert.Contains ("object apple fruit", s[2]);
+		Assert.Contains ("Experience 6 / 50", s[3]);
+		Assert.Contains ("object apple_tree dead", s[3]);
+		Assert.DoesNotContain ("object apple ", s[3]);
+		// The dead tree needs an axe.
+		Assert.Contains ("window NAWindow: \"Not enough\" \"You need a tool to clear this. Buy it for rubies?\" \"1\" \"Buy\" \"1\"", s[4]);
+		Assert.Contains ("Rubies 9 | Level 5 | Experience 7 / 50", s[5]);
+		Assert.DoesNotContain ("object apple_tree", s[5]);
+		Assert.Contains ("{\"type\":\"apple\",\"count\":3},{\"type\":\"plank\",\"count\":1}", File.ReadAllText (Path.Combine (data, "user_items.txt")));
+	}
+}

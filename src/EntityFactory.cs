@@ -288,6 +288,9 @@ public class EntityFactory : EntityBase
 			dropState(GetStateByName(job));
 		table.Clear();
 		Sections.changed = true;
+		// A mine waits in its READY state until its yield is picked up.
+		if (currentState != null && currentState.plaintState == PlaintState.READY)
+			NextState();
 		Traning.changeState(EnableAction.ENTITY_DROP_TABLE, gameObject);
 		if (Control.instance != null)
 			Control.instance.updateState(gameObject);

@@ -36,4 +36,23 @@ public class FarmObjectsTests
 		Assert.DoesNotContain ("object apple_tree", s[5]);
 		Assert.Contains ("{\"type\":\"apple\",\"count\":3},{\"type\":\"plank\",\"count\":1}", File.ReadAllText (Path.Combine (data, "user_items.txt")));
 	}
+
+	[Fact]
+	public void ABoughtMineIsRepairedStartedWithABoughtPickAndYieldsStoneAndMetal ()
+	{
+		string data = Farm ("[{\"type\":\"coin\",\"count\":500},{\"type\":\"ruby\",\"count\":10},{\"type\":\"plank\",\"count\":2}]");
+		string[] s = HostRun.Run (data, "click ShopButton", "wait 1", "click Shop/Tabs/CRAFT", "wait 1", "drag Shop/ItemsPanel/mine 640 110", "wait 1",
+			"click ShopButton", "wait 1", "tap mine", "wait 1", "screen", "click RepairWindow/OkButton", "wait 121", "tap mine", "wait 1", "screen",
+			"click RepairWindow/OkButton", "wait 1", "screen", "click NAWindow/BuyButton", "wait 61", "screen", "tap mine", "wait 1", "screen").Split ("HUD: ");
+		Assert.Contains ("window RepairWindow: \"Mine\" \"Repair it, then dig stone and metal.\" \"Materials needed:\" \"2\" \"Price\" \"50\" \"Time\" \"2:00\" \"Repair\"", s[1]);
+		Assert.Contains ("object mine broken", s[1]);
+		Assert.Contains ("Coins 300 | Rubies 10", s[2]);
+		Assert.Contains ("\"Price\" \"10\" \"Time\" \"1:00\" \"Start mining\"", s[2]);
+		// No pick: the rest is sold for a ruby and the mining starts.
+		Assert.Contains ("window NAWindow: \"Not enough\" \"You need more goods. Buy the missing ones for rubies?\" \"1\" \"Buy\" \"1\"", s[3]);
+		Assert.Contains ("object mine ready", s[4]);
+		Assert.Contains ("Coins 290 | Rubies 9 | Level 5 | Experience 3 / 50", s[5]);
+		Assert.Contains ("object mine idle", s[5]);
+		Assert.Contains ("{\"type\":\"stone\",\"count\":2},{\"type\":\"metal\",\"count\":1}", File.ReadAllText (Path.Combine (data, "user_items.txt")));
+	}
 }

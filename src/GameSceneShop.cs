@@ -6,7 +6,7 @@ using UnityEngine;
 public static partial class GameScene
 {
 	// The shop table's pages, one tab each (Resources/shop.txt).
-	static readonly string[] shopPages = { "FARM", "ANIMAL", "CRAFT" };
+	static readonly string[] shopPages = { "FARM", "ANIMAL", "CRAFT", "DECOR" };
 	// The storage's category tabs.
 	static readonly ItemCategory[] storePages = { ItemCategory.PRODUCT, ItemCategory.SEED, ItemCategory.TOOL };
 

@@ -55,4 +55,19 @@ public class FarmObjectsTests
 		Assert.Contains ("object mine idle", s[5]);
 		Assert.Contains ("{\"type\":\"stone\",\"count\":2},{\"type\":\"metal\",\"count\":1}", File.ReadAllText (Path.Combine (data, "user_items.txt")));
 	}
+
+	[Fact]
+	public void TwoDecorationsOfOneTemplateAreBoughtTheSecondShortOfCoinsAndStayAfterARestart ()
+	{
+		string data = Farm ("[{\"type\":\"coin\",\"count\":100},{\"type\":\"ruby\",\"count\":10}]");
+		string bought = HostRun.Run (data, "click ShopButton", "wait 1", "click Shop/Tabs/DECOR", "wait 1", "screen",
+			"drag Shop/ItemsPanel/fountain 640 110", "wait 1", "drag Shop/ItemsPanel/bench 560 60", "wait 1", "screen",
+			"click NAWindow/BuyButton", "wait 1");
+		Assert.Contains ("\"Bench\" \"A place to rest.\" \"0 / 10\" \"30\" \"Fountain\" \"Makes the farm prettier.\" \"0 / 5\" \"80\"", bought);
+		Assert.Contains ("window NAWindow: \"Not enough\" \"You need more coins. Buy the missing ones for rubies?\" \"10\" \"Buy\" \"2\"", bought);
+		string again = HostRun.Run (data, "screen");
+		Assert.Contains ("Coins 0 | Rubies 8", again);
+		Assert.Contains ("object fountain fountain at 648 155", again);
+		Assert.Contains ("object bench bench at 563 99", again);
+	}
 }

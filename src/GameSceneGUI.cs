@@ -313,9 +313,12 @@ public static partial class GameScene
 		TaskItem slot = TaskItemObject("Slot", Templates);
 		slot.gameObject.SetActive(true);
 		queue.TaskItem = slot;
-		GameObject extend = Make("Extend", queue.transform);
-		extend.SetActive(true);
+		// The next slot for rubies, in the cell after the last slot.
+		RubyButton extend = GuiButton<RubyButton>("Extend", queue.transform, Vector3.zero, null);
+		Sprite("Icon", extend.transform, "expand");
+		extend.priceLabel = Label("Price", extend.transform, "");
 		queue.ExtendButton = extend.transform;
+		menu.extendButton = extend;
 		queue.gameObject.SetActive(true);
 		menu.TaskItems = queue;
 

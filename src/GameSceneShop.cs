@@ -218,6 +218,8 @@ public static partial class GameScene
 		items.gameObject.SetActive(true);
 		bank.Items = items;
 
+		// Rubies for the offers of the offer wall.
+		GuiButton<TapJoyClick>("OfferWallButton", bank.transform, new Vector3(-450f, -250f, 0f), Language.GetValue("OFFER_WALL"));
 		GuiButton<BankCloser>("CloseButton", bank.transform, new Vector3(450f, 250f, 0f), "X");
 		Add<StoreTween>(bank.gameObject);
 		return bank;

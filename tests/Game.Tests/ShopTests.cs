@@ -118,4 +118,29 @@ public class ShopTests
 		string done = HostRun.Run (Farm (items), upgrade);
 		Assert.Contains ("window Store: \"Storage: 0 / 95\"", done);
 	}
+
+	[Fact]
+	public void ABakerySlotIsBoughtForRubiesTheNextOneShortOfRubiesOpensTheBankAndTheSlotIsKept ()
+	{
+		string data = Farm (Coins (100, 15));
+		string output = HostRun.Run (data, "tap bakery", "wait 1", "screen", "click TaskMenu/Queue/Extend", "wait 1", "screen",
+			"click TaskMenu/Queue/Extend", "wait 1", "screen");
+		Assert.Contains ("window TaskMenu: \"Bakery\" \"10\"  buttons: TaskMenu/Queue/Extend", output);
+		Assert.Contains ("window TaskMenu: \"Bakery\" \"20\"", output);
+		Assert.Contains ("window Bank: \"Rubies\"", output);
+		Assert.Equal (2, Count (output, "Rubies 5 |"));
+		Assert.Contains ("\"slots\":3", File.ReadAllText (Path.Combine (data, "user_entities.txt")));
+		Assert.Contains ("\"20\"  buttons: TaskMenu/Current/SpeedUp, TaskMenu/Queue/Extend", HostRun.Run (data, "tap bakery", "wait 1", "screen"));
+	}
+
+	[Fact]
+	public void TheOfferWallInTheBankGrantsNothingWithABalanceOfNothing ()
+	{
+		string output = HostRun.Run (Farm (Coins (100, 10)), "click BuyRubies", "wait 1", "click Bank/OfferWallButton", "wait 1", "screen");
+		Assert.Contains ("\"Free rubies\" \"X\"  buttons:", output);
+		Assert.Contains ("Tapjoy: ShowOffers()", output);
+		Assert.Contains ("Tapjoy: GetTapPoints() -> 0", output);
+		Assert.DoesNotContain ("SpendTapPoints", output);
+		Assert.Contains ("Coins 100 | Rubies 10", output);
+	}
 }

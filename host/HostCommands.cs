@@ -126,6 +126,13 @@ public class HostCommands
 					return;
 				}
 				break;
+			case "scroll":
+				if (w.Length == 2 && Number(w[1], out s))
+				{
+					Scroll(s);
+					return;
+				}
+				break;
 			case "pause":
 			case "resume":
 				if (w.Length == 1)
@@ -303,6 +310,17 @@ public class HostCommands
 		Input.SetKey(key, true);
 		Frame();
 		Input.SetKey(key, false);
+	}
+
+	/// <summary>
+	/// The mouse wheel turned by delta (the "Mouse ScrollWheel" axis, positive away from the user) for one
+	/// frame.
+	/// </summary>
+	static void Scroll(float delta)
+	{
+		Input.SetAxis("Mouse ScrollWheel", delta);
+		Frame();
+		Input.SetAxis("Mouse ScrollWheel", 0f);
 	}
 
 	/// <summary>

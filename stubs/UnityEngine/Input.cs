@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: Input. The host sets the mouse (the first touch), its buttons and the keys
-// held; what went down or up is worked out once a frame by EngineLoop.Frame.
+// Stand-in for the Unity engine: Input. The host sets the mouse (the first touch), its buttons, the keys
+// held and the axes (the mouse wheel); what went down or up is worked out once a frame by EngineLoop.Frame.
 using System;
 using System.Collections.Generic;
 
@@ -13,9 +13,12 @@ namespace UnityEngine
 		static readonly bool[] s_ButtonsDown = new bool[3];
 		static readonly bool[] s_ButtonsUp = new bool[3];
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
 		public static void SetMouse(Vector3 position) { s_Mouse = position; }
 		public static void SetMouseButton(int button, bool down) { s_Buttons[button] = down; }
+
+		public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
 
 		public static void SetKey(KeyCode key, bool down)
 		{
@@ -44,10 +47,11 @@ namespace UnityEngine
 			return new Touch { position = new Vector2(s_Mouse.x, s_Mouse.y) };
 		}
 
-		// A named axis ("Mouse ScrollWheel"): the host moves none, so 0.
+		// A named axis ("Mouse ScrollWheel"): the value the host set, else 0.
 		public static float GetAxis(string axisName)
 		{
-			return 0f;
+			float value;
+			return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
 		}
 
 		internal static void BeginFrame()
@@ -66,6 +70,7 @@ namespace UnityEngine
 			for (int i = 0; i < s_Buttons.Length; i++)
 				s_Buttons[i] = s_LastButtons[i] = s_ButtonsDown[i] = s_ButtonsUp[i] = false;
 			s_Keys.Clear();
+			s_Axes.Clear();
 		}
 	}
 

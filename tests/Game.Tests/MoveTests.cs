@@ -50,6 +50,16 @@ public class MoveTests
 	}
 
 	[Fact]
+	public void TheMouseWheelZoomsTheFarmBetweenItsLimits ()
+	{
+		string output = HostRun.Run (Farm (), "scroll 1", "screen", "scroll 5", "screen", "scroll 1", "screen",
+			"scroll -10", "screen", "scroll -1", "screen");
+		Assert.Contains ("object storage idle at 784 300", output);
+		Assert.Equal (3, output.Split ("object storage idle at 919 258").Length);
+		Assert.Equal (3, output.Split ("object storage idle at 648 342").Length);
+	}
+
+	[Fact]
 	public void AMovedFieldKeepsItsCrop ()
 	{
 		string output = HostRun.Run (Farm ("[{\"type\":\"coin\",\"count\":100},{\"type\":\"wheat\",\"count\":5}]"),

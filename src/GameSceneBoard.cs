@@ -227,6 +227,13 @@ public static partial class GameScene
 		w.musicButton = BoardButton("MusicButton", w.transform, new Vector3(150f, 50f, 0f), "MUSIC");
 		w.musicOff = BoardLabel("MusicOff", w.transform, new Vector3(150f, -50f, 0f), "MUSIC_OFF");
 		GuiButton<SettingsClick>("CloseButton", w.transform, new Vector3(300f, 250f, 0f), Language.GetValue("CLOSE")).OnOff = false;
+
+		// The language list: the names SwitchLanguage knows, "Russian" (its fallback) shown until it starts.
+		UIPopupList languages = GuiButton<UIPopupList>("LanguageList", w.transform, new Vector3(0f, -150f, 0f), "");
+		languages.items.AddRange(new string[] { "English", "Japan", "Korea", "Português", "Russian" });
+		languages.textLabel = languages.transform.Find("Label").GetComponent<UILabel>();
+		languages.selection = "Russian";
+		Add<SwitchLanguage>(languages.gameObject);
 		return w;
 	}
 }

@@ -63,6 +63,10 @@ public class UIPopupList : MonoBehaviour
 	public delegate void OnSelectionChange(string item);
 
 	public List<string> items = new List<string>();
+	/// <summary>
+	/// Shows the selection.
+	/// </summary>
+	public UILabel textLabel;
 	public OnSelectionChange onSelectionChange;
 	public GameObject eventReceiver;
 	public string functionName = "OnSelectionChange";
@@ -76,6 +80,7 @@ public class UIPopupList : MonoBehaviour
 		{
 			if (mSelection == value) return;
 			mSelection = value;
+			if (textLabel != null) textLabel.text = mSelection;
 			if (onSelectionChange != null) onSelectionChange(mSelection);
 			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 				eventReceiver.SendMessage(functionName, mSelection, SendMessageOptions.DontRequireReceiver);

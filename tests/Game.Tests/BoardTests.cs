@@ -50,6 +50,25 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void TheLanguageListKeepsTheTextsForALanguageWithoutThemAndSwitchesToRussianForGood ()
+	{
+		string data = Farm (0, HostRun.Today);
+		string output = HostRun.Run (data, "click HUD/RightBar/SettingsButton", "wait 1", "click SettingsWindow/LanguageList",
+			"click SettingsWindow/CloseButton", "wait 1", "tap bakery", "wait 1", "screen", "tap 100 600", "wait 1",
+			"click HUD/RightBar/SettingsButton", "wait 1", "click SettingsWindow/LanguageList", "click SettingsWindow/LanguageList",
+			"click SettingsWindow/LanguageList", "screen", "click SettingsWindow/CloseButton", "wait 1", "tap bakery", "wait 1", "screen");
+		Assert.Contains ("no texts for language jap", output);
+		Assert.Contains ("window TaskMenu: \"Bakery\"", output);
+		Assert.Contains ("\"Close\" \"Russian\"", output);
+		Assert.Contains ("window TaskMenu: \"Пекарня\"", output);
+
+		string next = HostRun.Run (data, "tap bakery", "wait 1", "screen", "tap 100 600", "wait 1",
+			"click HUD/RightBar/SettingsButton", "wait 1", "screen");
+		Assert.Contains ("window TaskMenu: \"Пекарня\"", next);
+		Assert.Contains ("\"Close\" \"Russian\"", next);
+	}
+
+	[Fact]
 	public void WithoutTheGoodsTheSendButtonOffersToBuyThemAndTheCarStays ()
 	{
 		string output = HostRun.Run (Farm (1, HostRun.Today), "tap DeskBuilding", "wait 2", "click Board/Quest/SendButton", "wait 2", "screen");

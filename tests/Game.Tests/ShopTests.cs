@@ -134,6 +134,17 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheSlotPriceDoublesAndTheButtonGoesAtTheBakerysLastSlot ()
+	{
+		string output = HostRun.Run (Farm (Coins (100, 70)), "tap bakery", "wait 1", "click TaskMenu/Queue/Extend",
+			"click TaskMenu/Queue/Extend", "screen", "click TaskMenu/Queue/Extend", "wait 1", "screen");
+		Assert.Contains ("Rubies 40 |", output);
+		Assert.Contains ("window TaskMenu: \"Bakery\" \"40\"  buttons: TaskMenu/Queue/Extend", output);
+		Assert.Contains ("Rubies 0 |", output);
+		Assert.Matches ("window TaskMenu: \"Bakery\"\r?\n", output);
+	}
+
+	[Fact]
 	public void TheOfferWallInTheBankGrantsNothingWithABalanceOfNothing ()
 	{
 		string output = HostRun.Run (Farm (Coins (100, 10)), "click BuyRubies", "wait 1", "click Bank/OfferWallButton", "wait 1", "screen");

@@ -34,6 +34,8 @@ public class GardenBedItem : MonoBehaviour
 		locked = ms.minLevel > Player.instance.level;
 		icon.color = locked ? new Color(0.5f, 0.5f, 0.5f, 1f) : Color.white;
 		count.text = locked ? ms.minLevel.ToString() : ms.count;
+		// A drag's hint may have left the count hidden.
+		count.gameObject.SetActive(true);
 	}
 
 	void OnPress(bool isPressed)

@@ -107,6 +107,7 @@ public class PlayerItems : MonoBehaviour{
 				}
 			}
 		}
+		else AddItem(b.item,int.Parse(b.count),EntityStorage.instance.gameObject,true,false);
 		Mimenia.SDK.BannerRouter.BannerRouter.SetEvent(
 				Mimenia.SDK.BannerRouter.RouterEvent.BUY, 
 				b.item+":"+b.price+"/"+b.tag

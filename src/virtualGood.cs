@@ -1,7 +1,7 @@
 /// <summary>
 /// A good sold for real money in the bank (page "coin" or "ruby") or in a special offer (page = offer
-/// name). tag is the store's product id. A purchase grants the bonuses, so they include the good's own
-/// item and count; item/count and item2/count2 are what the window shows.
+/// name). tag is the store's product id. A purchase grants the bonuses where the good has them, else its
+/// own item and count; item/count and item2/count2 are what the window shows.
 /// </summary>
 public class virtualGood
 {
@@ -26,6 +26,5 @@ public class virtualGood
 		price = pPrice;
 		OkPrice = pOkPrice;
 		icon = pIcon;
-		bonuses = new virtualBonus[] { new virtualBonus(pItem, pCount) };
 	}
 }

@@ -61,7 +61,8 @@ public class ShopTests
 	public void ABankPurchaseEndsUnpaidAndGrantsNothing ()
 	{
 		string output = HostRun.Run (Farm (Coins (100, 10)), "click BuyCoins", "wait 1", "screen", "click Bank/Items/Pack1", "wait 1", "screen");
-		Assert.Contains ("window Bank: \"Coins\" \"1000\" \"Bonus\" \"$0.99\"", output);
+		// A plain pack has no bonus, so it does not read "Bonus" (the offer's pack does).
+		Assert.Contains ("window Bank: \"Coins\" \"1000\" \"$0.99\" \"2500\"", output);
 		Assert.Contains ("[billing market] purchase coins_1: not paid", output);
 		Assert.DoesNotContain ("Coins 1100", output);
 		Assert.Equal (2, Count (output, "Coins 100 | Rubies 10"));

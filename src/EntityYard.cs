@@ -86,6 +86,8 @@ public class EntityYard : EntityBase
         {
             currentState = GetStateByName(data.GetField("state").str);
         }
+        if (data.HasField("slots"))
+            stackSlotAvail = (int)data.GetField("slots").n;
     }
 
     public override JSONObject Serialize()
@@ -101,6 +103,7 @@ public class EntityYard : EntityBase
             data.AddField("terrID", territory_id);
         if (currentState != null)
             data.AddField("state", currentState.name);
+        data.AddField("slots", stackSlotAvail);
 
         return data;
     }

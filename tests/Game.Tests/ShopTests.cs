@@ -99,6 +99,18 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void APlaceBoughtInTheCoopForRubiesIsKeptAfterARestart ()
+	{
+		// The coop has room for three chickens: the second bought is the fourth, and its place costs 10 rubies.
+		string data = Farm (Coins (500, 30));
+		string[] buyChicken = { "click ShopButton", "wait 1", "click Shop/Tabs/ANIMAL", "wait 1", "drag Shop/ItemsPanel/chicken 530 420", "wait 1" };
+		HostRun.Run (data, Then (buyChicken, "drag Shop/ItemsPanel/chicken 520 410", "wait 1", "click NAWindow/BuyButton", "wait 1"));
+		string output = HostRun.Run (data, Then (buyChicken, "screen"));
+		Assert.Contains ("window NAWindow: \"No room\" \"The chicken coop is full. Buy one more place for rubies?\" \"5 / 6\" \"Buy\" \"20\"", output);
+		Assert.Contains ("Coins 460 | Rubies 20", output);
+	}
+
+	[Fact]
 	public void ABuildingDroppedOnAnotherIsNotBought ()
 	{
 		string output = HostRun.Run (Farm (Coins (500, 10)), "click ShopButton", "wait 1", "click Shop/Tabs/ANIMAL", "wait 1",

@@ -8,6 +8,7 @@ public class BankCloser : MonoBehaviour
     /// </summary>
     void OnClick()
     {
+        Control.GUIClick = true;
         GUID.instance.HideBank();
     }
 }

@@ -13,6 +13,7 @@ public class CasinoSpinButton : MonoBehaviour
     /// </summary>
     void OnClick()
     {
+        Control.GUIClick = true;
         CasinoWindow.instance.StartSpin();
     }
 

@@ -11,6 +11,7 @@ public class ConfirmBonusButton : MonoBehaviour
 	}
 	
 	void OnClick () {
+        Control.GUIClick = true;
 
         // The claim logic, including the guard against double claims, sits in DailyBonus.doGet.
         GUID.instance.bonusWindow.doGet();        

@@ -7,6 +7,7 @@ public class SwitchCasinoPlayTable : MonoBehaviour
     /// </summary>
     void OnClick()
     {
+        Control.GUIClick = true;
         if (CasinoPlayTable.instance.gameObject.activeSelf)
             CasinoPlayTable.instance.SetVisible = false;
         else

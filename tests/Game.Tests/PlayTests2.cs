@@ -27,4 +27,25 @@ public class PlayTests2
 		Assert.Contains ("Coins 100 | Rubies 7 | Level 12 | Experience 10 / 120", output.Substring (output.LastIndexOf ("HUD:")));
 		Assert.Equal (before, Regex.Matches (File.ReadAllText (Path.Combine (data, "user_flowers.txt")), "\"X\"").Count);
 	}
+
+	[Fact]
+	public void ClicksOnTheBonusBankAndCasinoButtonsPickNoFlowerBehindThem ()
+	{
+		// A profile never saved asks for a rating, so the rate window follows the day's bonus and the
+		// Get button's release is taken with the farm's control off, where hidden objects and flowers are
+		// picked.
+		string data = HostRun.NewDataFolder ();
+		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":670,\"level\":12,\"BONUSDAY\":\"" + System.DateTime.Now.AddDays (-1).ToString ("yyyy-MM-dd") + "\"}");
+		File.WriteAllText (Path.Combine (data, "user_items.txt"), "[{\"type\":\"coin\",\"count\":1000}]");
+		HostRun.NothingAtRandom (data);
+		// One flower behind each button: the bonus's Get and the bank's close where the farm opens, the
+		// casino's prize table button once the camera has gone to the casino.
+		File.WriteAllText (Path.Combine (data, "user_flowers.txt"), "[{\"X\":1.25,\"Z\":1.25},{\"X\":10,\"Z\":3.5},{\"X\":-1,\"Z\":-1.75}]");
+		string output = HostRun.Run (data, "wait 1", "click DailyBonus/GetButton", "wait 3", "click RateWindow/CancelButton", "wait 1",
+			"click HUD/Money/BuyCoins", "wait 1", "click Bank/CloseButton", "wait 1", "tap casino", "wait 1",
+			"click CasinoWindow/PlayTableButton", "wait 1", "screen");
+		// The day's 20 coins, and no flower's.
+		Assert.Contains ("Coins 1020", output.Substring (output.LastIndexOf ("HUD:")));
+		Assert.Equal (3, Regex.Matches (File.ReadAllText (Path.Combine (data, "user_flowers.txt")), "\"X\"").Count);
+	}
 }

@@ -199,6 +199,7 @@ public class Player : MonoBehaviour
 
 	public void DoRate()
 	{
+		needLike = false;
 		Application.OpenURL("market://details?id=" + Game.storePlace);
 	}
 }

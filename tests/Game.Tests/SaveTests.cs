@@ -26,6 +26,23 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void OnceRatedTheGameAsksNoMore ()
+	{
+		// At level 6 the rate request follows the day's bonus.
+		string data = HostRun.NewDataFolder ();
+		string yesterday = DateTime.Now.AddDays (-1).ToString ("yyyy-MM-dd");
+		Save (data, "profile", "{\"experience\":200,\"level\":6,\"BONUSDAY\":\"" + yesterday + "\"}");
+		Save (data, "items", "[{\"type\":\"coin\",\"count\":100}]");
+		HostRun.NothingAtRandom (data);
+		string first = HostRun.Run (data, "wait 1", "click DailyBonus/GetButton", "wait 2", "screen", "click RateWindow/OkButton", "wait 1");
+		Assert.Contains ("window RateWindow", first);
+		Save (data, "profile", Read (data, "profile").Replace (HostRun.Today, yesterday));
+		string next = HostRun.Run (data, "wait 1", "click DailyBonus/GetButton", "wait 2", "screen");
+		Assert.Contains ("Coins 160", next);
+		Assert.DoesNotContain ("window RateWindow", next);
+	}
+
+	[Fact]
 	public void ASaveOnAFriendsFarmKeepsTheOwnHiddenObjectRound ()
 	{
 		// Signed in, with Anna as a friend; an own hidden-object round running with one find and two hints.

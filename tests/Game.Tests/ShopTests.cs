@@ -61,7 +61,8 @@ public class ShopTests
 	public void ABankPurchaseEndsUnpaidAndGrantsNothing ()
 	{
 		string output = HostRun.Run (Farm (Coins (100, 10)), "click BuyCoins", "wait 1", "screen", "click Bank/Items/Pack1", "wait 1", "screen");
-		Assert.Contains ("window Bank: \"Coins\" \"1000\" \"Bonus\" \"$0.99\"", output);
+		// A plain pack has no bonus, so it does not read "Bonus" (the offer's pack does).
+		Assert.Contains ("window Bank: \"Coins\" \"1000\" \"$0.99\" \"2500\"", output);
 		Assert.Contains ("[billing market] purchase coins_1: not paid", output);
 		Assert.DoesNotContain ("Coins 1100", output);
 		Assert.Equal (2, Count (output, "Coins 100 | Rubies 10"));
@@ -95,6 +96,18 @@ public class ShopTests
 		Assert.Contains ("window Bank: \"Rubies\"", output);
 		Assert.Contains ("Coins 0 | Rubies 2", output);
 		Assert.Equal (1, Count (output, "object coop "));
+	}
+
+	[Fact]
+	public void APlaceBoughtInTheCoopForRubiesIsKeptAfterARestart ()
+	{
+		// The coop has room for three chickens: the second bought is the fourth, and its place costs 10 rubies.
+		string data = Farm (Coins (500, 30));
+		string[] buyChicken = { "click ShopButton", "wait 1", "click Shop/Tabs/ANIMAL", "wait 1", "drag Shop/ItemsPanel/chicken 530 420", "wait 1" };
+		HostRun.Run (data, Then (buyChicken, "drag Shop/ItemsPanel/chicken 520 410", "wait 1", "click NAWindow/BuyButton", "wait 1"));
+		string output = HostRun.Run (data, Then (buyChicken, "screen"));
+		Assert.Contains ("window NAWindow: \"No room\" \"The chicken coop is full. Buy one more place for rubies?\" \"5 / 6\" \"Buy\" \"20\"", output);
+		Assert.Contains ("Coins 460 | Rubies 20", output);
 	}
 
 	[Fact]

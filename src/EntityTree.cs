@@ -31,6 +31,13 @@ public class EntityTree : EntityBase
 		}
 	}
 
+	void Start()
+	{
+		// A saved tree starts here; a bought one starts once placed, so the shop's preview grows none.
+		if (Profile.loaded && shopItem == null)
+			lounch(false);
+	}
+
 	public override void AfterWake ()
 	{
 		WhoAmI = EntityTypes.PADDOCK;

@@ -38,6 +38,18 @@ public class FarmObjectsTests
 	}
 
 	[Fact]
+	public void ASavedDeadAppleTreeIsCutAfterARestartWithAnAxeBoughtFromTheNotEnoughWindow ()
+	{
+		string data = Farm ("[{\"type\":\"ruby\",\"count\":10}]");
+		File.WriteAllText (Path.Combine (data, "user_entities.txt"), "[{\"asset\":\"del\",\"ids\":\"\"},{\"X\":2,\"Z\":0,\"asset\":\"apple_tree\",\"ID\":\"t1\",\"state\":\"dead\"}]");
+		string[] s = HostRun.Run (data, "tap apple_tree", "wait 1", "drag SeedMenu/Items/harvest 512 456", "wait 1", "screen",
+			"click NAWindow/BuyButton", "wait 2", "screen").Split ("HUD: ");
+		Assert.Contains ("window NAWindow: \"Not enough\" \"You need a tool to clear this. Buy it for rubies?\"", s[1]);
+		Assert.Contains ("Rubies 9 | Level 5 | Experience 1 / 50", s[2]);
+		Assert.DoesNotContain ("object apple_tree", s[2]);
+	}
+
+	[Fact]
 	public void ABoughtMineIsRepairedStartedWithABoughtPickAndYieldsStoneAndMetal ()
 	{
 		string data = Farm ("[{\"type\":\"coin\",\"count\":500},{\"type\":\"ruby\",\"count\":10},{\"type\":\"plank\",\"count\":2}]");

@@ -173,6 +173,7 @@ public class TownShop : MonoBehaviour
         List<StoreShopItem> items = this.InStore.getItems();
         for (int j = 0; j < items.Count; j++)
         {
+            items[j].gameObject.name = this.myEntity.myGoods[j];
             items[j].item.spriteName = this.myEntity.myGoods[j];
             items[j].item.MakePixelPerfect();
             num = PlayerItems.itemCount(this.myEntity.myGoods[j]);

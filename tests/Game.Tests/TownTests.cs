@@ -27,7 +27,7 @@ public class TownTests
 	public void ATradeIsStartedSpedUpAndItsMoneyCollectedFromTheCar ()
 	{
 		string output = HostRun.Run (Farm (IdleWithWorker), "tap baker_shop", "wait 1",
-			"drag TownShopWindow/Goods/Good(Clone) 500 534", "screen", "click TownShopWindow/StartButton", "wait 12",
+			"drag TownShopWindow/Goods/batton 500 534", "screen", "click TownShopWindow/StartButton", "wait 12",
 			"tap baker_shop", "wait 1", "click TimerBar/SpeedUp", "wait 2", "screen", "tap baker_shop", "wait 15", "tap car", "wait 2", "screen");
 		Assert.Contains ("\"All the workers are here.\" \"Farmer Joe\" \"1\" \"9\"", output);
 		Assert.Contains ("object baker_shop ready", output);
@@ -72,11 +72,23 @@ public class TownTests
 	[Fact]
 	public void StartingWithoutAWorkerOpensTheFriendsInsteadOfTrading ()
 	{
-		string output = HostRun.Run (Farm (Idle), "tap baker_shop", "wait 1", "drag TownShopWindow/Goods/Good(Clone) 500 534",
+		string output = HostRun.Run (Farm (Idle), "tap baker_shop", "wait 1", "drag TownShopWindow/Goods/batton 500 534",
 			"click TownShopWindow/StartButton", "wait 1", "screen");
 		Assert.Contains ("window FriendsMenu", output);
 		Assert.Contains ("object baker_shop sleep", output);
 		Assert.Contains ("Coins 1000 | Rubies 50", output);
+	}
+
+	[Fact]
+	public void EachGoodsRowIsNamedByItsItemSoWheatAndCornGoOnTheShelf ()
+	{
+		string data = Farm (IdleWithWorker);
+		Save (data, "items", "[{\"type\":\"coin\",\"count\":1000},{\"type\":\"wheat\",\"count\":10},{\"type\":\"corn\",\"count\":10}]");
+		string output = HostRun.Run (data, "tap baker_shop", "wait 1", "drag TownShopWindow/Goods/wheat 500 534",
+			"drag TownShopWindow/Goods/corn 500 534", "screen");
+		Assert.Contains ("TownShopWindow/Goods/batton, TownShopWindow/Goods/wheat, TownShopWindow/Goods/corn, TownShopWindow/Goods/egg", output);
+		// Two slots of one each; the rows keep 0 bread, 9 wheat, 9 corn, 0 eggs; the sale pays 12 coins and 2 experience.
+		Assert.Contains ("\"1\" \"1\" \"0\" \"9\" \"9\" \"0\" \"x1\" \"+\" \"-\" \"6 h\" \"12\" \"2\"", output);
 	}
 
 	[Fact]

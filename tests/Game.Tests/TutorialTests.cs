@@ -86,7 +86,7 @@ public class TutorialTests
 			"tap baker_shop", "wait 2", "click TraningWindow/OkButton", "wait 1", "click TraningWindow/OkButton", "wait 1",
 			"click TownShopWindow/Worker1", "wait 1", "click FriendsMenu/Friends/fermer", "wait 1", "screen",
 			"click TraningWindow/OkButton", "wait 1", "click TraningWindow/OkButton", "wait 1",
-			"drag TownShopWindow/Goods/Good(Clone) 500 534", "wait 1", "click TownShopWindow/StartButton", "wait 2", "screen",
+			"drag TownShopWindow/Goods/batton 500 534", "wait 1", "click TownShopWindow/StartButton", "wait 2", "screen",
 			"click TraningWindow/OkButton", "wait 2", "screen"));
 		Assert.Contains ("\"Here is your plank!\"", s[1]);
 		Assert.Contains ("\"The shop is repaired! Tap it.\"", s[2]);

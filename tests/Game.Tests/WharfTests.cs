@@ -31,10 +31,11 @@ public class WharfTests
 	{
 		string data = Farm ("[{\"type\":\"ruby\",\"count\":30},{\"type\":\"wheat\",\"count\":20}]");
 		string output = HostRun.Run (data, "tap wharf", "click WharfWindow/SpeedUp", "wait 35", "screen",
-			"tap tourist_1", "click QuestWindow/SellButton", "wait 1", "tap tourist_2", "click QuestWindow/SellButton", "wait 3",
+			"click MessageWindow/OkButton", "wait 2", "click WharfWindow/CloseButton", "wait 1", "tap tourist_1", "click QuestWindow/SellButton", "wait 1", "tap tourist_2", "click QuestWindow/SellButton", "wait 3",
 			"screen", "click WharfRewardWindow/ClaimButton");
 		Assert.Contains ("Rubies 18", output);
 		Assert.Contains ("object tourist_1 wait", output);
+		Assert.Contains ("window MessageWindow: \"The ship\" \"The ship has come with tourists. They want to buy your goods.\" \"Show me\"", output);
 		Assert.Contains ("window WharfRewardWindow: \"The ship\" \"All the tourists are served!", output);
 		Assert.Contains ("{\"type\":\"metal\",\"count\":1}", Items (data));
 		Assert.Contains ("{\"type\":\"icon_saw\",\"count\":1}", Items (data));

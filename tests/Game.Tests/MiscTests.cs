@@ -30,6 +30,25 @@ public class MiscTests
 	}
 
 	[Fact]
+	public void CabbageIsLockedInTheSeedMenuBelowLevel6AndSownAndHarvestedFromIt ()
+	{
+		string data = Farm (100, "", "[{\"type\":\"cabbage\",\"count\":3}]");
+		string[] s = HostRun.Run (data, "tap garden_bed", "wait 1", "screen", "drag SeedMenu/Items/cabbage 512 415", "wait 1", "screen").Split ("HUD: ");
+		// The entry shows the level it opens at instead of the seeds, and a drag sows nothing.
+		Assert.Contains ("window SeedMenu: \"0\" \"0\" \"6\"  buttons: SeedMenu/Items/wheat, SeedMenu/Items/corn, SeedMenu/Items/cabbage", s[1]);
+		Assert.DoesNotContain ("object garden_bed cabbage", s[2]);
+		Assert.Contains ("{\"type\":\"cabbage\",\"count\":3}", File.ReadAllText (Path.Combine (data, "user_items.txt")));
+
+		data = Farm (150, "", "[{\"type\":\"cabbage\",\"count\":3}]");
+		s = HostRun.Run (data, "tap garden_bed", "wait 1", "screen", "drag SeedMenu/Items/cabbage 512 415", "wait 1", "screen",
+			"wait 600", "tap garden_bed", "wait 1", "drag SeedMenu/Items/harvest 512 415", "wait 2", "screen").Split ("HUD: ");
+		Assert.Contains ("window SeedMenu: \"0\" \"0\" \"3\"", s[1]);
+		Assert.Contains ("object garden_bed cabbage at 512 415", s[2]);
+		Assert.Contains ("Level 6 | Experience 2 / 60", s[3]);
+		Assert.Contains ("{\"type\":\"cabbage\",\"count\":4}", File.ReadAllText (Path.Combine (data, "user_items.txt")));
+	}
+
+	[Fact]
 	public void TheSpecialOfferStartsByItselfTenExperienceIntoLevel5 ()
 	{
 		string data = Farm (105, "", "[{\"type\":\"coin\",\"count\":100},{\"type\":\"wheat\",\"count\":5}]");

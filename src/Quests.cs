@@ -85,14 +85,14 @@ public class Quests : MonoBehaviour
 			sum += w.weight;
 		}
 		
-		// The roll is 0 to sum-1 and an item is chosen once the running total reaches the roll, so
-		// a roll of 0 always picks the first item. An empty list or all-zero weights return null.
+		// The roll is 0 to sum-1 and an item is chosen once the running total passes the roll, so
+		// each item is drawn by its weight. An empty list or all-zero weights return null.
 		int rnd = Random.Range (0, sum);
 		
 		foreach(ItemWeight w in weightList)
 		{
 			rnd -= w.weight;
-			if(rnd <= 0) return w;
+			if(rnd < 0) return w;
 		}
 		
 		return null;

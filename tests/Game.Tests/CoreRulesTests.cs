@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -36,5 +37,19 @@ public class CoreRulesTests
 		Assert.Equal ("59:59", Clocks.secToStr (3599));
 		Assert.Equal ("1:00:00", Clocks.secToStr (3600));
 		Assert.Equal ("0:00", Clocks.secToStr (-3));
+	}
+
+	[Fact]
+	public void AWeightedDrawGivesEachItemByItsWeight ()
+	{
+		ItemWeight first = new ItemWeight { itemName = "plank", weight = 2 };
+		ItemWeight second = new ItemWeight { itemName = "saw", weight = 1 };
+		List<ItemWeight> list = new List<ItemWeight> { first, second };
+		int seconds = 0;
+		for (int i = 0; i < 300; i++)
+			if (Quests.itemWeightRandom (list) == second)
+				seconds++;
+		Assert.InRange (seconds, 50, 150);
+		Assert.Null (Quests.itemWeightRandom (new List<ItemWeight> ()));
 	}
 }

@@ -34,7 +34,7 @@ public class MiscTests
 	{
 		string output = HostRun.Run (Farm (100, ",\"level\":5", "[{\"type\":\"coin\",\"count\":100},{\"type\":\"wheat\",\"count\":4},{\"type\":\"corn\",\"count\":3}]"),
 			"tap garden_bed", "wait 1", "drag SeedMenu/Items/wheat 512 415", "wait 1", "tap 563 449", "wait 1", "screen");
-		Assert.Contains ("window SeedMenu: \"3\" \"3\"  buttons: SeedMenu/Items/wheat, SeedMenu/Items/corn", output);
+		Assert.Contains ("window SeedMenu: \"3\" \"3\" \"6\"  buttons: SeedMenu/Items/wheat, SeedMenu/Items/corn, SeedMenu/Items/cabbage", output);
 	}
 
 	[Fact]

@@ -170,7 +170,8 @@ public static class GameServer
 					return read("banners.txt") ?? string.Empty;
 				}
 				string name = path[path.Length - 1];
-				return safe(name) && File.Exists(Path.Combine(Folder, "content", name)) ? File.ReadAllBytes(Path.Combine(Folder, "content", name)) : null;
+				string file = Path.Combine(Folder, "content", name);
+				return safe(name) && File.Exists(file) ? File.ReadAllBytes(file) : null;
 			case "getb.php":
 			case "statistic":
 				if (!post)

@@ -54,9 +54,8 @@ public class TheMap : MonoBehaviour {
     /// Detaches every registered object from its id before the grid and id counter are reset.
     /// </summary>
     public static void clear() {
-        // Only keys below the count are visited; ids start at 2, so some registered objects keep
-        // their mapID.
-        for(int i = 0; i < objects.Count; i++ ) {
+        // Every id handed out since the last clear is visited, up to last_id.
+        for(int i = 0; i <= last_id; i++ ) {
             if (objects.ContainsKey(i) && objects[i] != null) {
                 objects[i].mapID = -1;
             }

@@ -38,8 +38,8 @@ public class BGObjects : MonoBehaviour
 
     public static void resetSmoke()
     {
-        // Does nothing until Awake has set instance.
-        if (instance == null) return;
+        // Does nothing until Awake has set instance and the player is there.
+        if (instance == null || Player.instance == null) return;
         
         int i = 0;
         // i ends as the number of leading terrLevels entries at or below the player level.

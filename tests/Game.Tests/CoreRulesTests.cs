@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -51,5 +52,15 @@ public class CoreRulesTests
 				seconds++;
 		Assert.InRange (seconds, 50, 150);
 		Assert.Null (Quests.itemWeightRandom (new List<ItemWeight> ()));
+	}
+
+	[Fact]
+	public void TheBackgroundStartsWithoutFailingBeforeThePlayerIsThere ()
+	{
+		EngineLoop.Reset ();
+		Player.instance = null;
+		BGObjects background = new GameObject ("background").AddComponent<BGObjects> ();
+		background.GameObjects = new GameObject[0];
+		typeof (BGObjects).GetMethod ("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke (background, null);
 	}
 }

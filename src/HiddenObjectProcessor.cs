@@ -178,13 +178,13 @@ public class HiddenObjectProcessor : MonoBehaviour
 				}
 			}
 			else if (timeStatus < 0) {
-				// Round timed out: clear progress, save, and start the cooldown.
+				// Round timed out: clear progress, start the cooldown, and save it.
 				if (Clocks.time > (-timeStatus)) {
 					if (currentRecipe >= 0 && recipes.Length > currentRecipe) for (int i = 0; i < recipes[currentRecipe].ingridients.Length; ++i) recipes[currentRecipe].ingridients[i].count = 0;
 					hintCount = 0;
-					serialize(true);
 					destroyHObjects();
 					timeStatus = Clocks.time + timeDelay;
+					serialize(true);
 				}
 			}
 		}

@@ -63,4 +63,17 @@ public class CoreRulesTests
 		background.GameObjects = new GameObject[0];
 		typeof (BGObjects).GetMethod ("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke (background, null);
 	}
+
+	[Fact]
+	public void AHiddenObjectRoundThatTimesOutSavesTheCooldownItStarts ()
+	{
+		EngineLoop.Reset ();
+		HiddenObjectProcessor rounds = new GameObject ("rounds").AddComponent<HiddenObjectProcessor> ();
+		rounds.container = new GameObject ("panel").AddComponent<HOContainer> ();
+		rounds.recipes = new HORecipe[0];
+		HiddenObjectProcessor.timeStatus = 1 - Clocks.time;
+		EngineLoop.Frame (1f / 30f);
+		Assert.True (HiddenObjectProcessor.timeStatus > Clocks.time);
+		Assert.Contains ("\"time\":\"" + HiddenObjectProcessor.timeStatus + "\"", HiddenObjectProcessor.SerializedData);
+	}
 }

@@ -75,7 +75,7 @@ public class Chestprocessor : MonoBehaviour
             } else {
                 pos = new Vector3(pFriend.chest.x, 0, pFriend.chest.y);
             }
-            chest = ((GameObject)Instantiate(chestPrefab.gameObject, pos, new Quaternion(0, 0, 0, 0))).GetComponent<chestObject>();
+            chest = ((GameObject)Instantiate(chestPrefab.gameObject, pos, Quaternion.identity)).GetComponent<chestObject>();
             chest.name = chest.name.Replace("(Clone)", string.Empty);
             chest.init(pFriend.chest);
             chest.GetComponent<MapObject>().normalize();
@@ -133,12 +133,12 @@ public class Chestprocessor : MonoBehaviour
                 curPos = rubyPercents[curPos];
             else
                 curPos = 0;
-            if (!chest.data.opened.Contains(rubyNumber.ToString()) && curPos > percent) {
+            // With slots 0 to rubyNumber-1 all opened, the ruby slot is the only one left.
+            if (!chest.data.opened.Contains(rubyNumber.ToString()) && (curPos > percent || chest.data.opened.Length >= rubyNumber)) {
                 chest.data.opened += rubyNumber.ToString();
             } else {
                 // Walks slots 2 to rubyNumber-1 cyclically and stops at the nr-th unopened one, nr
-                // in 1..9, so the ruby slot is never chosen here; if all are opened the loop never
-                // ends.
+                // in 1..9, so the ruby slot is never chosen here.
                 int nr = Random.Range(1, 10);
                 int i = 1;
                 while (nr > 0) {

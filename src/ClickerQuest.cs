@@ -109,9 +109,9 @@ public class ClickerQuest : MonoBehaviour {
         if (trees.Count == 0) {
             yield break;
         }
-        // clickerObjects holds spawned objects from every clicker, and each one is compared
-        // against this clicker's count.
-        while (clickerObjects.Count < pClicker.currentCount) {
+        // clickerObjects holds spawned objects from every clicker; only this clicker's own are
+        // compared against its count.
+        while (clickerObjects.FindAll(c => c.myClicker == pClicker).Count < pClicker.currentCount) {
             int trc = 0;
             float maxRad = 1.0f;
             trc = UnityEngine.Random.Range(0, trees.Count);

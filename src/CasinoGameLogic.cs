@@ -103,7 +103,7 @@ public class CasinoGameLogic : MonoBehaviour
     {
         // The cast truncates the float draw, so 0.0 up to 0.99 maps to row 0.
         _randomLineNumber = (int)UnityEngine.Random.Range(0f, LINE_COUNT);
-        if (_randomLineNumber > 3)
+        if (_randomLineNumber >= LINE_COUNT)
             _randomLineNumber = 0;
     }
 

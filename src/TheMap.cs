@@ -251,7 +251,7 @@ public class TheMap : MonoBehaviour {
             // from a locked territory. The locked side is marked for sale.
             if (enTerrs[w.myTerr] && w.nextTo < 0 || (w.nextTo >= 0 && !enTerrs[w.myTerr] && enTerrs[w.nextTo])) {
                 w.gameObject.SetActive(true);
-                isForSale[w.myTerr] = true;
+                isForSale[w.myTerr] = !enTerrs[w.myTerr];
             }
             else
                 Destroy(w.gameObject);

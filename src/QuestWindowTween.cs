@@ -14,12 +14,14 @@ public class QuestWindowTween : ShowHideTweener
     public override void Show() 
     {
         // Kills unfinished hide tweens so a pending hide cannot shrink the window or clear the
-        // background after it is shown again.
+        // background after it is shown again; a fade stopped half-way leaves the background
+        // see-through, so it is made opaque again.
         foreach(var tween in HideTweeners)
         {
             if (!tween.isComplete)
                 tween.Kill();
         }
+        GUID.instance.BgFill.color = UnityEngine.Color.white;
 
         // Only the first open window turns the background fill on; a window replacing another
         // keeps the dimming already in place.
@@ -42,6 +44,9 @@ public class QuestWindowTween : ShowHideTweener
 
     public override void Hide() 
     {
+        // A hide still running is stopped, so only this one's tweens end the hiding.
+        foreach(var tween in HideTweeners)
+            tween.Kill();
         HideTweeners.Clear();
 
         // Fades the background only if this window owns it, so hiding a window that was replaced
@@ -59,11 +64,12 @@ public class QuestWindowTween : ShowHideTweener
                 // Show shrinks it.
                 transform.localScale = UnityEngine.Vector3.one;
 
+                // Restores opaque white because the fade left alpha at zero, also when another
+                // window was shown meanwhile and now keeps the background on.
+                GUID.instance.BgFill.color = UnityEngine.Color.white;
+
                 if (GUID.currentWindow == gameObject)
                 {
-                    // Restores opaque white because the fade left alpha at zero, and the next Show
-                    // only activates the fill without resetting its color.
-                    GUID.instance.BgFill.color = UnityEngine.Color.white;
                     GUID.instance.BgFill.gameObject.SetActive(false);
                     GUID.instance.blackScreen = false;
                     GUID.currentWindow = null;

@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class WindowTests
@@ -21,5 +22,48 @@ public class WindowTests
 		int last = output.LastIndexOf ("HUD:");
 		Assert.Contains ("window SeedMenu", output.Substring (0, last));
 		Assert.DoesNotContain ("window SeedMenu", output.Substring (last));
+	}
+
+	// The host's start and commands in this process, for what the screen does not print (the
+	// background's alpha, the handlers left on the player's events) or what no button reaches.
+	static HostCommands Start (string data)
+	{
+		HostCommands host = new HostCommands (TextWriter.Null);
+		host.Start (data);
+		return host;
+	}
+
+	[Fact]
+	public void AQuestWindowShownDuringAHideStaysOpenOnAnOpaqueBackground ()
+	{
+		HostCommands host = Start (Farm ());
+		try
+		{
+			QuestWindow quest = GUID.instance.questWindow;
+			quest.visible = true;
+			host.Run ("wait 1");
+			quest.visible = false;
+			host.Run ("wait 0.3");
+			quest.visible = true;
+			host.Run ("wait 1");
+			Assert.Equal (1f, GUID.instance.BgFill.color.a);
+			quest.visible = false;
+			host.Run ("wait 0.1");
+			quest.visible = false;
+			host.Run ("wait 0.1");
+			quest.visible = true;
+			host.Run ("wait 1");
+			Assert.Contains ("window QuestWindow", host.Run ("screen"));
+			quest.visible = false;
+			host.Run ("wait 0.1");
+			QuitWindow.visible = true;
+			host.Run ("wait 1");
+			Assert.Contains ("window QuitWindow", host.Run ("screen"));
+			Assert.Equal (1f, GUID.instance.BgFill.color.a);
+		}
+		finally
+		{
+			host.Close ();
+		}
 	}
 }

@@ -45,6 +45,8 @@ public class StoreShopItem : MonoBehaviour
 
             if (isPressed)
             {
+                // A new press starts with no distance, so a press without a drag never sells.
+                xPos = 0;
                 // Dragging is re-armed only while the player owns more of this good than is
                 // already in sale slots. Otherwise the flag from the last drag stays set.
                 if (PlayerItems.itemCount(item.spriteName) > TownShop.instance.inSlotCount(item.spriteName))

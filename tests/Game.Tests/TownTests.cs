@@ -92,6 +92,17 @@ public class TownTests
 	}
 
 	[Fact]
+	public void APressOnAGoodWithoutADragAfterOneListsNoMore ()
+	{
+		string data = Farm (IdleWithWorker);
+		Save (data, "items", "[{\"type\":\"coin\",\"count\":1000},{\"type\":\"wheat\",\"count\":5}]");
+		string output = HostRun.Run (data, "tap baker_shop", "wait 1", "drag TownShopWindow/Goods/wheat 500 534",
+			"click TownShopWindow/Goods/wheat", "screen");
+		// One slot of one wheat; the row keeps 4.
+		Assert.Contains ("\"Farmer Joe\" \"1\" \"0\" \"4\" \"0\" \"0\" \"x1\"", output);
+	}
+
+	[Fact]
 	public void ABrokenShopIsRepairedForItsPriceAndMaterials ()
 	{
 		string data = Farm ("{\"asset\":\"baker_shop\",\"state\":\"broken\"}");

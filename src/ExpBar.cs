@@ -16,9 +16,13 @@ public class ExpBar : MonoBehaviour
 
    void Awake() {
        instance = this;
-       // Subscribed in Awake with no matching unsubscribe shown; the first refresh waits for
-       // Start, once the fill transform is cached.
+       // Subscribed in Awake and unsubscribed in OnDestroy; the first refresh waits for Start,
+       // once the fill transform is cached.
        Player.ExperienceChangeEvent += OnExperienceChange;
+   }
+
+   void OnDestroy() {
+       Player.ExperienceChangeEvent -= OnExperienceChange;
    }
 
    void Start()

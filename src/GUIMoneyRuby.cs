@@ -17,6 +17,11 @@ public class GUIMoneyRuby : MonoBehaviour
 		onItemsUpdate();
 	}
 
+	void OnDestroy ()
+	{
+		PlayerItems.ItemsUpdatedEvent -= onItemsUpdate;
+	}
+
     void OnEnable()
     {
         // The money display stays hidden while Traning is active.

@@ -47,6 +47,7 @@ public class TerrainBuyWindow : MonoBehaviour {
         icon.SetActive(false);
         ActInfo = false;
         Relock = false;
+        link = string.Empty;
     }
     
     public void QuartLev(int pLevel)
@@ -63,6 +64,7 @@ public class TerrainBuyWindow : MonoBehaviour {
         icon.SetActive(false);
         ActInfo = false;
         Relock = false;
+        link = string.Empty;
     }
     
     public void DisabledYeld(string pName, string pText)
@@ -74,6 +76,7 @@ public class TerrainBuyWindow : MonoBehaviour {
         icon.SetActive(false);
         ActInfo = false;
         Relock = false;
+        link = string.Empty;
     }
 
     public void NETerrs()
@@ -86,6 +89,7 @@ public class TerrainBuyWindow : MonoBehaviour {
         ActInfo = false;
         // Only this message refocuses the camera when the window closes.
         Relock = true;
+        link = string.Empty;
     }
 
     public void MSG(string pTitle, string pText, string goButtonText = "", string pLink = "")

@@ -66,4 +66,42 @@ public class WindowTests
 			host.Close ();
 		}
 	}
+
+	[Fact]
+	public void TheMessageBoxForgetsALinkAndADestroyedHudLetsGoOfThePlayersEvents ()
+	{
+		string data = HostRun.NewDataFolder ();
+		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":60,\"tutstep\":0,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
+		File.WriteAllText (Path.Combine (data, "user_terrains.txt"), "[{\"terrainNumber\":0,\"terrainEnabled\":true},{\"terrainNumber\":1,\"terrainEnabled\":true}]");
+		HostRun.NothingAtRandom (data);
+		HostCommands host = Start (data);
+		try
+		{
+			// A message with a link, closed; then the next land's level notice, closed by its button.
+			GUID.instance.message ("News", "More news", "Read", "https://example.com/news");
+			host.Run ("wait 1");
+			host.Run ("click MessageBox/CloseButton");
+			host.Run ("wait 1");
+			host.Run ("tap SaleTab2");
+			host.Run ("wait 1");
+			host.Run ("click MessageBox/OkButton");
+			host.Run ("wait 1");
+			Assert.False (EngineLoop.QuitRequested);
+			Assert.DoesNotContain ("window MessageBox", host.Run ("screen"));
+
+			UILabel level = ExpBar.instance.levelLabel;
+			UILabel coins = GUID.instance.GetComponentInChildren<GUIMoneyRuby> ().moneyLabel;
+			Object.Destroy (GUID.instance.transform.Find ("HUD").gameObject);
+			host.Run ("wait 0.1");
+			level.text = coins.text = "gone";
+			PlayerItems.AddItem ("coin", 5);
+			PlayerItems.AddItem ("experience", 5);
+			Assert.Equal ("gone", level.text);
+			Assert.Equal ("gone", coins.text);
+		}
+		finally
+		{
+			host.Close ();
+		}
+	}
 }

@@ -11,6 +11,8 @@ public class preloader : MonoBehaviour {
 		img = GetComponent<Image>();
 	}
 	public void show(){
+		// A fade-out still running from hide would deactivate the preloader just shown.
+		StopAllCoroutines();
 		enableAnchors(false);
 		gameObject.SetActive(true);
 		Control.Disable();

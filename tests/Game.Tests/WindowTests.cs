@@ -104,4 +104,29 @@ public class WindowTests
 			host.Close ();
 		}
 	}
+
+	[Fact]
+	public void APreloaderShownDuringItsFadeOutStaysShown ()
+	{
+		HostCommands host = Start (Farm ());
+		try
+		{
+			GameObject go = new GameObject ("Preloader");
+			go.AddComponent<UnityEngine.UI.Image> ();
+			preloader pre = go.AddComponent<preloader> ();
+			pre.disabling = new UIAnchor[0];
+			pre.show ();
+			pre.hide ();
+			host.Run ("wait 0.5");
+			pre.show ();
+			host.Run ("wait 3");
+			Assert.True (go.activeSelf);
+			pre.hide ();
+			Assert.True (Control.enableControl);
+		}
+		finally
+		{
+			host.Close ();
+		}
+	}
 }

@@ -32,7 +32,7 @@ public class GuiWindow : MonoBehaviour
 	{
 		wndRect = defaultWndRect;
 		// The window is centred and raised 50 px. Its height and width are cut to the screen size
-		// minus 80 only when they overflow.
+		// minus 80 only when they overflow, and a cut side is centred again.
 		wndRect = new Rect(Screen.width / 2 - wndRect.width / 2,
 		         Screen.height / 2 - wndRect.height / 2 - 50,
 		         wndRect.width,
@@ -40,10 +40,16 @@ public class GuiWindow : MonoBehaviour
 
         //check width and height while resize
         if (wndRect.y + wndRect.height > Screen.height)
+        {
             wndRect.height = Screen.height - 80;
+            wndRect.y = 40;
+        }
 
         if (wndRect.width > Screen.width)
+        {
             wndRect.width = Screen.width - 80;
+            wndRect.x = 40;
+        }
 	}
 
 	public IEnumerator AnimatedShow(float timer = 0.1f)

@@ -16,6 +16,8 @@ public class TweenAmount : UITweener
     {
         get
         {
+            // A tweener added without Begin finds the sprite on its own object.
+            if (mSource == null) mSource = GetComponent<UIFilledSprite>();
             return mSource;
         }
         set

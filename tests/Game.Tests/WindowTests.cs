@@ -129,4 +129,24 @@ public class WindowTests
 			host.Close ();
 		}
 	}
+
+	[Fact]
+	public void AVolumeTweenAddedWithoutBeginFillsItsSpriteAndACutWindowStaysOnScreen ()
+	{
+		EngineLoop.Reset ();
+		GameObject go = new GameObject ("Bar");
+		UIFilledSprite bar = go.AddComponent<UIFilledSprite> ();
+		bar.fillAmount = 0f;
+		TweenAmount tween = go.AddComponent<TweenAmount> ();
+		tween.duration = 0.5f;
+		for (int i = 0; i < 30; i++)
+			EngineLoop.Frame (1f / 30f);
+		Assert.Equal (1f, bar.fillAmount);
+
+		GuiWindow window = new GameObject ("Window").AddComponent<GuiWindow> ();
+		window.defaultWndRect = new Rect (0f, 0f, Screen.width + 200f, Screen.height + 200f);
+		window.OnResize ();
+		Assert.True (window.wndRect.x >= 0f && window.wndRect.y >= 0f);
+		Assert.True (window.wndRect.x + window.wndRect.width <= Screen.width && window.wndRect.y + window.wndRect.height <= Screen.height);
+	}
 }

@@ -45,7 +45,8 @@ public class HoButtonScript : MonoBehaviour {
 	}
 
 	private void OnPress(bool pressed) {
-		if (pressed && Traning.isEnabled(EnableAction.HIDDEN_HELP)) {
+		// A slot without a price (the round's result) sells no hint.
+		if (pressed && price != null && Traning.isEnabled(EnableAction.HIDDEN_HELP)) {
 			ho = HiddenObjectProcessor.getHidden(item.spriteName);
 			if (ho != null) {
 				// Paying for a hint moves the camera to the object; the hit is counted once the

@@ -137,6 +137,10 @@ public class SpecWindow : MonoBehaviour
 			}
 		}else{
 			item1.init(BankAssets.virtualGoods[item1index]);
+			// A page with one good hides the second item left from an earlier page.
+			if(item2 != null){
+				item2.gameObject.SetActive(false);
+			}
 		}
 		title.text 			= Language.GetValue("BANK_SPECIAL",string.Empty,string.Empty);
 		limiTime.text 		= Language.GetValue("LIMITED_TIME",string.Empty,string.Empty);
@@ -253,6 +257,9 @@ public class SpecialItem : MonoBehaviour
 				currency2.spriteName = good.item2;
 				currency2.MakePixelPerfect();
 				currency2.gameObject.SetActive(true);
+				if(count2 != null){
+					count2.gameObject.SetActive(true);
+				}
 				if(plus != null){
 					plus.gameObject.SetActive(true);
 				}
@@ -268,8 +275,13 @@ public class SpecialItem : MonoBehaviour
 		foreach(virtualBonus vb in good.bonuses){
 			// Ruby and coin bonuses get no slot. Bonuses beyond bonuses.Length are dropped.
 			if(vb.name != "ruby" && vb.name != "coin" && bonuses.Length > index){
+				bonuses[index].gameObject.SetActive(true);
 				bonuses[index++].init(vb);
 			}
+		}
+		// Slots left over from an earlier good are hidden.
+		for(int i = index; i < bonuses.Length; i++){
+			bonuses[i].gameObject.SetActive(false);
 		}
 		// Buyed() is read as a space-separated list of tags. Padding both sides with spaces makes
 		// only whole tags match, so tag "a1" is not found inside "a10". A bought bundle loses its

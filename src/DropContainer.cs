@@ -27,10 +27,10 @@ public class DropContainer : MonoBehaviour
 		item.obj = obj;
 		item.count = pCount;
 		
-		stack.Add(item);
+		// Spends (negative counts) go to the front of the queue and skip the timer, since doDrop
+		// always takes the entry at the front.
+		stack.Insert(item.count < 0 ? 0 : stack.Count, item);
 		
-		// Spends (negative counts) skip the timer and dequeue at once. doDrop always takes the
-		// oldest entry at the front of the queue.
 		if (item.count < 0) doDrop();
 		else
 		{

@@ -134,6 +134,7 @@ public class Hint : MonoBehaviour
             }
 
             label.text = "No Drop?";
+            count.text = string.Empty;
             // The last non-experience drop decides the title. "No Drop?" remains when every drop
             // is experience.
             foreach (EntityDropItem item in state.dropItems)

@@ -151,7 +151,7 @@ public class LUWindow : MonoBehaviour
 		var hPool = cont.getItems();
 
 		coinBonus.text = "0";
-		rubyBonus.text = "0";
+		rubyBonus.text = WrapperBase.instance.connectionValid() ? "+1" : "0";
 
 		ItemPrice[] bonus = PlayerExperience.getBonus(Player.instance.level);
 

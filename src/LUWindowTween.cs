@@ -20,6 +20,8 @@ public class LUWindowTween : ShowHideTweener
 		foreach (Tweener item in HideTweeners)
 			if (!item.isComplete)
 				item.Kill();
+		// A backdrop fade stopped half-way is made opaque again.
+		GUID.instance.BgFill.color = Color.white;
 
 		// The backdrop is turned on only when no other window holds it, so stacked windows share
 		// one dim background.

@@ -8,6 +8,12 @@ public class NAWindowTween : ShowHideTweener
 	private List<Tweener> HideTweeners = new List<Tweener>();
 	public override void Show()
 	{
+		// Unfinished hide tweens are killed so their end cannot hide the window shown again, and
+		// a backdrop fade stopped half-way is made opaque again.
+		foreach (Tweener item in HideTweeners)
+			if (!item.isComplete)
+				item.Kill();
+		GUID.instance.BgFill.color = Color.white;
 		// Only the first window to open turns on the background fill; later windows take over
 		// currentWindow without turning it on again.
 		if (!GUID.currentWindow)

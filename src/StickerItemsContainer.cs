@@ -57,7 +57,7 @@ public class StickerItemsContainer : MonoBehaviour {
         item.transform.parent = transform;
         item.transform.localScale = StickerItem.transform.localScale;
         item.transform.localPosition = new Vector3(y * CellWidth, x *- CellHeight, 0.0f);
-        item.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        item.transform.localRotation = Quaternion.identity;
         item.cont = this;
 
         itemsList.Add(item);

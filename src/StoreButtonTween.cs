@@ -103,7 +103,7 @@ public class StoreButtonTween : MonoBehaviour
         {
             mActiveTab = false;
             backgroundSprite.depth = 16;
-            transform.localPosition = new Vector3(transform.localPosition.x + 20, transform.localPosition.y, transform.localPosition.z);
+            tweenTarget.localPosition = new Vector3(tweenTarget.localPosition.x + 20, tweenTarget.localPosition.y, tweenTarget.localPosition.z);
         }
     }
 
@@ -122,7 +122,7 @@ public class StoreButtonTween : MonoBehaviour
         {
             mActiveTab = false;
             backgroundSprite.depth = 16;
-            transform.localPosition = new Vector3(transform.localPosition.x + 20, transform.localPosition.y, transform.localPosition.z);
+            tweenTarget.localPosition = new Vector3(tweenTarget.localPosition.x + 20, tweenTarget.localPosition.y, tweenTarget.localPosition.z);
 
         }
 

@@ -87,7 +87,7 @@ public class StoreShopItemsContainer : MonoBehaviour
         // Each new row sits one cell below the last, so with CellHeight 200 the third row goes to
         // y = -400.
         newIt.transform.localPosition = new Vector3(0f, -CellHeight * itemsList.Count, 0f);
-        newIt.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        newIt.transform.localRotation = Quaternion.identity;
         
         itemsList.Add(newIt);
     }

@@ -205,7 +205,7 @@ public class EntityTree : EntityBase
 			// Starts at a random index and scans forward, wrapping to 0, until back at the start.
 			// An entity finding no free place keeps its position.
 			for(int pnt = Random.Range(0, places.Length-1), lst=-1; 
-			    pnt != lst; 
+			    pnt != lst % places.Length; 
 			    lst++)
 			{
 				if(lst==-1)lst=pnt;

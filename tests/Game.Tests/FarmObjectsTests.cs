@@ -50,6 +50,17 @@ public class FarmObjectsTests
 	}
 
 	[Fact]
+	public void ASavedAppleTreeWithMoreApplesThanPlacesLoadsThemAll ()
+	{
+		string data = Farm ("[]");
+		File.WriteAllText (Path.Combine (data, "user_entities.txt"), "[{\"asset\":\"del\",\"ids\":\"\"},{\"X\":2,\"Z\":0,\"asset\":\"apple_tree\",\"ID\":\"t1\",\"state\":\"idle\"}," +
+			"{\"PARENT_ID\":\"t1\",\"asset\":\"apple\",\"ID\":\"a1\",\"state\":\"fruit\"},{\"PARENT_ID\":\"t1\",\"asset\":\"apple\",\"ID\":\"a2\",\"state\":\"fruit\"},{\"PARENT_ID\":\"t1\",\"asset\":\"apple\",\"ID\":\"a3\",\"state\":\"fruit\"}]");
+		// The tree has two places: the third apple finds none, and the load goes on.
+		string output = HostRun.Run (data, "wait 1", "screen");
+		Assert.Equal (3, output.Split ("object apple fruit").Length - 1);
+	}
+
+	[Fact]
 	public void ABoughtMineIsRepairedStartedWithABoughtPickAndYieldsStoneAndMetal ()
 	{
 		string data = Farm ("[{\"type\":\"coin\",\"count\":500},{\"type\":\"ruby\",\"count\":10},{\"type\":\"plank\",\"count\":2}]");

@@ -85,8 +85,8 @@ public class CharacterControl : MonoBehaviour
 		
 		LookAtTargetPoint();
 		
-		float distance = Vector3.Distance(transform.position, targetPoint) ;
-		// Within 0.1 units the target counts as reached.
+		float distance = Vector3.Distance(transform.position, new Vector3(targetPoint.x, transform.position.y, targetPoint.z)) ;
+		// Within 0.1 units on the horizontal plane the target counts as reached.
 		if(distance<stopDistance) 
 		{	
 

@@ -141,7 +141,7 @@ public class Entities : MonoBehaviour
         // Searches from the end, so a later prefab with the same name wins.
         for (int a = instance.prefabs.Length - 1; a >= 0 ; a--)
 	    {
-            if (instance.prefabs[a].name == prefabName)
+            if (instance.prefabs[a] != null && instance.prefabs[a].name == prefabName)
             {
                 prefNames.Add(prefabName,a);
                 return instance.prefabs[a];

@@ -82,6 +82,8 @@ public class StatePlayerMC : StatePlayer
             mc.symbolName = pSymbolName;
             mc.Awake();
             mc.spriteSheet.stop();
+            if(tmpMC != null)
+                tmpMC.setSymbolName(pSymbolName);
         }
 
         string key = mc.swf + " " + pSymbolName;

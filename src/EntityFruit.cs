@@ -349,7 +349,6 @@ public class EntityFruit : EntityBase
 			destroyMe();
 			return;
 		}
-		OnStateUpdate(AnimationSituation.NONE);
 		// Stores the absolute end time, for example time 1000 plus timer 60 gives 1060. No timer
 		// gives -1.
 		if (currentState.timer > 0)
@@ -358,6 +357,7 @@ public class EntityFruit : EntityBase
 			currentTimer = -1;
 		currentView = null;
 		currentSituation = null;
+		OnStateUpdate(AnimationSituation.NONE);
 		if (Profile.loaded && GUID.instance != null && Traning.isEnabled(EnableAction.QUEST_CHECK))
 			GUID.instance.facedQList.checkAll(false);
 	}
@@ -555,6 +555,8 @@ public class EntityFruit : EntityBase
 	/// </summary>
 	private void OnAnimationComplete()
 	{
+		if (currentState == null || currentSituation == null)
+			return;
 		if (currentState.AutoChangeType == changeViewType.TODEFAULT && currentSituation.situation != AnimationSituation.DEFAULT) {
 			currentSituation = getSituation (currentState, string.Empty, AnimationSituation.DEFAULT);
 		}

@@ -272,9 +272,9 @@ public class EntityTourist : EntityBase
 		{
 			foreach(EntityStateType pState in states)
 			{
-				if(pState.plaintState == PlaintState.EMPTY)
+				if(pState.plaintState == PlaintState.EMPTY && canAsk.Count>0)
 				{
-					int select = Random.Range(0, canAsk.Count-1);
+					int select = Random.Range(0, canAsk.Count);
 					pState.requiredItems = new ItemPrice[1];
 					// Integer Random.Range excludes the upper bound, so 4, 5 or 6 items are asked
 					// for.
@@ -497,6 +497,8 @@ public class EntityTourist : EntityBase
 
 	private void OnAnimationComplete()
 	{
+		if(currentState == null || currentSituation == null)
+			return;
 		// Movement situations fall through and replay their first view.
 		if(currentSituation.situation==AnimationSituation.MOVEBACK || 
 		   currentSituation.situation==AnimationSituation.MOVEFORW ||

@@ -69,4 +69,44 @@ public class EntityRulesTests
 		Assert.True (player.playAnimation (new PercentView { name = "run", SymbolName = "second" }));
 		Assert.Equal (0, sheet.spriteSheet.anims[0].frameIDs[0]);
 	}
+
+	[Fact]
+	public void ATouristWithMoreRequestsThanItemsAsksForTheItemsThereAre ()
+	{
+		EngineLoop.Reset ();
+		StaticMovieClipBehaviour clip;
+		EntityTourist tourist = Entity<EntityTourist> ("tourist_1", out clip);
+		tourist.states = new EntityStateType[] { State ("wait", 0, "wait", AnimationType.STATIC), State ("wait2", 0, "wait", AnimationType.STATIC) };
+		tourist.states[0].plaintState = tourist.states[1].plaintState = PlaintState.EMPTY;
+		GameScene.Set (tourist, "canAsk", new List<string> { "wheat" });
+		Assert.True (tourist.execQuest (true));
+		Assert.Equal ("wheat", tourist.states[0].requiredItems[0].typeName);
+	}
+
+	[Fact]
+	public void AnAnimationEndingAfterAStopIsLetPass ()
+	{
+		EngineLoop.Reset ();
+		StaticMovieClipBehaviour clip;
+		EntityTourist tourist = Entity<EntityTourist> ("tourist_1", out clip);
+		EntityFruit fruit = Entity<EntityFruit> ("apple", out clip);
+		EngineLoop.Frame (1f / 30f);
+		tourist.stop ();
+		fruit.stop ();
+		tourist.player.Completed ();
+		fruit.player.Completed ();
+	}
+
+	[Fact]
+	public void AFruitChangingStateShowsTheNewStatesLook ()
+	{
+		EngineLoop.Reset ();
+		StaticMovieClipBehaviour clip;
+		EntityFruit fruit = Entity<EntityFruit> ("apple", out clip);
+		fruit.states = new EntityStateType[] { State ("bud", 0, "bud", AnimationType.STATIC), State ("fruit", 60, "apple_1", AnimationType.PERCENT) };
+		fruit.currentState = fruit.states[0];
+		fruit.currentSituation = fruit.states[0].situations[0];
+		fruit.ChangeState ("fruit");
+		Assert.Equal ("apple_1", clip.movieClip.currentLabel);
+	}
 }

@@ -29,7 +29,8 @@ public class WharfTests
 	[Fact]
 	public void TheShipBroughtForRubiesBringsTouristsAndServingThemAllGivesTheReward ()
 	{
-		string data = Farm ("[{\"type\":\"ruby\",\"count\":30},{\"type\":\"wheat\",\"count\":20}]");
+		// Each tourist asks for wheat or corn.
+		string data = Farm ("[{\"type\":\"ruby\",\"count\":30},{\"type\":\"wheat\",\"count\":20},{\"type\":\"corn\",\"count\":20}]");
 		string output = HostRun.Run (data, "tap wharf", "click WharfWindow/SpeedUp", "wait 35", "screen",
 			"click MessageWindow/OkButton", "wait 2", "click WharfWindow/CloseButton", "wait 1", "tap tourist_1", "click QuestWindow/SellButton", "wait 1", "tap tourist_2", "click QuestWindow/SellButton", "wait 3",
 			"screen", "click WharfRewardWindow/ClaimButton");

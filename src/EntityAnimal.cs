@@ -363,9 +363,9 @@ public class EntityAnimal : EntityBase {
 				// chance is a percentage; a roll of 0 to 99 below it succeeds, so 100 always
 				// drops.
 				if (UnityEngine.Random.Range(0, 100) < drop.chance) {
-					// Random.Range with ints leaves out the maximum, so maxCount is never rolled
-					// unless it equals minCount.
-					int dCount = UnityEngine.Random.Range(drop.minCount, drop.maxCount);
+					// Random.Range with ints leaves out its maximum, so maxCount + 1 lets maxCount be
+					// rolled.
+					int dCount = UnityEngine.Random.Range(drop.minCount, drop.maxCount + 1);
 					dropItem(drop.itemType, dCount, "Harvest");
 				}
 			}

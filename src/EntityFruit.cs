@@ -510,8 +510,8 @@ public class EntityFruit : EntityBase
 				// chance is a percentage against a 0..99 roll.
 				if (UnityEngine.Random.Range(0, 100) < drop.chance)
 				{
-					// The integer Range excludes maxCount, so min 1 and max 3 yields 1 or 2.
-					int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount);
+					// The integer Range excludes its maximum, so min 1 and max 3 yields 1, 2 or 3.
+					int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount + 1);
 					dropItem(drop.itemType, count, "Harvest");
 				}
 			}

@@ -171,7 +171,7 @@ public class EntityGarbage : EntityBase
 				{
 					if (UnityEngine.Random.Range(0, 100) < drop.chance)
 					{
-						int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount);
+						int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount + 1);
 						dropItem(drop.itemType, count, "Harvest");
 					}
 				}

@@ -449,9 +449,8 @@ public class EntityTourist : EntityBase
 		{
 			if(UnityEngine.Random.Range(0,100)<item.chance)
 			{
-				// When minCount equals maxCount the integer Range returns exactly minCount.
-				// Otherwise maxCount is excluded.
-				int count = UnityEngine.Random.Range(item.minCount, item.maxCount);
+				// The integer Range excludes its maximum, so maxCount + 1 lets maxCount be dropped.
+				int count = UnityEngine.Random.Range(item.minCount, item.maxCount + 1);
 				dropItem(item.itemType, count, "Harvest");
 			}
 		}

@@ -72,7 +72,7 @@ public class EntityTree : EntityBase
 				{
 					if(UnityEngine.Random.Range(0,100)<item.chance)
 					{
-						int count = UnityEngine.Random.Range(item.minCount, item.maxCount);
+						int count = UnityEngine.Random.Range(item.minCount, item.maxCount + 1);
 						dropItem(item.itemType, count, "Harvest");
 					}
 				}

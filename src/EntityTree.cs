@@ -384,6 +384,7 @@ public class EntityTree : EntityBase
 		if(items.Count>0)
 		{
 			EntityBase currentSelected = getNearest();
+			if(currentSelected == null) return;
 			Control.instance.ChangeCurrentTarget(currentSelected.gameObject);
 			currentSelected.ShowMenu();
 		} else

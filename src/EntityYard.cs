@@ -183,6 +183,8 @@ public class EntityYard : EntityBase
         if (items.Count > 0)
         {
             EntityBase es = getNearest();
+            if (es == null)
+                return;
 
             Control.instance.ChangeCurrentTarget(es.gameObject);
 
@@ -201,9 +203,9 @@ public class EntityYard : EntityBase
     }
 
     /// <summary>
-    /// Enables the pen collider and picks the item closest to the hit point, trying collisionMask
-    /// first and the ground mask second. Returns null if both raycasts miss, so OnClick would then
-    /// dereference null.
+    /// Turns the pen collider on for the raycasts only and picks the item closest to the hit point,
+    /// trying collisionMask first and the ground mask second. Returns null if both raycasts miss, and
+    /// OnClick then does nothing.
     /// </summary>
     EntityBase getNearest()
     {
@@ -225,12 +227,14 @@ public class EntityYard : EntityBase
                 }
             }
         }
+        myCollider.enabled = false;
         return result;
     }
 
     /// <summary>
-    /// A hit on a single-layer collider other than the pen is disabled, so later rays pass through
-    /// it. Returns the first item in state pState within ActivateDistance of the hit.
+    /// The pen collider is on for the raycast only. A hit on a single-layer collider other than the
+    /// pen is disabled, so later rays pass through it. Returns the first item in state pState within
+    /// ActivateDistance of the hit.
     /// </summary>
     public override EntityBase getElementAtPoint(Vector3 pPoint, PlaintState pState)
     {
@@ -242,6 +246,7 @@ public class EntityYard : EntityBase
         RaycastHit hit;
         if (Physics.Raycast(r, out hit, 100, collisionMask))
         {
+            myCollider.enabled = false;
             if (hit.collider != myCollider)
             {
                 int layerMask = 1 << hit.collider.gameObject.layer;
@@ -264,6 +269,7 @@ public class EntityYard : EntityBase
                 }
             }
         }
+        myCollider.enabled = false;
         return null;
     }
 

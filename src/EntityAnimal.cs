@@ -688,7 +688,7 @@ public class EntityStateType {
 	public bool showHider;
 
 	/// <summary>
-	/// Caches: -1 means not yet computed. They are not cleared when unserialize replaces the items.
+	/// Caches: -1 means not yet computed. unserialize clears them, as it may replace the items.
 	/// </summary>
 	private int dc = -1;
 	private int nc = -1;
@@ -768,6 +768,8 @@ public class EntityStateType {
 	public void unserialize(JSONObject data) {
 		// Only applies data whose name matches this state, and ignores a timer of zero or less.
 		if (data.HasField("name") && data.GetField("name").str == name) {
+			dc = -1;
+			nc = -1;
 			int cc = 0;
 			if (data.HasField("timer")) {
 				cc = (int) data.GetField("timer").n;

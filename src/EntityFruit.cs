@@ -186,7 +186,7 @@ public class EntityFruit : EntityBase
 		Traning.changeState(EnableAction.ENTITY_TIMER_END, gameObject);
 		currentTimer = -1;
 		nextPercent = -1;
-		if (currentState.dropItems == null || currentState.dropItems.Length < 1)
+		if (currentState == null || currentState.dropItems == null || currentState.dropItems.Length < 1)
 		{
 			if (currentState != null && currentState.nextState != null && currentState.nextState != string.Empty)
 			{

@@ -487,6 +487,7 @@ public class EntityWharf : EntityBase
                 // The next arrival is computed from the scheduled escape, which keeps the cycle at
                 // a fixed 12 h.
                 nextArrivalTime = nextEscapeTime + SHIP_ARRIVAL_TIMER;
+                isUserNotifiedAdoutShipDeparture = false;
                 ShipController.Instance.SetShipState(ShipController.ShipState.DEPARTURE);
                 ResetTask();
                 if (GUID.instance.wharfWindow.gameObject.activeSelf)
@@ -494,8 +495,8 @@ public class EntityWharf : EntityBase
             }
 
             // Notifies the player once when between 60 s and 30 min remain. The message itself
-            // appears 60 s later. The flag is never reset here, so this happens once per component
-            // lifetime.
+            // appears 60 s later. The flag is cleared when the ship leaves, so this happens once per
+            // stay.
             long timeLeft = nextEscapeTime - Clocks.time;
             if (!isUserNotifiedAdoutShipDeparture && timeLeft > MIN_TIME_TO_NOTIFY_USER_ABOUT_DEPARTURE && timeLeft < TIME_TO_NOTIFY)
             {

@@ -363,9 +363,9 @@ public class EntityAnimal : EntityBase {
 				// chance is a percentage; a roll of 0 to 99 below it succeeds, so 100 always
 				// drops.
 				if (UnityEngine.Random.Range(0, 100) < drop.chance) {
-					// Random.Range with ints leaves out the maximum, so maxCount is never rolled
-					// unless it equals minCount.
-					int dCount = UnityEngine.Random.Range(drop.minCount, drop.maxCount);
+					// Random.Range with ints leaves out its maximum, so maxCount + 1 lets maxCount be
+					// rolled.
+					int dCount = UnityEngine.Random.Range(drop.minCount, drop.maxCount + 1);
 					dropItem(drop.itemType, dCount, "Harvest");
 				}
 			}
@@ -688,7 +688,7 @@ public class EntityStateType {
 	public bool showHider;
 
 	/// <summary>
-	/// Caches: -1 means not yet computed. They are not cleared when unserialize replaces the items.
+	/// Caches: -1 means not yet computed. unserialize clears them, as it may replace the items.
 	/// </summary>
 	private int dc = -1;
 	private int nc = -1;
@@ -768,6 +768,8 @@ public class EntityStateType {
 	public void unserialize(JSONObject data) {
 		// Only applies data whose name matches this state, and ignores a timer of zero or less.
 		if (data.HasField("name") && data.GetField("name").str == name) {
+			dc = -1;
+			nc = -1;
 			int cc = 0;
 			if (data.HasField("timer")) {
 				cc = (int) data.GetField("timer").n;

@@ -186,7 +186,7 @@ public class EntityFruit : EntityBase
 		Traning.changeState(EnableAction.ENTITY_TIMER_END, gameObject);
 		currentTimer = -1;
 		nextPercent = -1;
-		if (currentState.dropItems == null || currentState.dropItems.Length < 1)
+		if (currentState == null || currentState.dropItems == null || currentState.dropItems.Length < 1)
 		{
 			if (currentState != null && currentState.nextState != null && currentState.nextState != string.Empty)
 			{
@@ -349,7 +349,6 @@ public class EntityFruit : EntityBase
 			destroyMe();
 			return;
 		}
-		OnStateUpdate(AnimationSituation.NONE);
 		// Stores the absolute end time, for example time 1000 plus timer 60 gives 1060. No timer
 		// gives -1.
 		if (currentState.timer > 0)
@@ -358,6 +357,7 @@ public class EntityFruit : EntityBase
 			currentTimer = -1;
 		currentView = null;
 		currentSituation = null;
+		OnStateUpdate(AnimationSituation.NONE);
 		if (Profile.loaded && GUID.instance != null && Traning.isEnabled(EnableAction.QUEST_CHECK))
 			GUID.instance.facedQList.checkAll(false);
 	}
@@ -510,8 +510,8 @@ public class EntityFruit : EntityBase
 				// chance is a percentage against a 0..99 roll.
 				if (UnityEngine.Random.Range(0, 100) < drop.chance)
 				{
-					// The integer Range excludes maxCount, so min 1 and max 3 yields 1 or 2.
-					int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount);
+					// The integer Range excludes its maximum, so min 1 and max 3 yields 1, 2 or 3.
+					int count = UnityEngine.Random.Range(drop.minCount, drop.maxCount + 1);
 					dropItem(drop.itemType, count, "Harvest");
 				}
 			}
@@ -555,6 +555,8 @@ public class EntityFruit : EntityBase
 	/// </summary>
 	private void OnAnimationComplete()
 	{
+		if (currentState == null || currentSituation == null)
+			return;
 		if (currentState.AutoChangeType == changeViewType.TODEFAULT && currentSituation.situation != AnimationSituation.DEFAULT) {
 			currentSituation = getSituation (currentState, string.Empty, AnimationSituation.DEFAULT);
 		}

@@ -272,9 +272,9 @@ public class EntityTourist : EntityBase
 		{
 			foreach(EntityStateType pState in states)
 			{
-				if(pState.plaintState == PlaintState.EMPTY)
+				if(pState.plaintState == PlaintState.EMPTY && canAsk.Count>0)
 				{
-					int select = Random.Range(0, canAsk.Count-1);
+					int select = Random.Range(0, canAsk.Count);
 					pState.requiredItems = new ItemPrice[1];
 					// Integer Random.Range excludes the upper bound, so 4, 5 or 6 items are asked
 					// for.
@@ -449,9 +449,8 @@ public class EntityTourist : EntityBase
 		{
 			if(UnityEngine.Random.Range(0,100)<item.chance)
 			{
-				// When minCount equals maxCount the integer Range returns exactly minCount.
-				// Otherwise maxCount is excluded.
-				int count = UnityEngine.Random.Range(item.minCount, item.maxCount);
+				// The integer Range excludes its maximum, so maxCount + 1 lets maxCount be dropped.
+				int count = UnityEngine.Random.Range(item.minCount, item.maxCount + 1);
 				dropItem(item.itemType, count, "Harvest");
 			}
 		}
@@ -497,6 +496,8 @@ public class EntityTourist : EntityBase
 
 	private void OnAnimationComplete()
 	{
+		if(currentState == null || currentSituation == null)
+			return;
 		// Movement situations fall through and replay their first view.
 		if(currentSituation.situation==AnimationSituation.MOVEBACK || 
 		   currentSituation.situation==AnimationSituation.MOVEFORW ||

@@ -72,7 +72,7 @@ public class EntityTree : EntityBase
 				{
 					if(UnityEngine.Random.Range(0,100)<item.chance)
 					{
-						int count = UnityEngine.Random.Range(item.minCount, item.maxCount);
+						int count = UnityEngine.Random.Range(item.minCount, item.maxCount + 1);
 						dropItem(item.itemType, count, "Harvest");
 					}
 				}
@@ -205,7 +205,7 @@ public class EntityTree : EntityBase
 			// Starts at a random index and scans forward, wrapping to 0, until back at the start.
 			// An entity finding no free place keeps its position.
 			for(int pnt = Random.Range(0, places.Length-1), lst=-1; 
-			    pnt != lst; 
+			    pnt != lst % places.Length; 
 			    lst++)
 			{
 				if(lst==-1)lst=pnt;
@@ -384,6 +384,7 @@ public class EntityTree : EntityBase
 		if(items.Count>0)
 		{
 			EntityBase currentSelected = getNearest();
+			if(currentSelected == null) return;
 			Control.instance.ChangeCurrentTarget(currentSelected.gameObject);
 			currentSelected.ShowMenu();
 		} else

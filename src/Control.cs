@@ -52,6 +52,10 @@ public class Control : MonoBehaviour
 		zoom = Camera.main.GetComponent<IsoCameraZoom> ();
 		IsoCameraMove.cameraAtPosition += camAtPos;
 	}
+	private void OnDestroy()
+	{
+		IsoCameraMove.cameraAtPosition -= camAtPos;
+	}
 	static public void Enable()
 	{
 		if(Traning.isEnabled(EnableAction.CONTROL))
@@ -98,9 +102,9 @@ public class Control : MonoBehaviour
 		}
 
 		// Back button on Android to close all open windows
-		if( Input.GetKey( KeyCode.Escape ) )
+		if( Input.GetKeyDown( KeyCode.Escape ) )
 		{
-			// GetKey is true every frame the key is held, so this runs repeatedly while pressed;
+			// GetKeyDown is true only in the frame the key goes down, so holding it acts once;
 			// during training the key does nothing.
 			if( anyWindowOpened() && !Traning.Active )
 			{
@@ -216,6 +220,7 @@ public class Control : MonoBehaviour
 		{
 			exMousePosition = Input.mousePosition;
 			mouseButtonDown = true;
+			movement = 0f;
 			// Starting at 0.1 rather than 0 makes the timer positive, which is what arms the
 			// long-press check below; -1 disarms it.
 			if(!menuOpened) fWaitForMove = 0.1f;

@@ -13,6 +13,8 @@ namespace UnityEngine
 		static readonly bool[] s_ButtonsDown = new bool[3];
 		static readonly bool[] s_ButtonsUp = new bool[3];
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_KeysPressed = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
 		public static void SetMouse(Vector3 position) { s_Mouse = position; }
@@ -22,9 +24,9 @@ namespace UnityEngine
 
 		public static void SetKey(KeyCode key, bool down)
 		{
-			if (down)
-				s_Keys.Add(key);
-			else
+			if (down && s_Keys.Add(key))
+				s_KeysPressed.Add(key);
+			else if (!down)
 				s_Keys.Remove(key);
 		}
 
@@ -36,6 +38,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return s_ButtonsUp[button]; }
 
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
+		// True in the first frame the key is held (it went down since the frame before), not in the frames it stays held.
+		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
 
 		// The mouse stands for the only finger: one touch while the left button is held.
 		public static int touchCount { get { return s_Buttons[0] ? 1 : 0; } }
@@ -62,6 +66,9 @@ namespace UnityEngine
 				s_ButtonsUp[i] = !s_Buttons[i] && s_LastButtons[i];
 				s_LastButtons[i] = s_Buttons[i];
 			}
+			s_KeysDown.Clear();
+			s_KeysDown.UnionWith(s_KeysPressed);
+			s_KeysPressed.Clear();
 		}
 
 		internal static void Reset()
@@ -70,6 +77,8 @@ namespace UnityEngine
 			for (int i = 0; i < s_Buttons.Length; i++)
 				s_Buttons[i] = s_LastButtons[i] = s_ButtonsDown[i] = s_ButtonsUp[i] = false;
 			s_Keys.Clear();
+			s_KeysPressed.Clear();
+			s_KeysDown.Clear();
 			s_Axes.Clear();
 		}
 	}

@@ -41,6 +41,24 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void EscapeHeldDownOpensTheQuitWindowAndLeavesItOpen ()
+	{
+		// The back key held for a second and a half, as a slow press does.
+		HostCommands host = HostRun.Start (Farm (0, HostRun.Today));
+		try
+		{
+			UnityEngine.Input.SetKey (UnityEngine.KeyCode.Escape, true);
+			host.Run ("wait 1.5");
+			UnityEngine.Input.SetKey (UnityEngine.KeyCode.Escape, false);
+			Assert.Contains ("window QuitWindow", host.Run ("screen"));
+		}
+		finally
+		{
+			host.Close ();
+		}
+	}
+
+	[Fact]
 	public void TheSettingsSwitchesTurnSoundAndMusicOff ()
 	{
 		string output = HostRun.Run (Farm (0, HostRun.Today), "click HUD/RightBar/SettingsButton", "wait 1", "screen",

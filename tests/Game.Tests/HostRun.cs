@@ -31,6 +31,17 @@ public static class HostRun
 		return dir;
 	}
 
+	/// <summary>
+	/// The host's start in this process, for what no command gives (a key held for frames, two calls in
+	/// one frame): the test drives it with Run and the game's own calls, and ends it with Close.
+	/// </summary>
+	public static HostCommands Start (string dataFolder)
+	{
+		HostCommands host = new HostCommands (TextWriter.Null);
+		host.Start (dataFolder);
+		return host;
+	}
+
 	public static string Run (string dataFolder, params string[] commands)
 	{
 		ProcessStartInfo info = new ProcessStartInfo ("dotnet");

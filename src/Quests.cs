@@ -56,6 +56,11 @@ public class Quests : MonoBehaviour
 		PlayerItems.ItemsUpdatedEvent += checkQuestsDone;
 	}
 
+	void OnDestroy()
+	{
+		PlayerItems.ItemsUpdatedEvent -= checkQuestsDone;
+	}
+
 	public void checkQuestsDone()
 	{
 		if (quests.Count > 0)
@@ -217,9 +222,9 @@ public class Quests : MonoBehaviour
                 break;
             }
 			
-			// The int Range excludes its upper bound, so the last building in the list is never
-			// picked here; with one building left, index 0 is always chosen.
-			int index = Random.Range(0,availBuildings.Count-1);
+			// The int Range excludes its upper bound, so any building in the list can be picked
+			// here; with one building left, index 0 is always chosen.
+			int index = Random.Range(0,availBuildings.Count);
 			string building = availBuildings[index];
 			availBuildings.RemoveAt(index);
 			
@@ -726,7 +731,7 @@ public class Quests : MonoBehaviour
 		// Выбираем случайный список вещей из отфильтрованного списка
 		itemList.AddRange(randomQuestItems (itemFill, qcnt));
 		// Выкидываем эти вещи из возможных
-		itemFill.RemoveAll(i => itemList.Contains(i));
+		questes.RemoveAll(i => itemList.Contains(i));
 	}
 	
 	public static bool delQuest(QuestType pQuest)

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class BoardTests
@@ -51,6 +53,27 @@ public class BoardTests
 			host.Run ("wait 1.5");
 			UnityEngine.Input.SetKey (UnityEngine.KeyCode.Escape, false);
 			Assert.Contains ("window QuitWindow", host.Run ("screen"));
+		}
+		finally
+		{
+			host.Close ();
+		}
+	}
+
+	[Fact]
+	public void ANewQuestAsksForEachOfItsItemsOnce ()
+	{
+		// Easy quests at the kindergarten (wheat and corn) for a player with much wheat and no corn.
+		HostCommands host = HostRun.Start (Farm (500, HostRun.Today));
+		try
+		{
+			ExperienceType level = PlayerExperience.instance.types[Player.instance.level];
+			for (int i = 0; i < 40; i++)
+			{
+				Player.instance.questGenNum = level.premadeQuests.Length + level.tutorialQuests;
+				List<string> names = Quests.makeNewQuest ("kindergarten").requiredItems.ConvertAll (q => q.itemName);
+				Assert.Equal (names.Distinct ().Count (), names.Count);
+			}
 		}
 		finally
 		{

@@ -81,6 +81,9 @@ public class NetworkProfile : MonoBehaviour {
 						break;
 					}
 				}
+			} else {
+				GUID.instance.message(Language.GetValue("INTERNET"), Language.GetValue("NOT_CONNECTED"));
+				loaded = false;
 			}
 			if (loaded){
 				Profile.gameVersion = "0";
@@ -143,10 +146,10 @@ public class NetworkProfile : MonoBehaviour {
 		{
 			yield break;
 		}
+		loading = true;
 		Game.Show = false;
 		string vURI = string.Empty;
 		yield return base.StartCoroutine(Profile.Save(true, true));
-		loading = true;
 		bool loaded = true;
 		WWW ewww = null;
 		if (Onliner.isOnline)

@@ -147,6 +147,25 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void LoadingAFarmTheServerHasNoAddressForKeepsThisFarmAndSaysSo ()
+	{
+		HostCommands host = HostRun.Start (SignedInFarm ());
+		try
+		{
+			NetworkProfile.loadMyProfile (new Friend ("300003", "Nobody", "", 1));
+			host.Run ("wait 3");
+			string screen = host.Run ("screen");
+			Assert.Contains ("\"No connection\" \"The game could not reach the server. Your farm is kept on this device.\"", screen);
+			Assert.Contains ("Coins 100", screen);
+			Assert.Contains ("object bakery", screen);
+		}
+		finally
+		{
+			host.Close ();
+		}
+	}
+
+	[Fact]
 	public void NothingIsSentOverTheServersFarmBeforeThePlayerHasChosen ()
 	{
 		// A pause and a quit while the offer is open, then a pause in the next run.

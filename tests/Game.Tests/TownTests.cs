@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -11,6 +12,20 @@ public class TownTests
 		Save (data, "items", "[{\"type\":\"coin\",\"count\":1000},{\"type\":\"ruby\",\"count\":50},{\"type\":\"batton\",\"count\":10}]");
 		Save (data, "sections", "[{\"sectionNumber\":0,\"entities\":[" + shop + "]}]");
 		HostRun.NothingAtRandom (data);
+		return data;
+	}
+
+	// The farm with an idle shop, and Anna's farm as the game server keeps it: one field of corn and a repaired shop.
+	static string AnnasFarm ()
+	{
+		string data = Farm (Idle);
+		string anna = Path.Combine (data, "server", "profiles", "200002");
+		Save (anna, "entities", "[{\"X\":0.5,\"Z\":2.5,\"asset\":\"garden_bed\",\"ID\":\"bed0\",\"state\":\"corn\",\"timer\":\"-1\"}]");
+		Save (anna, "mobs", "[{\"asset\":\"teacher\",\"state\":\"start\"}]");
+		Save (anna, "profile", "{\"experience\":450,\"level\":10}");
+		Save (anna, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"ready\"}]}]");
+		Save (anna, "terrains", "[{\"terrainNumber\":0,\"terrainEnabled\":true}]");
+		Save (anna, "store", "{\"X\":4,\"Z\":1,\"asset\":\"storage\",\"ID\":\"\",\"level\":0,\"capacity\":70}");
 		return data;
 	}
 
@@ -48,16 +63,8 @@ public class TownTests
 	[Fact]
 	public void AFriendsFarmIsVisitedAndThePlayerComesHome ()
 	{
-		string data = Farm (Idle);
+		string data = AnnasFarm ();
 		Save (data, "Friends", "{\"stage\":\"0\",\"list\":[{\"id\":\"200002\",\"name\":\"Anna\",\"picture\":\"\",\"level\":\"10\",\"present\":\"0\"}]}");
-		// Anna's farm as the game server keeps it: one field of corn and a repaired shop.
-		string anna = Path.Combine (data, "server", "profiles", "200002");
-		Save (anna, "entities", "[{\"X\":0.5,\"Z\":2.5,\"asset\":\"garden_bed\",\"ID\":\"bed0\",\"state\":\"corn\",\"timer\":\"-1\"}]");
-		Save (anna, "mobs", "[{\"asset\":\"teacher\",\"state\":\"start\"}]");
-		Save (anna, "profile", "{\"experience\":450,\"level\":10}");
-		Save (anna, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"ready\"}]}]");
-		Save (anna, "terrains", "[{\"terrainNumber\":0,\"terrainEnabled\":true}]");
-		Save (anna, "store", "{\"X\":4,\"Z\":1,\"asset\":\"storage\",\"ID\":\"\",\"level\":0,\"capacity\":70}");
 
 		string visit = HostRun.Run (data, "click HUD/FriendsPanel/FriendsButton", "wait 1", "click FriendsMenu/Friends/200002", "wait 3", "screen",
 			"click HUD/ShopPanel/ShopButton", "wait 3", "screen");
@@ -67,6 +74,35 @@ public class TownTests
 		Assert.DoesNotContain ("object bakery", visit.Substring (0, home));
 		Assert.Contains ("object baker_shop sleep", visit.Substring (home));
 		Assert.Contains ("object bakery", visit.Substring (home));
+	}
+
+	[Fact]
+	public void AFriendChosenTwiceInOneFrameIsVisitedOnceAndThePlayerComesHome ()
+	{
+		HostCommands host = HostRun.Start (AnnasFarm ());
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter ();
+		try
+		{
+			Friend friend = new Friend ("200002", "Anna", "", 10);
+			Console.SetOut (log);
+			NetworkProfile.Load (friend);
+			NetworkProfile.Load (friend);
+			host.Run ("wait 3");
+			Console.SetOut (console);
+			Assert.DoesNotContain ("Exception", log.ToString ());
+			string away = host.Run ("screen");
+			host.Run ("click HUD/ShopPanel/ShopButton");
+			host.Run ("wait 3");
+			Assert.Contains ("object baker_shop ready", away);
+			Assert.DoesNotContain ("object bakery", away);
+			Assert.Contains ("object bakery", host.Run ("screen"));
+		}
+		finally
+		{
+			Console.SetOut (console);
+			host.Close ();
+		}
 	}
 
 	[Fact]

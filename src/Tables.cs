@@ -43,7 +43,7 @@ public class Tables : MonoBehaviour
 			string text = LoadFromFile(t.file);
 			if (text!=string.Empty)
 				t.text = text;
-			if (t.text != string.Empty)
+			if (!string.IsNullOrEmpty(t.text))
 			{
 				// Splitting on both '\r' and '\n' leaves an empty entry between each CRLF pair.
 				t.lines = t.text.Split(new char[]{'\r', '\n'});

@@ -20,6 +20,32 @@ public class CoreRulesTests
 	}
 
 	[Fact]
+	public void ATableWhoseFileIsEmptyIsLeftEmptyAndTheOthersLoad ()
+	{
+		string resources = Path.Combine (HostRun.NewDataFolder (), "Resources");
+		Directory.CreateDirectory (resources);
+		File.WriteAllText (Path.Combine (resources, "empty.txt"), "");
+		File.WriteAllText (Path.Combine (resources, "full.txt"), "a\nb");
+		EngineLoop.ResourcesPath = resources;
+		Tables tables = new GameObject ("Tables").AddComponent<Tables> ();
+		tables.tables = new Table[] { new Table { name = "empty", file = "/Resources/empty" }, new Table { name = "full", file = "/Resources/full" } };
+		tables.LoadTables ();
+		Assert.Null (tables.tables[0].lines);
+		Assert.Equal (new string[] { "a", "b" }, tables.tables[1].lines);
+	}
+
+	[Fact]
+	public void AFileStillDownloadingIsNotReportedAsLoaded ()
+	{
+		EngineLoop.DataPath = HostRun.NewDataFolder ();
+		Mimenia.SDK.Networking.FileLoader files = new Mimenia.SDK.Networking.FileLoader ("banners", new GameObject ("Router").AddComponent<MonoBehaviour> (), "http://127.0.0.1:9/");
+		files.getFile ("banner");
+		List<bool> reports = new List<bool> ();
+		files.UpdateFiles (reports.Add);
+		Assert.Equal (new bool[] { false }, reports);
+	}
+
+	[Fact]
 	public void NothingIsSavedBeforeAFarmIsLoaded ()
 	{
 		string data = HostRun.NewDataFolder ();

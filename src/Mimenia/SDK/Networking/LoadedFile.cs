@@ -270,11 +270,12 @@ namespace Mimenia.SDK.Networking {
                 }
             }
 
-            if (needUpdate != null && needUpdate.Count > 0)
+            bool done = needUpdate == null || needUpdate.Count < 1;
+            if (!done)
                 WhenLoaded(true);
             
             if (_isDone != null) {
-                _isDone((needUpdate == null || needUpdate.Count < 1));
+                _isDone(done);
             }
         }
         

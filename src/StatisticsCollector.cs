@@ -140,7 +140,7 @@ public class StatisticsCollector
 		DateTime EPOCH = new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc);
 		TimeSpan span = UTC - EPOCH;
 
-		data.Add("timestamp", span.TotalSeconds.ToString());
+		data.Add("timestamp", span.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		data.Add("appId", pAppName);
 		data.Add("action", "start");
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -22,6 +23,23 @@ public class StartTests
 		string report = File.ReadAllText (Path.Combine (data, "server", "statistics.log"));
 		Assert.Contains ("\"action\":\"start\"", report);
 		Assert.Contains ("\"appId\":\"com.example.farmtown\"", report);
+	}
+
+	[Fact]
+	public void TheReportsTimeHasADecimalPointOnADeviceSetToGerman ()
+	{
+		string data = HostRun.NewDataFolder ();
+		string language = Environment.GetEnvironmentVariable ("LC_ALL");
+		Environment.SetEnvironmentVariable ("LC_ALL", "de_DE.UTF-8");
+		try
+		{
+			HostRun.Run (data, "wait 1");
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable ("LC_ALL", language);
+		}
+		Assert.Matches ("\"timestamp\":\"[0-9]+(\\.[0-9]+)?\"", File.ReadAllText (Path.Combine (data, "server", "statistics.log")));
 	}
 
 	[Fact]

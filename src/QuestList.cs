@@ -135,7 +135,7 @@ public class QuestList : MonoBehaviour {
     /// </summary>
     private static int sortByState(QuestListItem i1, QuestListItem i2) {
         if (!i2.gameObject.activeSelf)
-            return -1;
+            return i1.gameObject.activeSelf ? -1 : i1.noPos.CompareTo(i2.noPos);
         if (!i1.gameObject.activeSelf)
             return 1;
         int i1State = i1.quest.getState();

@@ -587,19 +587,15 @@ public class Traning
 				}
 				Control.instance.closeAllInterfaces();
 				Traning.targetEs = PlayerEntities.getEnteties("bakery", string.Empty, -1, 0f, 0f, false)[0];
-				// An idle bakery skips the camera and arrow set-up here. It branches on whether
-				// the bakery's table has entries.
+				// An idle bakery with an empty table skips the camera and arrow set-up here and goes
+				// on to BAKE_2; one with entries on its table is shown, for them to be picked up.
 				if (Traning.targetEs.currentState.name == "idle")
 				{
-					if ((Traning.targetEs as EntityFactory).table.Count > 0)
-					{
-						Traning.state = TranStateNums.BAKE_1C;
-					}
-					else
+					if ((Traning.targetEs as EntityFactory).table.Count < 1)
 					{
 						Traning.state = TranStateNums.BAKE_2;
+						return;
 					}
-					return;
 				}
 				Traning.targetObject = Traning.targetEs.gameObject;
 				TArrow.waitFlag = true;

@@ -63,10 +63,13 @@ public class BoardTests
 	[Fact]
 	public void ANewQuestAsksForEachOfItsItemsOnce ()
 	{
-		// Easy quests at the kindergarten (wheat and corn) for a player with much wheat and no corn.
+		// Easy quests at the kindergarten for a player with much wheat and no corn; its goods are set
+		// here, since the quest table of an earlier start in this process is still loaded.
 		HostCommands host = HostRun.Start (Farm (500, HostRun.Today));
 		try
 		{
+			QuestTable.buildings["kindergarten"] = new List<ItemQuestType> { new ItemQuestType { itemName = "wheat", expReward = 1, coinReward = 3 },
+				new ItemQuestType { itemName = "corn", expReward = 1, coinReward = 4 } };
 			ExperienceType level = PlayerExperience.instance.types[Player.instance.level];
 			for (int i = 0; i < 40; i++)
 			{

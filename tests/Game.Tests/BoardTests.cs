@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class BoardTests
@@ -38,6 +40,48 @@ public class BoardTests
 		string[] screens = output.Split ("HUD:");
 		Assert.DoesNotContain ("window QuitWindow", screens[2]);
 		Assert.Contains ("Application.Quit", output);
+	}
+
+	[Fact]
+	public void EscapeHeldDownOpensTheQuitWindowAndLeavesItOpen ()
+	{
+		// The back key held for a second and a half, as a slow press does.
+		HostCommands host = HostRun.Start (Farm (0, HostRun.Today));
+		try
+		{
+			UnityEngine.Input.SetKey (UnityEngine.KeyCode.Escape, true);
+			host.Run ("wait 1.5");
+			UnityEngine.Input.SetKey (UnityEngine.KeyCode.Escape, false);
+			Assert.Contains ("window QuitWindow", host.Run ("screen"));
+		}
+		finally
+		{
+			host.Close ();
+		}
+	}
+
+	[Fact]
+	public void ANewQuestAsksForEachOfItsItemsOnce ()
+	{
+		// Easy quests at the kindergarten for a player with much wheat and no corn; its goods are set
+		// here, since the quest table of an earlier start in this process is still loaded.
+		HostCommands host = HostRun.Start (Farm (500, HostRun.Today));
+		try
+		{
+			QuestTable.buildings["kindergarten"] = new List<ItemQuestType> { new ItemQuestType { itemName = "wheat", expReward = 1, coinReward = 3 },
+				new ItemQuestType { itemName = "corn", expReward = 1, coinReward = 4 } };
+			ExperienceType level = PlayerExperience.instance.types[Player.instance.level];
+			for (int i = 0; i < 40; i++)
+			{
+				Player.instance.questGenNum = level.premadeQuests.Length + level.tutorialQuests;
+				List<string> names = Quests.makeNewQuest ("kindergarten").requiredItems.ConvertAll (q => q.itemName);
+				Assert.Equal (names.Distinct ().Count (), names.Count);
+			}
+		}
+		finally
+		{
+			host.Close ();
+		}
 	}
 
 	[Fact]

@@ -24,6 +24,21 @@ public static class HostRun
 		File.WriteAllText (Path.Combine (data, "user_flowers.txt"), "[{\"X\":14,\"Z\":14}]");
 	}
 
+	/// <summary>
+	/// Anna's farm (200002) as the game server keeps it: a bed of corn, the storage, the baker's shop mended.
+	/// </summary>
+	public static void AnnasFarm (string data)
+	{
+		string anna = Path.Combine (data, "server", "profiles", "200002");
+		Directory.CreateDirectory (anna);
+		File.WriteAllText (Path.Combine (anna, "user_entities.txt"), "[{\"X\":0.5,\"Z\":2.5,\"asset\":\"garden_bed\",\"ID\":\"bed0\",\"state\":\"corn\",\"timer\":\"-1\"}]");
+		File.WriteAllText (Path.Combine (anna, "user_mobs.txt"), "[{\"asset\":\"teacher\",\"state\":\"start\"}]");
+		File.WriteAllText (Path.Combine (anna, "user_profile.txt"), "{\"experience\":450,\"level\":10}");
+		File.WriteAllText (Path.Combine (anna, "user_sections.txt"), "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"ready\"}]}]");
+		File.WriteAllText (Path.Combine (anna, "user_terrains.txt"), "[{\"terrainNumber\":0,\"terrainEnabled\":true}]");
+		File.WriteAllText (Path.Combine (anna, "user_store.txt"), "{\"X\":4,\"Z\":1,\"asset\":\"storage\",\"ID\":\"\",\"level\":0,\"capacity\":70}");
+	}
+
 	public static string NewDataFolder ()
 	{
 		string dir = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));

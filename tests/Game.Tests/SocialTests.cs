@@ -177,23 +177,11 @@ public class SocialTests
 		Assert.Contains ("\"count\":777", Read (Path.Combine (data, "server", "profiles", "100001"), "items"));
 	}
 
-	// Anna's farm on the game server: a bed of corn, the storage, the baker's shop mended.
-	static void AnnasFarm (string data)
-	{
-		string anna = Path.Combine (data, "server", "profiles", "200002");
-		Save (anna, "entities", "[{\"X\":0.5,\"Z\":2.5,\"asset\":\"garden_bed\",\"ID\":\"bed0\",\"state\":\"corn\",\"timer\":\"-1\"}]");
-		Save (anna, "mobs", "[{\"asset\":\"teacher\",\"state\":\"start\"}]");
-		Save (anna, "profile", "{\"experience\":450,\"level\":10}");
-		Save (anna, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"ready\"}]}]");
-		Save (anna, "terrains", "[{\"terrainNumber\":0,\"terrainEnabled\":true}]");
-		Save (anna, "store", "{\"X\":4,\"Z\":1,\"asset\":\"storage\",\"ID\":\"\",\"level\":0,\"capacity\":70}");
-	}
-
 	[Fact]
 	public void AHelpClickOnAFriendsFarmDropsCoinsAndUsesOneOfTheDaysClicks ()
 	{
 		string data = SignedInFarm ();
-		AnnasFarm (data);
+		HostRun.AnnasFarm (data);
 
 		string output = HostRun.Run (data, "click HUD/FriendsPanel/FriendsButton", "wait 1", "click FriendsMenu/Friends/200002", "wait 3", "screen",
 			"tap garden_bed", "wait 1", "tap garden_bed", "wait 2", "tap garden_bed", "wait 2", "screen");
@@ -208,7 +196,7 @@ public class SocialTests
 	{
 		// Anna's chest stands where the own first bed is; the own baker's shop is mended (no tutorial).
 		string data = SignedInFarm ();
-		AnnasFarm (data);
+		HostRun.AnnasFarm (data);
 		Save (data, "Friends", "{\"stage\":\"1\",\"list\":[{\"id\":\"200002\",\"name\":\"Anna\",\"picture\":\"\",\"level\":\"10\",\"present\":\"0\"," +
 			"\"chest\":{\"type\":\"IRON\",\"time\":\"0\",\"repos\":\"9999999999\",\"x\":0.5,\"y\":2.5}}]}");
 		Save (data, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"sleep\"}]}]");

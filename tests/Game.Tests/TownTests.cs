@@ -15,17 +15,11 @@ public class TownTests
 		return data;
 	}
 
-	// The farm with an idle shop, and Anna's farm as the game server keeps it: one field of corn and a repaired shop.
+	// The farm with an idle shop, and Anna's farm on the game server.
 	static string AnnasFarm ()
 	{
 		string data = Farm (Idle);
-		string anna = Path.Combine (data, "server", "profiles", "200002");
-		Save (anna, "entities", "[{\"X\":0.5,\"Z\":2.5,\"asset\":\"garden_bed\",\"ID\":\"bed0\",\"state\":\"corn\",\"timer\":\"-1\"}]");
-		Save (anna, "mobs", "[{\"asset\":\"teacher\",\"state\":\"start\"}]");
-		Save (anna, "profile", "{\"experience\":450,\"level\":10}");
-		Save (anna, "sections", "[{\"sectionNumber\":0,\"entities\":[{\"asset\":\"baker_shop\",\"state\":\"ready\"}]}]");
-		Save (anna, "terrains", "[{\"terrainNumber\":0,\"terrainEnabled\":true}]");
-		Save (anna, "store", "{\"X\":4,\"Z\":1,\"asset\":\"storage\",\"ID\":\"\",\"level\":0,\"capacity\":70}");
+		HostRun.AnnasFarm (data);
 		return data;
 	}
 

@@ -24,19 +24,10 @@ public class WindowTests
 		Assert.DoesNotContain ("window SeedMenu", output.Substring (last));
 	}
 
-	// The host's start and commands in this process, for what the screen does not print (the
-	// background's alpha, the handlers left on the player's events) or what no button reaches.
-	static HostCommands Start (string data)
-	{
-		HostCommands host = new HostCommands (TextWriter.Null);
-		host.Start (data);
-		return host;
-	}
-
 	[Fact]
 	public void AQuestWindowShownDuringAHideStaysOpenOnAnOpaqueBackground ()
 	{
-		HostCommands host = Start (Farm ());
+		HostCommands host = HostRun.Start (Farm ());
 		try
 		{
 			QuestWindow quest = GUID.instance.questWindow;
@@ -74,7 +65,7 @@ public class WindowTests
 		File.WriteAllText (Path.Combine (data, "user_profile.txt"), "{\"experience\":60,\"tutstep\":0,\"BONUSDAY\":\"" + HostRun.Today + "\"}");
 		File.WriteAllText (Path.Combine (data, "user_terrains.txt"), "[{\"terrainNumber\":0,\"terrainEnabled\":true},{\"terrainNumber\":1,\"terrainEnabled\":true}]");
 		HostRun.NothingAtRandom (data);
-		HostCommands host = Start (data);
+		HostCommands host = HostRun.Start (data);
 		try
 		{
 			// A message with a link, closed; then the next land's level notice, closed by its button.
@@ -108,7 +99,7 @@ public class WindowTests
 	[Fact]
 	public void APreloaderShownDuringItsFadeOutStaysShown ()
 	{
-		HostCommands host = Start (Farm ());
+		HostCommands host = HostRun.Start (Farm ());
 		try
 		{
 			GameObject go = new GameObject ("Preloader");

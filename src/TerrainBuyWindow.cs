@@ -22,11 +22,11 @@ public class TerrainBuyWindow : MonoBehaviour {
         price.gameObject.SetActive(true);
         icon.SetActive(true);
 		// Shows only the coin entry of the price; other materials are not displayed.
-		foreach(var i in myTerrain.price)
+		foreach(var cost in myTerrain.price)
 		{
-			if(i.typeName == "coin")
+			if(cost.typeName == "coin")
 			{
-				price.text = i.count.ToString();
+				price.text = cost.count.ToString();
 				break;
 			}
 		}
@@ -122,14 +122,14 @@ public class TerrainBuyWindow : MonoBehaviour {
 				Control.Disable();
 				gameObject.SetActive(true);
 				
-				if ((bool)animater)
+				if (animater)
 				{
 					animater.Show();
 				}
 			}
 			else
 			{
-				if ((bool)animater)
+				if (animater)
 				{
 					animater.Hide();
 				}

@@ -126,11 +126,11 @@ public class Hint : MonoBehaviour
 
             // When there are more required items than slots, the extras are not shown.
             activeItems = state.requiredItems.Length;
-            List<HintItem> activeItems_ = getActiveItems();
-            int c = activeItems_.Count;
-            for (int i = 0; i < c; i++)
+            List<HintItem> shownItems = getActiveItems();
+            int shownCount = shownItems.Count;
+            for (int i = 0; i < shownCount; i++)
             {
-                activeItems_[i].init(state.requiredItems[i]);
+                shownItems[i].init(state.requiredItems[i]);
             }
 
             label.text = "No Drop?";

@@ -12,13 +12,13 @@ public class HintTween : ShowHideTweener
         foreach (Tweener t in HOTween.GetTweenersByTarget(transform, false))
             t.Kill();
         UIWidget[] widgetes = GetComponentsInChildren<UIWidget>();
-        foreach (UIWidget res in widgetes)
+        foreach (UIWidget widget in widgetes)
         {
-            foreach (Tweener t in HOTween.GetTweenersByTarget(res, false))
+            foreach (Tweener t in HOTween.GetTweenersByTarget(widget, false))
                 t.Kill();
             // Alpha is set to 0 before tweening, so every show starts from transparent.
-            res.color = new Color(res.color.r, res.color.g, res.color.b, 0);
-            HOTween.To(res, 0.4f, new TweenParms().Prop("color", new Color(res.color.r, res.color.g, res.color.b, 1)).Ease(EaseType.EaseInExpo));
+            widget.color = new Color(widget.color.r, widget.color.g, widget.color.b, 0);
+            HOTween.To(widget, 0.4f, new TweenParms().Prop("color", new Color(widget.color.r, widget.color.g, widget.color.b, 1)).Ease(EaseType.EaseInExpo));
         }
     }
 
@@ -26,9 +26,9 @@ public class HintTween : ShowHideTweener
     override public void Hide()
     {
         UIWidget[] widgetes = GetComponentsInChildren<UIWidget>();
-        foreach (UIWidget res in widgetes)
+        foreach (UIWidget widget in widgetes)
         {
-            HOTween.To(res, 0.4f, new TweenParms().Prop("color", new Color(res.color.r, res.color.g, res.color.b, 0)));
+            HOTween.To(widget, 0.4f, new TweenParms().Prop("color", new Color(widget.color.r, widget.color.g, widget.color.b, 0)));
         }
         // This tween moves localPosition to its current value. It acts as a 0.4 s timer whose
         // completion sends OnHide.

@@ -34,9 +34,9 @@ public class LUContainerPart : MonoBehaviour {
     void Reposition (){
         float n = numItems;
         // Centers the row on the origin. Three items at width 200 sit at -200, 0 and 200.
-        float p1 = .5f - n / 2f;
+        float firstOffset = .5f - n / 2f;
         for (int i = 0; i < n; i++) {
-            itemsList[i].transform.localPosition = new Vector3((i + p1) * CellWidth, 0, -5);
+            itemsList[i].transform.localPosition = new Vector3((i + firstOffset) * CellWidth, 0, -5);
             itemsList[i].transform.localRotation = new Quaternion(0,0,0,0);
         }
     }

@@ -32,9 +32,9 @@ public class LUItemsContainer : MonoBehaviour {
             // Above four items the list splits into two rows, with Part1 slightly larger. For 7,
             // Floor(3.57) = 3 goes to Part1 and 4 to Part2.
             if (value > 4) {
-                int p = Mathf.FloorToInt(value * .51f);
-                Part1.numItems = p;
-                Part2.numItems = value - p;
+                int firstRowCount = Mathf.FloorToInt(value * .51f);
+                Part1.numItems = firstRowCount;
+                Part2.numItems = value - firstRowCount;
                 showOnePart = false;
             }
             else {

@@ -53,13 +53,13 @@ public class NavBarContainer : MonoBehaviour
             {
                 for (int i = count; i < value; i++)
                 {
-                    UISprite Object = Instantiate(Indicator) as UISprite;
-                    Object.transform.parent = Indicator.transform.parent;
-                    Object.transform.localScale = Indicator.transform.localScale;
+                    UISprite clone = Instantiate(Indicator) as UISprite;
+                    clone.transform.parent = Indicator.transform.parent;
+                    clone.transform.localScale = Indicator.transform.localScale;
                     // Clones are spaced 85 units apart. For i = 1, y is the template's world y +
                     // 119.
-                    Object.transform.localPosition = new Vector3(0.0f, Indicator.transform.position.y + 34.0f + 85 * i, 0.0f);
-                    Indicators.Add(Object);
+                    clone.transform.localPosition = new Vector3(0.0f, Indicator.transform.position.y + 34.0f + 85 * i, 0.0f);
+                    Indicators.Add(clone);
                 }
             }
 

@@ -11,13 +11,13 @@ public class PresentItem : MonoBehaviour {
 		// Uses the friend's name and picture when the sender is known; otherwise shows the farmer
 		// picture.
 		if (myGift.FBID != null && Friends.instance.friends.ContainsKey (myGift.FBID)) {
-						Friend d = Friends.instance.friends [myGift.FBID];
-						nick.text = d.Name;
-						if (d.picture != null && d.picture != string.Empty) {
+						Friend friend = Friends.instance.friends [myGift.FBID];
+						nick.text = friend.Name;
+						if (friend.picture != null && friend.picture != string.Empty) {
 								Texture2D texture = new Texture2D (160, 160);
 								// LoadImage resizes the texture, so 160x160 is only the starting
 								// size.
-								texture.LoadImage (File.ReadAllBytes (d.picture));
+								texture.LoadImage (File.ReadAllBytes (friend.picture));
 								face.mainTexture = texture;
 						}
 				} else {

@@ -41,13 +41,12 @@ public class PresentItemContainer : MonoBehaviour {
 		
 		// Stacks items downward, CellHeight apart; the third item, index 2, sits at y = -600 with
 		// the default height.
-		float y = Items.Count;
-		float offset_y = CellHeight;
+		float index = Items.Count;
 		
 		PresentItem newItem = Instantiate(ItemPrefab) as PresentItem;
 		newItem.transform.parent = this.transform;
 		newItem.transform.localScale = ItemPrefab.transform.localScale;
-		newItem.transform.localPosition = new Vector3(0, y * -offset_y, 0);
+		newItem.transform.localPosition = new Vector3(0, index * -CellHeight, 0);
 		Items.Add(newItem);
 	}
 

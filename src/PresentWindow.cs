@@ -8,11 +8,11 @@ public class PresentWindow : MonoBehaviour {
 
 	public void init() {
 		itemsContainer.numItems = Gifts.instance.gottenGifts.Count;
-		List<PresentItem> pit= itemsContainer.getItems();
+		List<PresentItem> items = itemsContainer.getItems();
 		label.text = Language.GetValue ("YOUR_GIFTS");
 		// Depends on numItems matching the gift count so indexes line up.
-		for (int i=0; i< pit.Count; ++i) {
-			pit[i].init(Gifts.instance.gottenGifts[i]);
+		for (int i=0; i< items.Count; ++i) {
+			items[i].init(Gifts.instance.gottenGifts[i]);
 				}
 	}
 

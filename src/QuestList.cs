@@ -19,14 +19,14 @@ public class QuestList : MonoBehaviour {
     int numItems {
          get {return Items.Count;}
          set {
-            int num = Items.Count;
-            if (value > num) {
-                for (int i = num; i < value; ++i) {
+            int count = Items.Count;
+            if (value > count) {
+                for (int i = count; i < value; ++i) {
                     AddNewItem();
                 }
             }
 
-            for (int i = 0; i < num; ++i) {
+            for (int i = 0; i < count; ++i) {
                 if (i < value) {
                     Items[i].gameObject.SetActive(true);
                 } else {
@@ -37,14 +37,14 @@ public class QuestList : MonoBehaviour {
     }
 
     private void AddNewItem() {
-        float num = Items.Count;
+        float index = Items.Count;
         
         QuestListItem item = Instantiate(ItemPrefab) as QuestListItem;
         item.transform.parent = transform;
         item.transform.localScale = ItemPrefab.transform.localScale;
         // Item n sits at -n*CellHeight. For example, item 2 sits at -500.
-        item.transform.localPosition = new Vector3(0.0f, num *- CellHeight, 0.0f);
-        item.noPos = (int)num;
+        item.transform.localPosition = new Vector3(0.0f, index *- CellHeight, 0.0f);
+        item.noPos = (int)index;
 
         Items.Add(item);
     }

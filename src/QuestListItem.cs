@@ -74,9 +74,9 @@ public class QuestListItem : MonoBehaviour {
         face.MakePixelPerfect();
         text.text = Language.GetValue("SQ_" + quest.name.ToUpper());
         bubble.gameObject.SetActive(true);
-        UITweener ut = bubble.GetComponent<UITweener>();
-        ut.enabled = false;
-        ut.Reset();
+        UITweener fade = bubble.GetComponent<UITweener>();
+        fade.enabled = false;
+        fade.Reset();
         bubble.alpha = 1f;
         time = 5.0f;
     }
@@ -89,20 +89,20 @@ public class QuestListItem : MonoBehaviour {
         if (quest == null || bubble.gameObject.activeSelf) {
             return;
         }
-        int tmnum = quest.checkProgress();
+        int newProgress = quest.checkProgress();
         // prognum -1 means no earlier reading, so the first check never flags progress.
-        if (tmnum != prognum && prognum >= 0) {
+        if (newProgress != prognum && prognum >= 0) {
             quest.progress = true;
         }
-        prognum = tmnum;
-        bool sh = false;
+        prognum = newProgress;
+        bool showLabel = false;
         // Icon priority is done, then new, then progress.
         if (quest.checkDone()) {
             done.spriteName = "ico_but_ok";
             done.MakePixelPerfect();
             done.gameObject.SetActive(true);
         } else if (!quest.seen) {
-            sh = true;
+            showLabel = true;
             done.spriteName = "stiker_new";
             done.MakePixelPerfect();
             done.gameObject.SetActive(true);
@@ -114,8 +114,8 @@ public class QuestListItem : MonoBehaviour {
             done.gameObject.SetActive(false);
         }
         // The label is shown only for unseen quests.
-        if (label.gameObject.activeSelf != sh) {
-            label.gameObject.SetActive(sh);
+        if (label.gameObject.activeSelf != showLabel) {
+            label.gameObject.SetActive(showLabel);
         }
 }
 

@@ -51,8 +51,8 @@ public class QuestWindow : MonoBehaviour {
                 butRej.transform.parent.gameObject.SetActive(true);
                 butRej.text = Language.GetValue("MOB_NOPE");
             }
-            ItemPrice ip = es.currentState.requiredItems[0];
-            int c = PlayerItems.itemCount(ip.typeName);
+            ItemPrice required = es.currentState.requiredItems[0];
+            int owned = PlayerItems.itemCount(required.typeName);
             dialogText.text = Language.GetValue("DIALOG_" + es.name);
             dialogName.text = Language.GetValue("NAME_" + es.name);
             butSell.text = Language.GetValue("MOB_OK");
@@ -61,11 +61,11 @@ public class QuestWindow : MonoBehaviour {
             face.spriteName = es.name;
             face.MakePixelPerfect();
             face.transform.localScale = new Vector3(face.transform.localScale.x * 1.4f, face.transform.localScale.y * 1.4f, 1f);
-            reqCount.text = ip.count.ToString() + " /";
-            count.text = c.ToString();
+            reqCount.text = required.count.ToString() + " /";
+            count.text = owned.ToString();
             // The count turns red while the player holds fewer items than required.
-            count.color = ip.count <= c ? Color.white : new Color(1.0f, 0.2f, 0.0f, 1f);
-            good.spriteName = ip.typeName;
+            count.color = required.count <= owned ? Color.white : new Color(1.0f, 0.2f, 0.0f, 1f);
+            good.spriteName = required.typeName;
             good.MakePixelPerfect();
         }  else {
             Debug.Log("Have no drop!");
@@ -90,18 +90,18 @@ public class QuestWindow : MonoBehaviour {
         }
         set {
             // Stopping the coroutines cancels any pending show or hide before a new one starts.
-            ShowHideTweener si = GetComponent<ShowHideTweener>();
-            if (si) {
-                si.StopAllCoroutines();
+            ShowHideTweener tweener = GetComponent<ShowHideTweener>();
+            if (tweener) {
+                tweener.StopAllCoroutines();
             }
             if (value) {
                 NGUITools.SetActive(gameObject, true);
-                if (si) {
-                    si.Show();
+                if (tweener) {
+                    tweener.Show();
                 }
             } else {
-                if (si) {
-                    si.Hide();
+                if (tweener) {
+                    tweener.Hide();
                 } else {
                     // Without a tweener the window hides at once. With one, OnHide is left to the
                     // tweener.

@@ -16,8 +16,8 @@ public class BonusWindow : MonoBehaviour
     public void init(int day,bool rubyCoin,int rewCount)
     {
         // Marks appear from day 2 on, so for day 3 marks 0 and 1 are active.
-        for (int a = 0; a < stepMarks.Length; a++)
-            stepMarks[a].SetActive(a + 2 <= day);
+        for (int i = 0; i < stepMarks.Length; i++)
+            stepMarks[i].SetActive(i + 2 <= day);
         // True shows the ruby icon, false the coin icon.
         rubyIcon.SetActive(rubyCoin);
         coinIcon.SetActive(!rubyCoin);

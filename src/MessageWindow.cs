@@ -52,7 +52,7 @@ public class MessageWindow : MonoBehaviour {
       get { return gameObject.activeSelf; }
       set
       { 
-         ShowHideTweener a = GetComponent<ShowHideTweener>();
+         ShowHideTweener tweener = GetComponent<ShowHideTweener>();
          if (value)
          {
              // Other interfaces are closed and input is locked before showing, so only this window
@@ -63,12 +63,12 @@ public class MessageWindow : MonoBehaviour {
              // Texts are filled before activation so the first frame shows translated labels.
              Prepare();
              gameObject.SetActive(true);
-             if (a) a.Show();
+             if (tweener) tweener.Show();
              else OnShow();
          }
          else
          {
-             if (a) a.Hide();
+             if (tweener) tweener.Hide();
              else OnHide();
          }
       }

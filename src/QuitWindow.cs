@@ -45,11 +45,11 @@ public class QuitWindow : Mimenia.SDK.BannerRouter.BannerRouterWindow {
 
 
             if (instance == null) {
-                var arr = GUID.instance.gameObject.GetComponentsInChildren<QuitWindow>(true);
-                if (arr == null || arr.Length < 1)
+                var windows = GUID.instance.gameObject.GetComponentsInChildren<QuitWindow>(true);
+                if (windows == null || windows.Length < 1)
                     return;
 
-                instance = arr[0];
+                instance = windows[0];
             }
 
             var tween = instance.GetComponent<ShowHideTweener>();

@@ -112,9 +112,9 @@ public class TArrow : MonoBehaviour
         // correct tutorial hand for current scale
         var ratio = UIRoot.list[0].pixelSizeAdjustment;
 
-        Vector3 vec2 = Camera.main.WorldToScreenPoint(vec);
+        Vector3 screenPoint = Camera.main.WorldToScreenPoint(vec);
 
-        return new Vector3(vec2.x * ratio, (vec2.y - Screen.height) * ratio, -20);
+        return new Vector3(screenPoint.x * ratio, (screenPoint.y - Screen.height) * ratio, -20);
     }
 
     public static Vector3 ConvertGUICoord(Vector3 vec)
@@ -124,18 +124,18 @@ public class TArrow : MonoBehaviour
     }
 
     /// <summary>
-    /// Координаты ячейки панели здания в зависимости от ее количества num и индекса id
+    /// Координаты ячейки панели здания в зависимости от ее количества count и индекса id
     /// </summary>
-    /// <param name="num"></param>
+    /// <param name="count"></param>
     /// <param name="id"></param>
     /// <returns></returns>
-    public static Vector3 GetSeedCoord(int num, int id)
+    public static Vector3 GetSeedCoord(int count, int id)
     {
-        // id is 1-based and centred. With num 3, n is 2, so ids 1..3 shift by -250, 0 and 250.
-        // With num 4, id 1 shifts by -375.
-        float n = 0.5f * (num + 1);
+        // id is 1-based and centred. With count 3, middle is 2, so ids 1..3 shift by -250, 0 and 250.
+        // With count 4, id 1 shifts by -375.
+        float middle = 0.5f * (count + 1);
 
-        float shift = (id - n ) * 250f;
+        float shift = (id - middle ) * 250f;
 
         float vert_shift = 250f;
 

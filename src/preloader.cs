@@ -18,9 +18,9 @@ public class preloader : MonoBehaviour {
 		Control.Disable();
 		img.fillAmount = 1;
 	}
-	IEnumerator shower(){
-		float i = 1;
-		while (i>0){i-=Time.deltaTime/2f; yield return null; img.fillAmount = i;}
+	IEnumerator fadeOut(){
+		float fill = 1;
+		while (fill>0){fill-=Time.deltaTime/2f; yield return null; img.fillAmount = fill;}
 		yield return null;
 		gameObject.SetActive(false);
 	}
@@ -28,10 +28,10 @@ public class preloader : MonoBehaviour {
 		if (gameObject.activeSelf){
 			enableAnchors(true);
 			Control.Enable();
-			StartCoroutine(shower());
+			StartCoroutine(fadeOut());
 		}
 	}
 	void enableAnchors(bool pEna){
-		foreach (UIAnchor a in disabling) a.gameObject.SetActive(pEna);
+		foreach (UIAnchor anchor in disabling) anchor.gameObject.SetActive(pEna);
 	}
 }

@@ -123,8 +123,8 @@ public class CasinoStuff : MonoBehaviour
     {
         // Cast to int truncates the float range, giving 0..20 inclusive, so each SlotsStuff array
         // needs at least 21 entries.
-        float test = (int)Random.Range(0f, 21f);
-        int index = Mathf.RoundToInt(test);
+        float roll = (int)Random.Range(0f, CasinoGameLogic.MAX_SLOTS_NUM);
+        int index = Mathf.RoundToInt(roll);
         // slotsIndex is 1-based; any value outside 1..3 yields NOTHING.
         switch (slotsIndex)
         {

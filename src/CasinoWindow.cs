@@ -404,11 +404,11 @@ public class CasinoWindow : MonoBehaviour
                 // elements.
                 if (EntityCasino.IsFirstGame)
                 {
-                    if (CasinoGameLogic.SpinsInSession <= 2)
+                    if (CasinoGameLogic.SpinsInSession <= CasinoGameLogic.START_WINNING_COUNT)
                     {
                         slotReal.SetSlotWin(CasinoGameLogic.GetRandomLineIndex());
                     }
-                    else if (CasinoGameLogic.SpinsInSession <= 4)
+                    else if (CasinoGameLogic.SpinsInSession <= CasinoGameLogic.START_LOOSE_COUNT)
                     {
                         if (forceLoose)
                             slotReal.SetSlotLoose(slot_1.elements);   
@@ -417,7 +417,7 @@ public class CasinoWindow : MonoBehaviour
                 else
                 {
                     // Outside the first game, six or more losses in a row force a win.
-                    if (CasinoGameLogic.looseCount >= 6)
+                    if (CasinoGameLogic.looseCount >= CasinoGameLogic.MAX_LOOSE_COUNT)
                     {
                         slotReal.SetSlotWin(CasinoGameLogic.GetRandomLineIndex());
                     }

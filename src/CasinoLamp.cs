@@ -18,10 +18,10 @@ public class CasinoLamp : MonoBehaviour
 		get { return enableLamp.activeSelf; }
 		set { SwitchLamp(value); }
 	}
-	private void SwitchLamp(bool b)
+	private void SwitchLamp(bool lit)
 	{
-		enableLamp.SetActive(b);
-		disableLamp.SetActive(!b);
+		enableLamp.SetActive(lit);
+		disableLamp.SetActive(!lit);
 	}
 
 }

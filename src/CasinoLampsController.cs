@@ -50,27 +50,27 @@ public class CasinoLampsController : MonoBehaviour
 		set{ _animationType = value; }
 	}
 
-	private void SwitchAllLamps(bool b)
+	private void SwitchAllLamps(bool lit)
 	{
-		_lastLampState = b;
+		_lastLampState = lit;
 		// The next toggle is timed from here.
 		lastTimeFlicker = Time.time;
 
 		foreach (CasinoLamp currLamp in lamps) 
 		{
-			currLamp.enabled = b;
+			currLamp.enabled = lit;
 		}
 	}
 
-	private void SwitchHalfLamps(bool b)
+	private void SwitchHalfLamps(bool lit)
 	{
-		_lastLampState = b;
+		_lastLampState = lit;
 		lastTimeFlicker = Time.time;
 
 		for (int count = 0; count < lamps.Length; count++)
 		{
-			if (count % 2 == 0)	lamps [count].enabled = b;
-			else lamps [count].enabled = !b;
+			if (count % 2 == 0)	lamps [count].enabled = lit;
+			else lamps [count].enabled = !lit;
 		}
 	}
 }

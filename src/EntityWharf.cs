@@ -24,7 +24,7 @@ public class EntityWharf : EntityBase
     private bool isLoaded = false;
     private bool isUserNotifiedAdoutShipDeparture;
     public bool showArrivalNotification;
-    private float t;
+    private float updateTimer;
     enum WharfState { WAITING, TASK }
 
 
@@ -146,14 +146,14 @@ public class EntityWharf : EntityBase
         // state. A missing entry gives the tourist a new quest.
         for (int i = 0; i < touristsTaskDone.Length; i++)
         {
-            string t = "t" + (i);
-            if (data.HasField(t))
+            string key = "t" + (i);
+            if (data.HasField(key))
             {
-                if (!bool.TryParse(data.GetField(t).str, out touristsTaskDone[i]))
+                if (!bool.TryParse(data.GetField(key).str, out touristsTaskDone[i]))
                 {
                     EntityStateType wait = myTourists[i].GetStateByName("wait");
                     wait.requiredItems = new ItemPrice[1];
-                    wait.requiredItems[0] = new ItemPrice(data.GetField(t));
+                    wait.requiredItems[0] = new ItemPrice(data.GetField(key));
                 }
             }
             else
@@ -247,10 +247,10 @@ public class EntityWharf : EntityBase
     /// </summary>
     public override int boostPrice()
     {
-        float r = currentTimer;
+        float remaining = currentTimer;
         if (Traning.Active)
             return 0;
-        return (int)(r / (30 * 60) + 1);
+        return (int)(remaining / (30 * 60) + 1);
     }
 
     public override void ChangeState(string stateName)
@@ -449,7 +449,7 @@ public class EntityWharf : EntityBase
             // More than 25 s (SHIP_FLOW_TIME) after the departure, a ship still not AWAY is forced
             // away and the tourists are cleared. In WAITING, SHIP_STAYING_TIMER minus
             // time-to-arrival is the elapsed waiting time only because both constants are 6 h.
-            if (ShipController.Instance.GetShipState() != ShipController.ShipState.AWAY && (SHIP_STAYING_TIMER - (nextArrivalTime - Clocks.time) > 25))
+            if (ShipController.Instance.GetShipState() != ShipController.ShipState.AWAY && (SHIP_STAYING_TIMER - (nextArrivalTime - Clocks.time) > SHIP_FLOW_TIME))
             {
                 SwitchTourists(false, false, false);
                 ShipController.Instance.SetShipState(ShipController.ShipState.AWAY);
@@ -474,7 +474,7 @@ public class EntityWharf : EntityBase
 
             // Если корабль находится на корректной позиии и он уже не в состоянии STAY - включаем туристов
             if (ShipController.Instance.GetShipState() != ShipController.ShipState.STOP &&
-            (SHIP_STAYING_TIMER - (nextEscapeTime - Clocks.time) > 25) && nextEscapeTime >= Clocks.time)
+            (SHIP_STAYING_TIMER - (nextEscapeTime - Clocks.time) > SHIP_FLOW_TIME) && nextEscapeTime >= Clocks.time)
             {
                 ShipController.Instance.SetShipState(ShipController.ShipState.STOP);
                 SwitchTourists(true, false, true);
@@ -518,10 +518,10 @@ public class EntityWharf : EntityBase
     /// </summary>
     void Update()
     {
-        t += Time.deltaTime;
-        if (t < 0.5f)
+        updateTimer += Time.deltaTime;
+        if (updateTimer < 0.5f)
             return;
-        t = 0f;
+        updateTimer = 0f;
         if (isLoaded && ISWharfAvailable)
             UpdateCurrentTimerAndStates();
     }

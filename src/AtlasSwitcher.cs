@@ -25,7 +25,7 @@ public class AtlasSwitcher : MonoBehaviour
 
         // Widgets keep pointing at CandaraFont; NGUI's replacement makes them draw with the loaded
         // locale font instead.
-        CandaraFont.replacement = localeCandaraFont as UIFont;
-        ArialFont.replacement = localeArialFont as UIFont;
+        CandaraFont.replacement = localeCandaraFont;
+        ArialFont.replacement = localeArialFont;
     }
 }

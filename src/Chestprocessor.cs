@@ -128,13 +128,13 @@ public class Chestprocessor : MonoBehaviour
             int percent = Random.Range(0, 100);
             // The number of slots already bought picks the ruby chance from rubyPercents; beyond
             // its length the chance is 0.
-            int curPos = chest.data.chestsOpened.Length;
-            if (curPos < rubyPercents.Length)
-                curPos = rubyPercents[curPos];
+            int rubyChance = chest.data.chestsOpened.Length;
+            if (rubyChance < rubyPercents.Length)
+                rubyChance = rubyPercents[rubyChance];
             else
-                curPos = 0;
+                rubyChance = 0;
             // With slots 0 to rubyNumber-1 all opened, the ruby slot is the only one left.
-            if (!chest.data.opened.Contains(rubyNumber.ToString()) && (curPos > percent || chest.data.opened.Length >= rubyNumber)) {
+            if (!chest.data.opened.Contains(rubyNumber.ToString()) && (rubyChance > percent || chest.data.opened.Length >= rubyNumber)) {
                 chest.data.opened += rubyNumber.ToString();
             } else {
                 // Walks slots 2 to rubyNumber-1 cyclically and stops at the nr-th unopened one, nr

@@ -28,9 +28,9 @@ public class chestData
 
     public chestData(long pNext = 0) {
         // chestType is read as one of its first four values.
-        type = (chestType)((byte)Random.Range(0, 4));
+        type = (chestType)Random.Range(0, 4);
         nextGenTime = pNext;
-        // Only crops the player's level can make are drawn; fewer than two would make pool[tmp]
+        // Only crops the player's level can make are drawn; fewer than two would make pool[pick]
         // fail.
         List<string> doable = Entities.canMake(Player.instance.level);
         List<ItemPrice> pool = new List<ItemPrice>();
@@ -38,22 +38,22 @@ public class chestData
             if (doable.Contains(item.typeName))
                 pool.Add(item);
         }
-        int tmp = Random.Range(0, pool.Count); dropItems[0] = pool[tmp]; pool.RemoveAt(tmp);
-        tmp = Random.Range(0, pool.Count); dropItems[1] = pool[tmp]; pool.RemoveAt(tmp);
+        int pick = Random.Range(0, pool.Count); dropItems[0] = pool[pick]; pool.RemoveAt(pick);
+        pick = Random.Range(0, pool.Count); dropItems[1] = pool[pick]; pool.RemoveAt(pick);
 
         // Better types keep fewer leftover crops in the later mix, e.g. type 0 keeps 3, type 3 or
         // higher keeps 0.
-        int pos = Mathf.Max(0, 3 - ((byte)type));
+        int cropsKept = Mathf.Max(0, 3 - ((byte)type));
 
-        while (pool.Count > pos)
+        while (pool.Count > cropsKept)
             pool.RemoveAt(Random.Range(0, pool.Count));
 
         pool.AddRange(dropItemsGood);
 
-        tmp = Random.Range(0, pool.Count); dropItems[2] = pool[tmp]; pool.RemoveAt(tmp);
-        tmp = Random.Range(0, pool.Count); dropItems[3] = pool[tmp]; pool.RemoveAt(tmp);
+        pick = Random.Range(0, pool.Count); dropItems[2] = pool[pick]; pool.RemoveAt(pick);
+        pick = Random.Range(0, pool.Count); dropItems[3] = pool[pick]; pool.RemoveAt(pick);
         // Slot 4 is drawn without removal, as the pool is not used again.
-        tmp = Random.Range(0, pool.Count); dropItems[4] = pool[tmp];
+        pick = Random.Range(0, pool.Count); dropItems[4] = pool[pick];
         dropItems[5] = superiorDrop;
 
         opened = "01";
@@ -61,7 +61,7 @@ public class chestData
 
     public chestData(JsonObject data) {
         if (data.ContainsKey("type"))
-            type = ((chestType)((byte)System.Enum.Parse(typeof(chestType), data["type"].ToString())));
+            type = (chestType)System.Enum.Parse(typeof(chestType), data["type"].ToString());
         if (data.ContainsKey("time"))
             nextGenTime = long.Parse(data["time"].ToString());
         if (data.ContainsKey("x"))

@@ -25,11 +25,11 @@ public class ClickerQuest : MonoBehaviour {
     /// </summary>
     public static string Serialize(bool remake = false) {
         if (string.IsNullOrEmpty(serialized) || remake || changed) {
-            JsonObject b = new JsonObject();
+            JsonObject data = new JsonObject();
             foreach (Clicker clicker in instance.clickers) {
-                b.Add(clicker.name, clicker.Serialized);
+                data.Add(clicker.name, clicker.Serialized);
             }
-            serialized = Json.encode(b);
+            serialized = Json.encode(data);
         }
         return serialized;
     }
@@ -42,10 +42,10 @@ public class ClickerQuest : MonoBehaviour {
         serialized = pData;
         changed = false;
         if (!string.IsNullOrEmpty(serialized)) {
-            JsonObject b = (JsonObject)Json.decode(serialized);
+            JsonObject data = (JsonObject)Json.decode(serialized);
             foreach (Clicker clicker in instance.clickers) {
-                if (b != null && b.ContainsKey(clicker.name)) {
-                    clicker.Load((JsonObject)b[clicker.name]);
+                if (data != null && data.ContainsKey(clicker.name)) {
+                    clicker.Load((JsonObject)data[clicker.name]);
                 } else {
                     clicker.Load(null);
                 }
@@ -112,18 +112,18 @@ public class ClickerQuest : MonoBehaviour {
         // clickerObjects holds spawned objects from every clicker; only this clicker's own are
         // compared against its count.
         while (clickerObjects.FindAll(c => c.myClicker == pClicker).Count < pClicker.currentCount) {
-            int trc = 0;
+            int treeIndex = 0;
             float maxRad = 1.0f;
-            trc = UnityEngine.Random.Range(0, trees.Count);
+            treeIndex = UnityEngine.Random.Range(0, trees.Count);
             // Each failed try widens the allowed distance by 0.5, giving 1.0, 1.5, 2.0 and so on,
             // with one try per frame so no frame stalls.
-            while (Vector3.Magnitude(DeskBuilding.instance.transform.position - trees[trc].transform.position) > maxRad) {
-                trc = UnityEngine.Random.Range(0, trees.Count);
+            while (Vector3.Magnitude(DeskBuilding.instance.transform.position - trees[treeIndex].transform.position) > maxRad) {
+                treeIndex = UnityEngine.Random.Range(0, trees.Count);
                 maxRad += 0.5f; //Если рядом с деревом построено что-то большое, то он не вставится, будем увеличивать радиус в поиске дальше вглубь
                 yield return null;
             } 
             EntityClicker clicker = Instantiate(pClicker.entity) as EntityClicker;
-            clicker.transform.position = trees[trc].transform.position + new Vector3(0, 0.5f, 0);
+            clicker.transform.position = trees[treeIndex].transform.position + new Vector3(0, 0.5f, 0);
             clicker.setpoint(clicker.transform.position);
             clicker.transform.localScale = Vector3.one;
             clicker.myClicker = pClicker;

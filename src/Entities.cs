@@ -89,22 +89,22 @@ public class Entities : MonoBehaviour
     public static JSONObject Serialize()
     {
        
-        string s=string.Empty;
-        foreach (string ss in deletedIDS)
-            s += ss+",";
+        string ids=string.Empty;
+        foreach (string id in deletedIDS)
+            ids += id+",";
 
         JSONObject dat = new JSONObject();
         dat.AddField("asset", "del");
-        dat.AddField("ids", s);
+        dat.AddField("ids", ids);
         return dat;
     }
     public static void unSerialize(string pData)
     {
         deletedIDS.Clear();
-        string[] reps= pData.Split(',');
-        foreach (string s in reps)
-            if(!String.IsNullOrEmpty(s))
-                deletedIDS.Add(s);
+        string[] ids= pData.Split(',');
+        foreach (string id in ids)
+            if(!String.IsNullOrEmpty(id))
+                deletedIDS.Add(id);
     }
     public static void addDel(string pID)
     {
@@ -187,8 +187,8 @@ public class Entities : MonoBehaviour
         {            
             return null;
         }
-        EntityBase asoc = GetEntityPrefab(asset);
-		if (asoc == null) 
+        EntityBase prefab = GetEntityPrefab(asset);
+		if (prefab == null) 
 		{ 
             Debug.LogError("prefab " + asset + " not found!");
 			return null;
@@ -197,39 +197,39 @@ public class Entities : MonoBehaviour
         // Player data never creates trees; default data creates only trees.
         if (!onlyDefault)
         {
-            if (asoc.WhoAmI == EntityTypes.TREE)
+            if (prefab.WhoAmI == EntityTypes.TREE)
                 return null;
         }
         else
         {
-            if (onlyDefault && asoc.WhoAmI != EntityTypes.TREE)
+            if (onlyDefault && prefab.WhoAmI != EntityTypes.TREE)
                 return null;
         }
 
-        EntityBase go = GameObject.Instantiate(asoc) as EntityBase;
+        EntityBase entity = GameObject.Instantiate(prefab) as EntityBase;
 
 	    // Strips Unity's clone suffix so the name matches the prefab and can be looked up by name
 	    // again.
-	    go.name = go.name.Replace("(Clone)", string.Empty);
+	    entity.name = entity.name.Replace("(Clone)", string.Empty);
 
-		go.LoadParameters(entityData);
-        if (go.mapObject != null)
+		entity.LoadParameters(entityData);
+        if (entity.mapObject != null)
         {
             // Runs only until a "del" record has been loaded: defaults that cannot stay on an
             // enabled territory are then recorded as deleted and destroyed.
             if (needCheckDels)
             {
                 if (onlyDefault)
-                    if (TheMap.instance.getByNumber(go.territory_id).terrainEnabled)
-                        if (!go.mapObject.CanLeaveThere)
+                    if (TheMap.instance.getByNumber(entity.territory_id).terrainEnabled)
+                        if (!entity.mapObject.CanLeaveThere)
                         {
-                            addDel(go.ID);
-                            Entities.DestroyEntity(go.gameObject);
+                            addDel(entity.ID);
+                            Entities.DestroyEntity(entity.gameObject);
                         }
             }
         }
 
-		return go;
+		return entity;
 	}
     /// <summary>
     /// Milliseconds divided by 10, that is hundredths of a second since tm.
@@ -275,7 +275,7 @@ public class Entities : MonoBehaviour
 
         string asset = string.Empty;
         int terr = 0;
-        bool et =true;
+        bool territoryEnabled =true;
 
         EntityBase[] enteties = null;
 
@@ -308,7 +308,7 @@ public class Entities : MonoBehaviour
                 else vz = 0;
 
             ////////////////////Ищем коллизии
-            EntityBase go = null;
+            EntityBase entity = null;
 
 
           
@@ -316,13 +316,13 @@ public class Entities : MonoBehaviour
             // Territory 0, or an index past enTerrs, counts as enabled.
             if(terr==0)
             {
-                et=true;
+                territoryEnabled=true;
             }
             else if(TheMap.instance.enTerrs.Length>terr)
             {
-                et = TheMap.instance.enTerrs[terr];
+                territoryEnabled = TheMap.instance.enTerrs[terr];
             }
-            else et = true;
+            else territoryEnabled = true;
             {
 
                // An existing entity at this asset, territory and position means the record is
@@ -331,17 +331,17 @@ public class Entities : MonoBehaviour
                 if(enteties==null)
                 {
 
-                    if(!et)
+                    if(!territoryEnabled)
                     {
-                        go = LoadEntity(entityData);
+                        entity = LoadEntity(entityData);
                     }
                     else
                     {
-                            go = GetEntityPrefab(asset);
+                            entity = GetEntityPrefab(asset);
 
-                        if (go)
+                        if (entity)
                         {
-                            EntityBase entBase = go.GetComponent<EntityBase>();
+                            EntityBase entBase = entity.GetComponent<EntityBase>();
                             if (entBase)
                             {
                                 // Trees, dead plants and animals are not created on enabled
@@ -351,7 +351,7 @@ public class Entities : MonoBehaviour
                                     || entBase.WhoAmI == EntityTypes.ANIMAL
                                     )
                                 {
-                                        go = null;
+                                        entity = null;
                                     }
                                 else
                                 {
@@ -360,10 +360,10 @@ public class Entities : MonoBehaviour
                                     enteties = PlayerEntities.getEnteties(asset, string.Empty, -1, 0, 0, false);
                                     if (enteties == null)
                                     {//Если такого объекта нет в игре - создаем
-                                            go = LoadEntity(entityData);
+                                            entity = LoadEntity(entityData);
                                     }
                                     else
-                                        go = null;
+                                        entity = null;
                                 }
                             }
                         }

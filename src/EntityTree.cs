@@ -59,12 +59,12 @@ public class EntityTree : EntityBase
 	{
 		// The cost comes from the next state and the drops from the current one. Nothing is
 		// removed unless every cost is met.
-		EntityStateType pState = GetStateByName(currentState.nextState);
-		if(pState!=null)
+		EntityStateType nextState = GetStateByName(currentState.nextState);
+		if(nextState!=null)
 		{
-			if(PlayerItems.Enought(pState.requiredItems))
+			if(PlayerItems.Enought(nextState.requiredItems))
 			{
-				foreach(ItemPrice price in pState.requiredItems)
+				foreach(ItemPrice price in nextState.requiredItems)
 				{
 					PlayerItems.RemoveItem(price.typeName, price.count, gameObject, "harvest");
 				}
@@ -81,7 +81,7 @@ public class EntityTree : EntityBase
 			}
 			else
 			{
-				GUID.instance.notEnought(pState.requiredItems, this, pState.name);
+				GUID.instance.notEnought(nextState.requiredItems, this, nextState.name);
 			}
 		}
 	}
@@ -204,14 +204,14 @@ public class EntityTree : EntityBase
 			
 			// Starts at a random index and scans forward, wrapping to 0, until back at the start.
 			// An entity finding no free place keeps its position.
-			for(int pnt = Random.Range(0, places.Length-1), lst=-1; 
-			    pnt != lst % places.Length; 
-			    lst++)
+			for(int start = Random.Range(0, places.Length-1), index=-1; 
+			    start != index % places.Length; 
+			    index++)
 			{
-				if(lst==-1)lst=pnt;
-				if(lst>=places.Length)lst=0;
+				if(index==-1)index=start;
+				if(index>=places.Length)index=0;
 				
-				p = places[lst];
+				p = places[index];
 				if(!p.busy)
 				{
 					p.busy = true;
@@ -220,7 +220,7 @@ public class EntityTree : EntityBase
 					entity.texturedObject.SetActive(true);
 					// Places in the later half are mirrored. With 6 places, indices 3..5 get
 					// revert.
-					entity.revert = lst*2>=places.Length;
+					entity.revert = index*2>=places.Length;
 					break;
 				}
 			}
@@ -315,10 +315,10 @@ public class EntityTree : EntityBase
 	    return true;
 	}
 	
-	public void added(EntityBase obj)
+	public void added(EntityBase fruit)
 	{
-		if(!items.Contains(obj))items.Add(obj);
-		firstInit(obj);
+		if(!items.Contains(fruit))items.Add(fruit);
+		firstInit(fruit);
 	}
 	#endregion
 
@@ -400,13 +400,13 @@ public class EntityTree : EntityBase
 		
 		if(Physics.Raycast (ray, out hit, 100, Control.instance.groundMask))
 		{
-			foreach(EntityBase b in items)
+			foreach(EntityBase fruit in items)
 			{
-				float cdist = Vector3.Magnitude(hit.point-b.transform.position);
+				float cdist = Vector3.Magnitude(hit.point-fruit.transform.position);
 				if(cdist<distance || curr == null)
 				{
 					distance = cdist;
-					curr = b;
+					curr = fruit;
 				}	
 			}
 		}
@@ -427,14 +427,14 @@ public class EntityTree : EntityBase
 
 		if(Physics.Raycast (ray, out hit, 100, Control.instance.groundMask))
 		{
-			foreach(EntityBase b in items)
+			foreach(EntityBase fruit in items)
 			{
-				if(b.ActionState()==pState)
+				if(fruit.ActionState()==pState)
 				{
-					float dist = Vector3.Magnitude(hit.point-b.transform.position);
+					float dist = Vector3.Magnitude(hit.point-fruit.transform.position);
 					if(dist<ActivateDistance)
 					{
-						return b;
+						return fruit;
 					}
 				}
 			}

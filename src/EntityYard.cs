@@ -210,12 +210,12 @@ public class EntityYard : EntityBase
     EntityBase getNearest()
     {
         myCollider.enabled = true;
-        Ray r = Camera.main.ScreenPointToRay(Input.mousePosition);
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
         EntityBase result = null;
         float distance = Mathf.Infinity;
-        if (Physics.Raycast(r, out hit, 100, collisionMask) ||
-            Physics.Raycast(r, out hit, 100, Control.instance.groundMask))
+        if (Physics.Raycast(ray, out hit, 100, collisionMask) ||
+            Physics.Raycast(ray, out hit, 100, Control.instance.groundMask))
         {
             foreach (EntityBase es in items)
             {
@@ -242,9 +242,9 @@ public class EntityYard : EntityBase
         {
             myCollider.enabled = true;
         }
-        Ray r = Camera.main.ScreenPointToRay(Input.mousePosition);
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
-        if (Physics.Raycast(r, out hit, 100, collisionMask))
+        if (Physics.Raycast(ray, out hit, 100, collisionMask))
         {
             myCollider.enabled = false;
             if (hit.collider != myCollider)
@@ -284,31 +284,31 @@ public class EntityYard : EntityBase
     /// Reparents the object under the pen and adds it once. Setup runs a frame later through
     /// firstInit.
     /// </summary>
-    public void added(EntityBase obj)
+    public void added(EntityBase entity)
     {
-        obj.transform.parent = transform;
-        if (!items.Contains(obj))
-            items.Add(obj);
-        StartCoroutine(firstInit(obj));
+        entity.transform.parent = transform;
+        if (!items.Contains(entity))
+            items.Add(entity);
+        StartCoroutine(firstInit(entity));
     }
 
-    IEnumerator firstInit(EntityBase obj)
+    IEnumerator firstInit(EntityBase entity)
     {
         //if it is first add, awake not invoked so wait for next frame
         yield return null;
-        EntityAnimal es = obj.GetComponent<EntityAnimal>();
-        RandomMove rm = obj.GetComponent<RandomMove>();
-        if (es)
+        EntityAnimal animal = entity.GetComponent<EntityAnimal>();
+        RandomMove mover = entity.GetComponent<RandomMove>();
+        if (animal)
         {
-            es.movable = false;
-            es.parentID = GetComponent<EntityBase>().ID;
-            es.revert = Random.value > 0.5f;
+            animal.movable = false;
+            animal.parentID = GetComponent<EntityBase>().ID;
+            animal.revert = Random.value > 0.5f;
         }
-        if (rm)
+        if (mover)
         {
             // Movement uses the pen's positioner children as waypoints.
-            rm.initPoints(places, MoveSpeed);
-            rm.JumpToPoint();
+            mover.initPoints(places, MoveSpeed);
+            mover.JumpToPoint();
         }
     }
 }

@@ -16,7 +16,7 @@ public class EntityTourist : EntityBase
 	float curDeltaTime = 0;
 	float seriesTimer = 0;
 	Bage bage = null;
-	Vector3 p;
+	Vector3 screenPoint;
 	List<string> canAsk = null;
 
 	public override void AfterWake()
@@ -81,9 +81,9 @@ public class EntityTourist : EntityBase
 		if(myDeltaTime<0.5f)return;
 		if(texturedObject!=null && !texturedObject.activeSelf)
 		{
-			p=Camera.main.WorldToScreenPoint(myTrans.position);
+			screenPoint=Camera.main.WorldToScreenPoint(myTrans.position);
 			// There is a 50 px margin on the left, right and bottom, but none above the top edge.
-			if(p.x>-50 && p.y>-50 && p.x<Screen.width+50 && p.y<Screen.height)Show ();
+			if(screenPoint.x>-50 && screenPoint.y>-50 && screenPoint.x<Screen.width+50 && screenPoint.y<Screen.height)Show ();
 		}
 		curDeltaTime = myDeltaTime;
 		myDeltaTime = 0f;
@@ -187,15 +187,15 @@ public class EntityTourist : EntityBase
 	/// </summary>
 	private ItemPrice[] getPrice(string pName)
 	{
-		EntityStateType pState = GetStateByName(pName);
-		if(pState.requiredItems.Length>0)
+		EntityStateType state = GetStateByName(pName);
+		if(state.requiredItems.Length>0)
 		{
-			foreach(ItemPrice p in pState.requiredItems)
+			foreach(ItemPrice p in state.requiredItems)
 			{
 				if(PlayerItems.itemCount(p.typeName)<p.count)
-					return pState.requiredItems;
+					return state.requiredItems;
 			}
-			foreach(ItemPrice p in pState.requiredItems)
+			foreach(ItemPrice p in state.requiredItems)
 			{
 				PlayerItems.RemoveItem(p.typeName, p.count, gameObject, "seed");
 			}
@@ -215,10 +215,10 @@ public class EntityTourist : EntityBase
 
 	public bool sow(string plaintName)
 	{
-		ItemPrice[] m = getPrice(plaintName);
-		if(m != null)
+		ItemPrice[] missing = getPrice(plaintName);
+		if(missing != null)
 		{
-			GUID.instance.notEnought(m, this, plaintName);
+			GUID.instance.notEnought(missing, this, plaintName);
 			return false;
 		}
 		
@@ -270,29 +270,29 @@ public class EntityTourist : EntityBase
 		if(canAsk==null || canAsk.Count<1)calcCanAsk();
 		if(canAsk.Count>0)
 		{
-			foreach(EntityStateType pState in states)
+			foreach(EntityStateType state in states)
 			{
-				if(pState.plaintState == PlaintState.EMPTY && canAsk.Count>0)
+				if(state.plaintState == PlaintState.EMPTY && canAsk.Count>0)
 				{
 					int select = Random.Range(0, canAsk.Count);
-					pState.requiredItems = new ItemPrice[1];
+					state.requiredItems = new ItemPrice[1];
 					// Integer Random.Range excludes the upper bound, so 4, 5 or 6 items are asked
 					// for.
-					pState.requiredItems[0] = new ItemPrice(canAsk[select], Random.Range(4,7));
+					state.requiredItems[0] = new ItemPrice(canAsk[select], Random.Range(4,7));
 					// Removed so that two EMPTY states never ask for the same item.
 					canAsk.Remove(canAsk[select]);
-					pState.dropItems = new EntityDropItem[2];
-					pState.dropItems[0] = new EntityDropItem("coin");
-					pState.dropItems[0].chance = 100;
+					state.dropItems = new EntityDropItem[2];
+					state.dropItems[0] = new EntityDropItem("coin");
+					state.dropItems[0].chance = 100;
 					// Random.Range(80, 90) gives 80..89. With 85, count 5 and item price 10:
 					// 85*5*10/100 = 42 by integer division, +1 = 43 coins. The +1 keeps the pay at
 					// least 1.
-					pState.dropItems[0].minCount = Random.Range(80, 90) * pState.requiredItems[0].count * QuestTable.ItemPrice(pState.requiredItems[0].typeName) / 100 + 1;
-					pState.dropItems[0].maxCount = pState.dropItems[0].minCount;
-					pState.dropItems[1] = new EntityDropItem("experience");
-					pState.dropItems[1].chance = 70;
-					pState.dropItems[1].minCount = 1;
-					pState.dropItems[1].maxCount = 2;
+					state.dropItems[0].minCount = Random.Range(80, 90) * state.requiredItems[0].count * QuestTable.ItemPrice(state.requiredItems[0].typeName) / 100 + 1;
+					state.dropItems[0].maxCount = state.dropItems[0].minCount;
+					state.dropItems[1] = new EntityDropItem("experience");
+					state.dropItems[1].chance = 70;
+					state.dropItems[1].minCount = 1;
+					state.dropItems[1].maxCount = 2;
 				}
 			}
 		}
@@ -378,14 +378,14 @@ public class EntityTourist : EntityBase
 	{
 		SituationView result = null;
 		if(state==null)return null;
-		foreach(SituationView pSit1 in state.situations)
+		foreach(SituationView sv in state.situations)
 		{
-			if((pSit1.name==pName && pName!=string.Empty) || 
-			 (pSit1.situation==pSit && pSit!=AnimationSituation.NONE)){
-				return pSit1;
-			} else if(pSit1.situation==AnimationSituation.DEFAULT)
+			if((sv.name==pName && pName!=string.Empty) || 
+			 (sv.situation==pSit && pSit!=AnimationSituation.NONE)){
+				return sv;
+			} else if(sv.situation==AnimationSituation.DEFAULT)
 			{
-				result = pSit1;
+				result = sv;
 			}
 		}
 		if(result == null)
@@ -395,21 +395,21 @@ public class EntityTourist : EntityBase
 				// Roll 0..98 against cumulative AutoUseChance. With weights 30 and 70, rolls 0..29
 				// pick the first and 30..98 the second. A sum not exceeding the roll gives the
 				// first weighted one.
-				int chance = Random.Range(0, 99);
-				int ch1 = 0;
-				SituationView def = null;
+				int roll = Random.Range(0, 99);
+				int chanceSum = 0;
+				SituationView firstWeighted = null;
 				for(int i=0; i<state.situations.Length; i++)
 				{
 					SituationView it = state.situations[i];
 					if(it.AutoUseChance>0)
 					{
-						if(def == null)def=it;
-						ch1 += it.AutoUseChance;
-						if(ch1 > chance)return it;
+						if(firstWeighted == null)firstWeighted=it;
+						chanceSum += it.AutoUseChance;
+						if(chanceSum > roll)return it;
 					}
 				}
-				if(def!=null)
-					return def;
+				if(firstWeighted!=null)
+					return firstWeighted;
 
 				if(result != null)return result;
 				if(state.situations.Length>0)return state.situations[0];			
@@ -607,8 +607,8 @@ public class EntityTourist : EntityBase
 		if(canAsk == null)canAsk = new List<string>();
 		else canAsk.Clear();
 		List<string> canMakeItems = Entities.canMake (999);
-		List<ItemQuestType> check = QuestTable.AvailItem(name);
-		foreach(ItemQuestType iqt in check)
+		List<ItemQuestType> offered = QuestTable.AvailItem(name);
+		foreach(ItemQuestType iqt in offered)
 		{
 			if(canMakeItems.Contains(iqt.itemName))
 				canAsk.Add (iqt.itemName);

@@ -485,26 +485,26 @@ public class EntityShop : EntityBase
         {
             if (state.AutoChangeType == changeViewType.RANDOM)
             {
-                // r is 0..98. With chances 30 and 70, r below 30 picks the first and anything else
-                // the second. If the weights do not exceed r, the first weighted situation is
-                // used.
-                int r = UnityEngine.Random.Range(0, 99);
-                int l = 0;
-                SituationView st = null;
+                // roll is 0..98. With chances 30 and 70, roll below 30 picks the first and anything
+                // else the second. If the weights do not exceed roll, the first weighted situation
+                // is used.
+                int roll = UnityEngine.Random.Range(0, 99);
+                int chanceSum = 0;
+                SituationView firstWeighted = null;
                 for (int i = 0; i < state.situations.Length; i++)
                 {
                     SituationView s = state.situations[i];
                     if (s.AutoUseChance > 0)
                     {
-                        if (st == null) st = s;
-                        l += s.AutoUseChance;
-                        if (l > r)
+                        if (firstWeighted == null) firstWeighted = s;
+                        chanceSum += s.AutoUseChance;
+                        if (chanceSum > roll)
                         {
                             return s;
                         }
                     }
                 }
-                if (st != null) return st;
+                if (firstWeighted != null) return firstWeighted;
                 if (result != null) return result;
                 if (state.situations.Length > 0) return state.situations[0];
             }

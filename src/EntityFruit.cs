@@ -72,10 +72,10 @@ public class EntityFruit : EntityBase
 		// This only runs while unattached. The search stops at the first ID match, and only an
 		// EntityTree becomes the parent.
 		if (!string.IsNullOrEmpty (parentID) && myBuildingObject == null) {
-			var entity = PlayerEntities.getEnteties(myBuilding);
-			if(entity != null && entity.Length > 0)
-				for (int i = 0; i < entity.Length; i++) {
-					var ent = entity [i];
+			var entities = PlayerEntities.getEnteties(myBuilding);
+			if(entities != null && entities.Length > 0)
+				for (int i = 0; i < entities.Length; i++) {
+					var ent = entities [i];
 					if (ent.ID == parentID) {
 						EntityTree fruitTree = ent as EntityTree;
 						if (fruitTree != null) {
@@ -273,16 +273,16 @@ public class EntityFruit : EntityBase
 
 	public override void boost()
 	{
-		int enrgType = PlayerItems.itemCount("ruby");
+		int rubies = PlayerItems.itemCount("ruby");
 		int checkBoostPrice = boostPrice();
 		
-		string currentProducti = currentProduct();
-		if (enrgType >= checkBoostPrice)
+		string product = currentProduct();
+		if (rubies >= checkBoostPrice)
 		{
 			// Analytics failures are caught, so the purchase still goes through.
 			try
 			{
-				if(currentState != null && currentState.plaintState == PlaintState.BROKEN && currentProducti == string.Empty)
+				if(currentState != null && currentState.plaintState == PlaintState.BROKEN && product == string.Empty)
 				{
 					MimeniaFlurry.log("Monetization - Speed-up Construction", 
 						MimeniaFlurry.str("Building ID", gameObject.name) +
@@ -293,18 +293,18 @@ public class EntityFruit : EntityBase
 						MimeniaFlurry.totalTime() +
 						MimeniaFlurry.levTime());
 				}
-				else if(currentProducti != string.Empty)
+				else if(product != string.Empty)
 				{
 					MimeniaFlurry.log("Monetization - Speed-up Production", 
-						MimeniaFlurry.str("Resource ID", currentProducti) +
+						MimeniaFlurry.str("Resource ID", product) +
 						MimeniaFlurry.num("Rubies", checkBoostPrice) +
 						MimeniaFlurry.userLevel() +
 						MimeniaFlurry.userCoins() +
 						MimeniaFlurry.userRubies() +
 						MimeniaFlurry.totalTime() +
 						MimeniaFlurry.levTime());
-					MimeniaFlurry.log("Monetization - Speed-up Production - " + currentProducti, 
-						MimeniaFlurry.str("Resource ID", currentProducti) +
+					MimeniaFlurry.log("Monetization - Speed-up Production - " + product, 
+						MimeniaFlurry.str("Resource ID", product) +
 						MimeniaFlurry.num("Rubies", checkBoostPrice) +
 						MimeniaFlurry.userLevel() +
 						MimeniaFlurry.userCoins() +
@@ -328,10 +328,10 @@ public class EntityFruit : EntityBase
 			}
 			// Update sees the timer as passed once Clocks.time moves on, and calls TimerEnd there.
 			currentTimer = Clocks.time;
-			StoryList.speedUp(currentProducti);
+			StoryList.speedUp(product);
 		}
 		else {
-			StartCoroutine(GUID.instance.notEnoughtDelay("ruby", checkBoostPrice - enrgType, "Speed-up"));
+			StartCoroutine(GUID.instance.notEnoughtDelay("ruby", checkBoostPrice - rubies, "Speed-up"));
 		}
 		// Training is notified whether or not the player could pay.
 		Traning.changeState(EnableAction.ENTITY_BOOST);
@@ -417,23 +417,23 @@ public class EntityFruit : EntityBase
 				// Weighted pick over 0..98. For example, chances 30 and 70: rolls 0-29 pick the
 				// first, 30-98 the second. If weights total under 99 and the roll is above them,
 				// the first weighted entry is used.
-				int randIndex = UnityEngine.Random.Range(0,99);
-				int currIndex = 0;
-				SituationView svDef = null;
+				int roll = UnityEngine.Random.Range(0,99);
+				int chanceSum = 0;
+				SituationView firstWeighted = null;
 				for (int i = 0; i < state.situations.Length; i++)
 				{
 					SituationView sv = state.situations[i];
 					if (sv.AutoUseChance > 0)
 					{
-						if (svDef == null)
-							svDef = sv;
-						currIndex += sv.AutoUseChance;
-						if (currIndex > randIndex)
+						if (firstWeighted == null)
+							firstWeighted = sv;
+						chanceSum += sv.AutoUseChance;
+						if (chanceSum > roll)
 							return sv;
 					}
 				}
-				if (svDef != null)
-					return svDef;
+				if (firstWeighted != null)
+					return firstWeighted;
 				else if (view != null)
 					return view;
 				else if (state.situations.Length > 0)
@@ -521,11 +521,11 @@ public class EntityFruit : EntityBase
 	{
 		if(myBuildingObject != null)
 		{
-			EntityTree et = myBuildingObject.gameObject.GetComponent<EntityTree>();
-			if(et != null)
+			EntityTree tree = myBuildingObject.gameObject.GetComponent<EntityTree>();
+			if(tree != null)
 			{
 				// The tree is told before the fruit object is destroyed.
-				et.harvestFruit(this);
+				tree.harvestFruit(this);
 			}
 			else
 			{

@@ -69,11 +69,11 @@ public class EntityAnimal : EntityBase {
 
 	public override void AttachToParent() {
 		if (!string.IsNullOrEmpty(parentID) && myBuildingObject == null) {
-			EntityYard ybo = PlayerEntities.GetEntityByID<EntityYard>(parentID);
-			if (ybo != null) {
-				myBuildingObject = ybo;
+			EntityYard yard = PlayerEntities.GetEntityByID<EntityYard>(parentID);
+			if (yard != null) {
+				myBuildingObject = yard;
 				myTrans.parent = myBuildingObject.transform;
-				ybo.added(this);
+				yard.added(this);
 			} else {
 				Debug.LogError("Animal "+name+" attach error");
 			}
@@ -154,24 +154,24 @@ public class EntityAnimal : EntityBase {
 			return null;
 		}
 
-		JSONObject pos = new JSONObject(JSONObject.Type.OBJECT);
-		pos.AddField("X", myTrans.position.x);
-		pos.AddField("Z", myTrans.position.z);
-		pos.AddField("PARENT_ID", ParentID());
-		pos.AddField("asset", gameObject.name);
-		pos.AddField("ID", ID);
+		JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
+		data.AddField("X", myTrans.position.x);
+		data.AddField("Z", myTrans.position.z);
+		data.AddField("PARENT_ID", ParentID());
+		data.AddField("asset", gameObject.name);
+		data.AddField("ID", ID);
 		if (currentState != null && currentState.name != null && currentState.name != string.Empty) {
-			pos.AddField("state", currentState.name);
+			data.AddField("state", currentState.name);
 		}
 		// Zero is written as "-5" so that on load lounch treats it as a short remaining duration
 		// and restarts the countdown, not as a finished timer.
 		if (currentTimer == 0) {
-			pos.AddField("timer", "-5");
+			data.AddField("timer", "-5");
 		} else {
-			pos.AddField("timer", currentTimer.ToString());
+			data.AddField("timer", currentTimer.ToString());
 		}
 
-		return pos;
+		return data;
 	}
 
 	
@@ -331,9 +331,9 @@ public class EntityAnimal : EntityBase {
 
 			PlayerItems.RemoveItem("ruby", boostCount, gameObject, "boost");
 
-			EntityBase anew = findNearSimilar(this);
-			if (anew != null) {
-				StartCoroutine(Control.instance.delayChangeTarget(anew.gameObject));
+			EntityBase near = findNearSimilar(this);
+			if (near != null) {
+				StartCoroutine(Control.instance.delayChangeTarget(near.gameObject));
 			} else {
 				openMenuOnStateChange = true;
 			}
@@ -447,18 +447,18 @@ public class EntityAnimal : EntityBase {
 		if (state.AutoChangeType == changeViewType.RANDOM) {
 			// Weighted pick: AutoUseChance values add up until the total passes a roll from 0 to
 			// 98. With weights 30 and 70, rolls 0 to 29 pick the first one.
-			int jetChance = UnityEngine.Random.Range(0, 99);
-			int summaryChance = 0;
-			SituationView firstRandviewed = null;
+			int roll = UnityEngine.Random.Range(0, 99);
+			int chanceSum = 0;
+			SituationView firstWeighted = null;
 
 			for (int i = 0; i < state.situations.Length; i++) {
 				SituationView s = state.situations[i];
 				if (s.AutoUseChance > 0) {
-					if (firstRandviewed == null) {
-						firstRandviewed = s;
+					if (firstWeighted == null) {
+						firstWeighted = s;
 					}
-					summaryChance += s.AutoUseChance;
-					if (summaryChance > jetChance) {
+					chanceSum += s.AutoUseChance;
+					if (chanceSum > roll) {
 						return s;
 					}
 				}
@@ -466,8 +466,8 @@ public class EntityAnimal : EntityBase {
 
 			// When the weights add to less than the roll, fall back to the first weighted
 			// situation.
-			if (firstRandviewed != null) {
-				return firstRandviewed;
+			if (firstWeighted != null) {
+				return firstWeighted;
 			} else if (result != null) {
 				return result;
 			} else if (state.situations.Length > 0) {
@@ -636,9 +636,9 @@ public class EntityAnimal : EntityBase {
 
 	public override void placed() {
 		if (docked && (myBuildingObject != null)) {
-			EntityYard ybo = myBuildingObject.GetComponent<EntityYard>();
-			if (ybo) {
-				ybo.added(this);
+			EntityYard yard = myBuildingObject.GetComponent<EntityYard>();
+			if (yard) {
+				yard.added(this);
 			}
 			Traning.changeState(EnableAction.ENTITY_PLACED_DOCK, null);
 		}
@@ -733,29 +733,29 @@ public class EntityStateType {
 
 		j.AddField("name", this.name);
 
-		JSONObject jsonObject = new JSONObject(JSONObject.Type.ARRAY);
+		JSONObject required = new JSONObject(JSONObject.Type.ARRAY);
 
 		if (requiredItems != null) {
 			foreach (ItemPrice item in requiredItems) {
 				if (item != null) {
-					jsonObject.Add(item.serialize());
+					required.Add(item.serialize());
 				}
 			}
 		}
 
-		j.AddField("required", jsonObject);
+		j.AddField("required", required);
 		
 
-		JSONObject jo1 = new JSONObject(JSONObject.Type.ARRAY);
+		JSONObject drops = new JSONObject(JSONObject.Type.ARRAY);
 		if (dropItems != null) {
 			foreach (EntityDropItem item in dropItems) {
 				if (item != null) {
-					jo1.Add(item.serialize());
+					drops.Add(item.serialize());
 				}
 			}
 		}
 
-		j.AddField("drops", jo1);
+		j.AddField("drops", drops);
 		
 		j.AddField("timer", timer);
 		if (countCanDrop > 0 && droppedCount > 0) {
@@ -779,23 +779,23 @@ public class EntityStateType {
 			}
 
 			cc = 0;
-			JSONObject jo1 = data.GetField("required");
-			if (jo1 != null) {
+			JSONObject items = data.GetField("required");
+			if (items != null) {
 				// Entries without a "name" are skipped, which leaves null slots at the end of the
 				// array.
-				requiredItems = new ItemPrice[jo1.list.Count];
-				foreach (JSONObject jo in jo1.list) {
+				requiredItems = new ItemPrice[items.list.Count];
+				foreach (JSONObject jo in items.list) {
 					if (jo != null && jo.HasField("name")) {
 						requiredItems[cc++] = new ItemPrice(jo);
 					}
 				}
 			}
 
-			jo1 = data.GetField("drops");
-			if (jo1 != null) {
+			items = data.GetField("drops");
+			if (items != null) {
 				cc = 0;
-				dropItems = new EntityDropItem[jo1.list.Count];
-				foreach(JSONObject jo in jo1.list) {
+				dropItems = new EntityDropItem[items.list.Count];
+				foreach(JSONObject jo in items.list) {
 					if (jo != null && jo.HasField("name")) {
 						dropItems[cc++] = new EntityDropItem(jo);
 					}

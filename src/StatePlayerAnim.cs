@@ -149,25 +149,25 @@ public class StatePlayerAnim : StatePlayer
         if (delay > 0)
             yield return new WaitForSeconds(delay);
 
-        float loops = 5f;
+        float timeLeft = 5f;
         state = AnimationFile();
         doPlay(pName);
         // Phase one waits up to 5 seconds for the current clip name to change after the trigger,
         // which shows the new state has begun.
-        while((string.IsNullOrEmpty(state) || state == AnimationFile()) && loops > 0f)
+        while((string.IsNullOrEmpty(state) || state == AnimationFile()) && timeLeft > 0f)
         {
-            loops -= Time.deltaTime;
+            timeLeft -= Time.deltaTime;
             yield return null;
         }
         state = AnimationFile();
         // Phase two waits for the clip to change again, meaning the state has finished; the limit
         // is tmPlay, or 5 seconds when tmPlay is 1 or less.
-        loops = tmPlay > 1f ? tmPlay : 5f;
+        timeLeft = tmPlay > 1f ? tmPlay : 5f;
         if (!string.IsNullOrEmpty(state))
         {
-            while (state == AnimationFile() && loops > 0f)
+            while (state == AnimationFile() && timeLeft > 0f)
             {
-                loops -= Time.deltaTime;
+                timeLeft -= Time.deltaTime;
                 yield return null;
             }
         }

@@ -155,12 +155,12 @@ public class Pather : MonoBehaviour
 		if (currentPoint == null || walker == null)
 			return;
 		
-		float b, a;
-        a = Mathf.Abs(trans.localPosition.z - currentPoint.point.transform.localPosition.z);
-        b = Mathf.Abs(trans.localPosition.x - currentPoint.point.transform.localPosition.x);
+		float gapX, gapZ;
+        gapZ = Mathf.Abs(trans.localPosition.z - currentPoint.point.transform.localPosition.z);
+        gapX = Mathf.Abs(trans.localPosition.x - currentPoint.point.transform.localPosition.x);
         // Whichever axis has the larger gap picks the animation; ties go to the x axis (left or
         // right).
-        if (b < a)
+        if (gapX < gapZ)
         {
             if (trans.localPosition.z < currentPoint.point.transform.localPosition.z)
                 walker.ChangeViewState(AnimationSituation.MOVEFORW);

@@ -99,9 +99,8 @@ public class CharacterControl : MonoBehaviour
 		// A constant downward component keeps the controller pressed onto the ground.
 		controller.Move( (direction + new Vector3(0, -1, 0)) * moveSpeed);
 	
-		Vector3 c = transform.position;
 		// Clamps the height to 0 so the downward push never sinks the character below ground.
-		if(c.y<0) transform.position=new Vector3(transform.position.x, 0, transform.position.z);
+		if(transform.position.y<0) transform.position=new Vector3(transform.position.x, 0, transform.position.z);
 		return true;
 	}
 }

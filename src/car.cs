@@ -88,8 +88,7 @@ public class EntityCar:EntityBase
 	}
 	public override JSONObject Serialize()
 	{
-		JSONObject j	=	null;
-		return j;
+		return null;
 	}
 	public override bool revert 
 	{

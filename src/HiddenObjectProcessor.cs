@@ -71,10 +71,10 @@ public class HiddenObjectProcessor : MonoBehaviour
 		FlowersProcessor.killAll();
 		if (Profile.MyFarm && Traning.isEnabled(EnableAction.HIDDEN_GEN)) {
 		    if (doLoad && SerializedData!=String.Empty) {
-		        JSONObject o=new JSONObject(SerializedData);
-		        if (o.HasField("no")) { 
-					currentRecipe = (int)o.GetField("no").n;
-					long.TryParse(o.GetField("time").str, out timeStatus);
+		        JSONObject data=new JSONObject(SerializedData);
+		        if (data.HasField("no")) { 
+					currentRecipe = (int)data.GetField("no").n;
+					long.TryParse(data.GetField("time").str, out timeStatus);
 					// A saved time of zero, or one that fails to parse, means no round; drop the
 					// save and start fresh.
 					if (timeStatus == 0) {
@@ -85,13 +85,13 @@ public class HiddenObjectProcessor : MonoBehaviour
 					// Out-of-range indexes fall back to recipe 0; index 0 itself also passes
 					// through here as 0.
 					if (currentRecipe < 1 || currentRecipe >= recipes.Length) currentRecipe = 0;
-					HORecipe h=recipes[currentRecipe];
-					if (o.HasField("hint")) hintCount = (int)o.GetField("hint").n;
+					HORecipe recipe=recipes[currentRecipe];
+					if (data.HasField("hint")) hintCount = (int)data.GetField("hint").n;
 					else hintCount = 0;
-					foreach (ItemPrice it in h.ingridients) {
+					foreach (ItemPrice it in recipe.ingridients) {
 						// Saved JSON stores only found items as fields, so field presence marks an
 						// ingredient as found.
-						it.count = o.HasField(it.typeName)?1:0;
+						it.count = data.HasField(it.typeName)?1:0;
 					}
 		        } else {
 					reGenerate();
@@ -108,11 +108,11 @@ public class HiddenObjectProcessor : MonoBehaviour
 				if (pDef) {
 						// Trims recipe 0 to its first three ingredients; this assumes it has at
 						// least three and changes the shared array for later rounds.
-						ItemPrice[] it=new ItemPrice[3];
-						for (int i=0;i<it.Length;++i) {
-							it[i]=recipes[0].ingridients[i];
+						ItemPrice[] firstThree=new ItemPrice[3];
+						for (int i=0;i<firstThree.Length;++i) {
+							firstThree[i]=recipes[0].ingridients[i];
 						}
-						recipes[0].ingridients = it;
+						recipes[0].ingridients = firstThree;
 				}
 			}
 			serialize(true);
@@ -122,50 +122,50 @@ public class HiddenObjectProcessor : MonoBehaviour
 	}
 
 	private void createHObjects() {
-		HORecipe hOrecipe = recipes[currentRecipe];
-		Vector3 pnt;
-		int ctr=0;
-		foreach (ItemPrice i in hOrecipe.ingridients) {
+		HORecipe recipe = recipes[currentRecipe];
+		Vector3 spot;
+		int spotIndex=0;
+		foreach (ItemPrice i in recipe.ingridients) {
 			if (i.count == 0) {
 				if (defaultGen) {
 				    // Default generation uses fixed spots for the first four items; every later
 				    // item shares the fifth spot.
-				    switch (ctr++) {
+				    switch (spotIndex++) {
 				        case 0:
-				            pnt = new Vector3(7.5f, 0, -0.9f);break;
+				            spot = new Vector3(7.5f, 0, -0.9f);break;
 				        case 1:
-				            pnt = new Vector3(1.75f, 0, -1.0f);break;
+				            spot = new Vector3(1.75f, 0, -1.0f);break;
 				        case 2:
-				            pnt = new Vector3(11.0f, 0, -1.0f);break;
+				            spot = new Vector3(11.0f, 0, -1.0f);break;
 				        case 3:
-				            pnt = new Vector3(0.75f, 0, 12.25f);break;
+				            spot = new Vector3(0.75f, 0, 12.25f);break;
 				        default:
-				            pnt = new Vector3(4.75f, 0, 12.25f);break;
+				            spot = new Vector3(4.75f, 0, 12.25f);break;
 				    }
 				} else
-					pnt = TheMap.FindRandomFreePlace(2, 2);
-				GameObject g = GameObject.Instantiate(HOPrefab.gameObject) as GameObject;
-				g.transform.parent = gameObject.transform;
-				g.name = g.name.Replace("(Clone)", string.Empty);
-				g.transform.position = pnt;
-				hiddenGameObject hg = g.GetComponent<hiddenGameObject>();
-				hg.spriteName = i.typeName;
-				g.GetComponent<MapObject>().normalize();
-				HObjects.Add(hg);
+					spot = TheMap.FindRandomFreePlace(2, 2);
+				GameObject spawned = GameObject.Instantiate(HOPrefab.gameObject) as GameObject;
+				spawned.transform.parent = gameObject.transform;
+				spawned.name = spawned.name.Replace("(Clone)", string.Empty);
+				spawned.transform.position = spot;
+				hiddenGameObject hidden = spawned.GetComponent<hiddenGameObject>();
+				hidden.spriteName = i.typeName;
+				spawned.GetComponent<MapObject>().normalize();
+				HObjects.Add(hidden);
 			}
 		}
 		// Fixed spots apply to one generation only.
 		defaultGen = false;
 		container.gameObject.SetActive(true);
-		container.Init(hOrecipe);
+		container.Init(recipe);
 		doShowInterface();
 	}
 
 	private void destroyHObjects() {
 		container.gameObject.SetActive(false);
 		timeStatus = 0;
-		foreach (hiddenGameObject h in HObjects)
-			DestroyImmediate(h.gameObject);
+		foreach (hiddenGameObject hidden in HObjects)
+			DestroyImmediate(hidden.gameObject);
 		HObjects.Clear();
 		
 	}
@@ -197,44 +197,44 @@ public class HiddenObjectProcessor : MonoBehaviour
 	public static string serialize(bool pNow) {
 		if (pNow || SerializedData == String.Empty) {
 
-			JSONObject o = new JSONObject(JSONObject.Type.OBJECT);
+			JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
 			if (instance.currentRecipe >= 0) {
-				HORecipe h = instance.recipes[instance.currentRecipe];
-				foreach (ItemPrice it in h.ingridients)
-				if (it.count != 0) o.AddField(it.typeName, 1);
+				HORecipe recipe = instance.recipes[instance.currentRecipe];
+				foreach (ItemPrice it in recipe.ingridients)
+				if (it.count != 0) data.AddField(it.typeName, 1);
 			}
-			o.AddField("no", instance.currentRecipe);
+			data.AddField("no", instance.currentRecipe);
 			// Time is written as a string, which is why loading parses it with long.TryParse.
-			o.AddField("time", timeStatus.ToString());
-			if (hintCount > 0) o.AddField("hint", hintCount);
-			SerializedData = o.print();
+			data.AddField("time", timeStatus.ToString());
+			if (hintCount > 0) data.AddField("hint", hintCount);
+			SerializedData = data.print();
 		}
 		return SerializedData;
 	}
 
 	public void hitTo(hiddenGameObject ho) {
-		HORecipe h = recipes[currentRecipe];
+		HORecipe recipe = recipes[currentRecipe];
 		// Recounts from 1, adding one for each other ingredient already found; this overwrites any
 		// hint purchases counted so far.
 		hintCount = 1;
-		for (int i = 0; i < h.ingridients.Length; ++i) {
-			if (h.ingridients[i].typeName == ho.spriteName) h.ingridients[i].count = 1;
-			else if (h.ingridients[i].count == 1) hintCount++;
+		for (int i = 0; i < recipe.ingridients.Length; ++i) {
+			if (recipe.ingridients[i].typeName == ho.spriteName) recipe.ingridients[i].count = 1;
+			else if (recipe.ingridients[i].count == 1) hintCount++;
 		}
 		serialize(true);
-		container.Init(h);
+		container.Init(recipe);
 		HObjects.Remove(ho);
 
 	}
 
 	public void reInit() {
-		HORecipe h = recipes[currentRecipe];
-		container.Init(h);
+		HORecipe recipe = recipes[currentRecipe];
+		container.Init(recipe);
 	}
 
 	public static hiddenGameObject getHidden(string pName) {
-		foreach (hiddenGameObject h in HObjects) {
-			if (h.spriteName==pName) return h; 
+		foreach (hiddenGameObject hidden in HObjects) {
+			if (hidden.spriteName==pName) return hidden; 
 		}
 		return null;
 	}
@@ -245,23 +245,23 @@ public class HiddenObjectProcessor : MonoBehaviour
 	}
 
 	public static HoButtonScript getUnfoundButton() {
-        HORecipe h = instance.recipes[instance.currentRecipe];
-        for (int i = 0; i < h.ingridients.Length; ++i) {
+        HORecipe recipe = instance.recipes[instance.currentRecipe];
+        for (int i = 0; i < recipe.ingridients.Length; ++i) {
             // Offset by one: hoButtons[0] is not tied to an ingredient.
-            if (h.ingridients[i].count == 0) return instance.container.hoButtons[i + 1];
+            if (recipe.ingridients[i].count == 0) return instance.container.hoButtons[i + 1];
 		}
 		return null;
 	}
 
 	public void doRewart() {
-		HORecipe h = recipes[currentRecipe];
+		HORecipe recipe = recipes[currentRecipe];
 		GameObject from = null;
 		if (HObjects.Count > 0) from = HObjects[0].gameObject;
-		PlayerItems.AddItem(h.name, 1, from, false, true);
+		PlayerItems.AddItem(recipe.name, 1, from, false, true);
 		// Starts the cooldown, which also hides the interface because timeStatus is now positive.
 		timeStatus = Clocks.time + timeDelay;
 		doShowInterface();
-		for (int i = 0; i < h.ingridients.Length; ++i) h.ingridients[i].count = 0;
+		for (int i = 0; i < recipe.ingridients.Length; ++i) recipe.ingridients[i].count = 0;
 		hintCount = 0;
 		serialize(true);
 	}
@@ -273,19 +273,19 @@ public class HiddenObjectProcessor : MonoBehaviour
 			Ray ray= Camera.main.ScreenPointToRay (Input.mousePosition);
 			RaycastHit hit;
 			if (Physics.Raycast(ray, out hit, 100, Control.instance.groundMask)) {
-				Vector3 sp=hit.point;
+				Vector3 point=hit.point;
 				if (HObjects!=null && HObjects.Count>0) {
-					foreach(hiddenGameObject o in HObjects) {
+					foreach(hiddenGameObject hidden in HObjects) {
 						// Squared distance, so this is a hit radius of about 0.59 world units.
-						if (Vector3.SqrMagnitude(o.gameObject.transform.position-sp)<0.35f) {
-                            instance.hitTo(o);
-                            o.kill();
+						if (Vector3.SqrMagnitude(hidden.gameObject.transform.position-point)<0.35f) {
+                            instance.hitTo(hidden);
+                            hidden.kill();
                             return true;
 						}
 					}
 				}
 				// When no hidden object is close enough, the click goes to flowers.
-				return FlowersProcessor.hit(sp);
+				return FlowersProcessor.hit(point);
 			}
 		}
 		return false;

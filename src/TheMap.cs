@@ -341,7 +341,7 @@ public class TheMap : MonoBehaviour {
         if (instance != null)
         {
             float dist = float.MaxValue;
-            MapObject r = null;
+            MapObject found = null;
 
             Point p = WorldToMap(pPoint);
 	        // Checks cells from six diagonal steps behind to one ahead, so tall objects can be
@@ -355,7 +355,7 @@ public class TheMap : MonoBehaviour {
                             float tempDist = Vector3.Magnitude(mO.ObjectWorldCenter - (mapPoint - Vector3.up * (i <= -1 ? i : -1) * TheMap.cellH / 2f));
                             if (tempDist < dist) {
                                 dist = tempDist;
-                                r = mO;
+                                found = mO;
                             }
                         }
                     }
@@ -363,12 +363,12 @@ public class TheMap : MonoBehaviour {
             }
             // Takes the nearest candidate within 0.36 world units, or a name match. Otherwise it
             // falls back to the exact cell, then to a closed territory there.
-            if (dist < 0.36f || (r == null ? " " : r.name) == seekObj)
-                return r.gameObject;
+            if (dist < 0.36f || (found == null ? " " : found.name) == seekObj)
+                return found.gameObject;
             else {
-                r = getObjectAtCell(p);
-                if (r != null)
-                    return r.gameObject;
+                found = getObjectAtCell(p);
+                if (found != null)
+                    return found.gameObject;
                 else
                 foreach (closedTerrain c in TheMap.instance.terrains)
                     if (c.cellState(p.X, p.Y) == MapCellState.Closed)

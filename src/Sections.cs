@@ -153,9 +153,9 @@ public class Sections : MonoBehaviour
 			JSONObject ret = new JSONObject(JSONObject.Type.ARRAY);
 			foreach (Section s in sections)
 			{
-				JSONObject ss = s.Serialize();
-				if (ss != null)
-					ret.Add(ss);
+				JSONObject sectionData = s.Serialize();
+				if (sectionData != null)
+					ret.Add(sectionData);
 			}
 			SerializedObjects = ret.print();
 		}

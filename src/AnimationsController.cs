@@ -1,3 +1,0 @@
-using pumpkin.display;
-using UnityEngine;
-

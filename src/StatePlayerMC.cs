@@ -22,10 +22,10 @@ public class StatePlayerMC : StatePlayer
     {
         public TDictionary<string, FrameLabelData> animNameMap;
         public AnimInfo[] anims;
-        public FramesCache(TDictionary<string, FrameLabelData> aanimNameMap, AnimInfo[] aanim)
+        public FramesCache(TDictionary<string, FrameLabelData> pAnimNameMap, AnimInfo[] pAnims)
         {
-            animNameMap = aanimNameMap;
-            anims = aanim;
+            animNameMap = pAnimNameMap;
+            anims = pAnims;
         }
     }
 

@@ -44,7 +44,7 @@ public class Control : MonoBehaviour
 	public TimerBar timerBar;
 	
 	public static bool GUIClick = false;//1.3.3.2002
-	public static bool flag;
+	public static bool cameraSentToCar;
 	
 	private void Awake()
 	{
@@ -127,12 +127,12 @@ public class Control : MonoBehaviour
 			RaycastHit hit = new RaycastHit();
 			if (Physics.Raycast (ray, out hit, 100f, groundMask)) 
 			{
-				GameObject obj = null;
+				GameObject mapObject = null;
 				EntityBase ent= null;
-				obj = TheMap.GetObjectAtPoint(hit.point);
-				if(obj != null)
+				mapObject = TheMap.GetObjectAtPoint(hit.point);
+				if(mapObject != null)
 				{
-					ent = obj.gameObject.GetComponent<EntityBase>();
+					ent = mapObject.gameObject.GetComponent<EntityBase>();
 					if(ent != null)
 					{
 						ent = ent.getElementAtPoint(hit.point, activeItem.useInState);
@@ -322,16 +322,16 @@ public class Control : MonoBehaviour
 			GameObject myObject = hit.collider.gameObject;
 			if(hit.collider.gameObject.tag == "ground") 
 			{
-				GameObject obj = TheMap.GetObjectAtPoint(hit.point);
-				if(obj != null)
+				GameObject mapObject = TheMap.GetObjectAtPoint(hit.point);
+				if(mapObject != null)
 				{
 					// Casts through object because the first MonoBehaviour is assumed to implement
 					// iClickable; a component that does not will throw here.
-					cl = (iClickable)(object)obj.gameObject.GetComponent<MonoBehaviour>();
+					cl = (iClickable)(object)mapObject.gameObject.GetComponent<MonoBehaviour>();
 					if(cl != null)
 					{
-						myObject = obj;
-						MapObject mo = obj.GetComponent<MapObject>();
+						myObject = mapObject;
+						MapObject mo = mapObject.GetComponent<MapObject>();
 						if(mo != null)
 						{
 							foreach(closedTerrain terr in TheMap.instance.terrains)

@@ -687,7 +687,7 @@ public class EntityShop : EntityBase
                 harvest();
             }
             IsoCameraMove.SetTarget(GUID.instance.Car.gameObject, false);
-            Control.flag = true;
+            Control.cameraSentToCar = true;
         }
         else if (currentState.plaintState == PlaintState.GROW)
         {
@@ -696,7 +696,7 @@ public class EntityShop : EntityBase
             if (GUID.instance.Car.carState != carStateEnum.IDLE && GUID.instance.Car.dest == carDestEnum.SHOP_PRODUCT && GUID.instance.Car.myWay.name == name)
             {
                 IsoCameraMove.SetTarget(GUID.instance.Car.gameObject, false);
-                Control.flag = true;
+                Control.cameraSentToCar = true;
             }
             else
             {
@@ -707,7 +707,7 @@ public class EntityShop : EntityBase
         else if (ActionState() == PlaintState.GROW)
         {
             IsoCameraMove.SetTarget(GUID.instance.Car.gameObject, false);
-            Control.flag = true;
+            Control.cameraSentToCar = true;
         }
         else if (ActionState() == PlaintState.EMPTY)
         {

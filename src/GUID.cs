@@ -476,12 +476,12 @@ public class GUID : MonoBehaviour
 
 		if (pEntity.myBuildingObject)
         {
-			Section userLev = pEntity.myBuildingObject.GetComponent<Section>();
+			Section section = pEntity.myBuildingObject.GetComponent<Section>();
 			// A section whose operation is disabled shows its required level instead of the repair
 			// window.
-			if (userLev && !userLev.operationEnabled())
+			if (section && !section.operationEnabled())
             {
-				buyTerrWND.QuartLev(userLev.userLevel);
+				buyTerrWND.QuartLev(section.userLevel);
 				buyTerrWND.visible = true;
 				return;
 			}
@@ -497,9 +497,9 @@ public class GUID : MonoBehaviour
         buyTerrWND.visible = true;
     }
 	
-	public void blockWait(int num)
+	public void blockWait(int level)
 	{
-		buyTerrWND.QuartLev(num);
+		buyTerrWND.QuartLev(level);
 		buyTerrWND.visible = true;
     }
 	
@@ -610,13 +610,13 @@ public class GUID : MonoBehaviour
 		UnlockButtons(HideObjectsCount);
 	}
 	
-	public void LockButtons(int num = 0)
+	public void LockButtons(int groupCount = 0)
 	{
 		// A value of 0 means every group. A count above GUIButtons.Length throws.
-		if (num == 0)
-			num = GUIButtons.Length;
+		if (groupCount == 0)
+			groupCount = GUIButtons.Length;
 		
-		for (int i = 0; i < num; ++i)
+		for (int i = 0; i < groupCount; ++i)
 		{
 			foreach (Collider C in GUIButtons[i].GetComponentsInChildren<Collider>())
 			{
@@ -625,12 +625,12 @@ public class GUID : MonoBehaviour
 		}
 	}
 	
-	public void UnlockButtons(int num = 0)
+	public void UnlockButtons(int groupCount = 0)
 	{
-		if (num == 0)
-			num = GUIButtons.Length;
+		if (groupCount == 0)
+			groupCount = GUIButtons.Length;
 		
-		for (int i = 0; i < num; ++i)
+		for (int i = 0; i < groupCount; ++i)
 		{
 			foreach (Collider C in GUIButtons[i].GetComponentsInChildren<Collider>())
 			{

@@ -45,13 +45,13 @@ public class Gifts : MonoBehaviour
         if (!string.IsNullOrEmpty(pResult) && pResult.Length > 5) {
 			Debug.Log(pResult);
             JSONObject items = new JSONObject(pResult);
-            int cde = 0;
+            int code = 0;
             foreach (JSONObject jo in items.list) {
                 // Each entry is [uid, code]. A positive code refers to a GiftList template;
                 // otherwise the second value is a "name:count" string.
-                cde = (int)jo[1].n;
-                if (cde > 0) {
-                    Gift gi = getByCode(cde);
+                code = (int)jo[1].n;
+                if (code > 0) {
+                    Gift gi = getByCode(code);
                     if (gi != null) {
                         gottenGifts.Add(new Gift(jo[0].str, gi));
                     }

@@ -80,16 +80,16 @@ namespace Mimenia.SDK.BannerRouter {
                 }
             }else {
                 if (data != null && data.Length > 0) {
-                    string b = string.Empty;
+                    string row = string.Empty;
                     bool have = false;
 
                     foreach (string s in data) {
-                          b += s +"|";
+                          row += s +"|";
                         if (!string.IsNullOrEmpty(s))
                             have = true;
                     }
                     if (have)
-                    Debug.LogError("error parcing " + b);
+                    Debug.LogError("error parcing " + row);
                 }
                 return;
             }

@@ -15,20 +15,20 @@ public class NetworkProfile : MonoBehaviour {
 	}
 	public IEnumerator loadProfileURI(string pFBID, bool CanCopy){
 		uriloaded = false;
-		string aType = Profile.Server+ProfServer;
-		string addr = aType + 
+		string profileServer = Profile.Server+ProfServer;
+		string addr = profileServer + 
 			"?id="+pFBID+"&mode=PATH"+((!CanCopy)?string.Empty:"&cc=1")+
 			"&rand="+Clocks.time.ToString();
 		Game.Log(" prof uri loader = "+addr);
-		WWW eewwww = new WWW(addr);
-		yield return eewwww;
-		while (!eewwww.isDone && string.IsNullOrEmpty(eewwww.error)){
+		WWW www = new WWW(addr);
+		yield return www;
+		while (!www.isDone && string.IsNullOrEmpty(www.error)){
 			yield return null;
 		}
-		if (!string.IsNullOrEmpty(eewwww.error) || eewwww.text == "-"){
+		if (!string.IsNullOrEmpty(www.error) || www.text == "-"){
 			profURI = string.Empty;
 		} else {
-			string[] lines = eewwww.text.Split('\r');
+			string[] lines = www.text.Split('\r');
 			profURI = lines[0];
 			if (profURI[profURI.Length-1]!='/') profURI+='/';
 			if (lines.Length>1)
@@ -54,7 +54,7 @@ public class NetworkProfile : MonoBehaviour {
 		int cntFail = 0;
 		loading = true;
 		bool loaded = true;
-		WWW ewww = null;
+		WWW www = null;
 		if (Onliner.isOnline)
 		{
 			yield return base.StartCoroutine(loadProfileURI(fbid, true));
@@ -62,18 +62,18 @@ public class NetworkProfile : MonoBehaviour {
 			data.Clear();
 			if (!string.IsNullOrEmpty(vURI)){
 				foreach (string k in Profile.keys){
-					string addr = fname(vURI, k);ewww = new WWW(addr);
-					while (!ewww.isDone && string.IsNullOrEmpty(ewww.error)){
+					string addr = fname(vURI, k);www = new WWW(addr);
+					while (!www.isDone && string.IsNullOrEmpty(www.error)){
 						yield return null;
 					}
-					if (ewww==null || ewww.error!=null || string.IsNullOrEmpty(ewww.text)){
+					if (www==null || www.error!=null || string.IsNullOrEmpty(www.text)){
 						cntFail++;
 						Debug.Log(k+" not found");
 						data.Add(k, string.Empty);
 					}else{
-						data.Add(k, ewww.text);
+						data.Add(k, www.text);
 					}
-					if (ewww.text==string.Empty)
+					if (www.text==string.Empty)
 						Debug.Log(k+" empty");
 					if (cntFail>10){
 						GUID.instance.message(Language.GetValue("INTERNET"), Language.GetValue("NOT_CONNECTED"));
@@ -151,7 +151,7 @@ public class NetworkProfile : MonoBehaviour {
 		string vURI = string.Empty;
 		yield return base.StartCoroutine(Profile.Save(true, true));
 		bool loaded = true;
-		WWW ewww = null;
+		WWW www = null;
 		if (Onliner.isOnline)
 		{
 			string[] keys = {"entities", "mobs", "profile", "sections", "terrains", "store"};			
@@ -163,19 +163,19 @@ public class NetworkProfile : MonoBehaviour {
 			if (!string.IsNullOrEmpty(vURI)){
 				foreach (string k in keys){
 					string addr = fname(vURI, k);
-					ewww = new WWW(addr);
-					yield return ewww;
-					while (!ewww.isDone && string.IsNullOrEmpty(ewww.error)){
+					www = new WWW(addr);
+					yield return www;
+					while (!www.isDone && string.IsNullOrEmpty(www.error)){
 						yield return null;
 					}
-					if (ewww == null || string.IsNullOrEmpty(ewww.text) || ewww.text.Length<10)
+					if (www == null || string.IsNullOrEmpty(www.text) || www.text.Length<10)
 					{
-						Game.Log(k+" empty error:"+ewww.error+" by address ["+addr+"]");
+						Game.Log(k+" empty error:"+www.error+" by address ["+addr+"]");
 						GUID.instance.message(Language.GetValue("INTERNET"), Language.GetValue("NOT_CONNECTED")+" ..");
 						loaded = false;
 						break;
 					}
-					data.Add(k, ewww.text);
+					data.Add(k, www.text);
 				}
 			}else loaded = false;
 			if (loaded){

@@ -17,13 +17,13 @@ public class PlayerEntities : MonoBehaviour
 
 	public static EntityBase AddEntity(MonoBehaviour sender, JSONObject entityData)
 	{
-		EntityBase b = Entities.LoadEntity(entityData);
+		EntityBase entity = Entities.LoadEntity(entityData);
 		if (sender)
 		{
-			sender.SendMessage("OnAddEntity", b, SendMessageOptions.DontRequireReceiver);
+			sender.SendMessage("OnAddEntity", entity, SendMessageOptions.DontRequireReceiver);
 		}
 
-		return b;
+		return entity;
 	}
 
 	/// <summary>
@@ -147,9 +147,8 @@ public class PlayerEntities : MonoBehaviour
 		
 		foreach (var item in c)
 		{
-			EntityBase bee = (EntityBase)item;
-			if (bee.ID == pID)
-				return item as T;
+			if (item.ID == pID)
+				return item;
 		}
 
 		return null;
@@ -165,11 +164,10 @@ public class PlayerEntities : MonoBehaviour
 		
 		foreach (var item in c)
 		{
-			EntityBase bee = (EntityBase)item;
-			if (bee.WhoAmI == pType)
+			if (item.WhoAmI == pType)
 			{
-				if(string.IsNullOrEmpty(pName) || pName == bee.name)
-					toReturn.Add(item as T);
+				if(string.IsNullOrEmpty(pName) || pName == item.name)
+					toReturn.Add(item);
 			}
 		}
 

@@ -97,22 +97,22 @@ public class ShopType
                 if (pair.Length == 2)
                 {
 
-                    string left = pair[0].Trim().ToLower();
-                    string rightsRange = pair[1].Trim().ToLower();
+                    string key = pair[0].Trim().ToLower();
+                    string range = pair[1].Trim().ToLower();
 
-                    int right, left_;
-                    parceRange(rightsRange, out left_, out right);
+                    int max, min;
+                    parceRange(range, out min, out max);
 
 
-                    if (left == "count")
+                    if (key == "count")
                     {
                         // Keying the count limit by the building's name lets checkConditions treat
                         // "how many of this building the player owns" like any other parameter.
-                        myConditions[name.ToUpper().Trim()] = new Vector2(left_, right);
+                        myConditions[name.ToUpper().Trim()] = new Vector2(min, max);
                     }
                     else
                     {
-                        myConditions[left.ToUpper().Trim()] = new Vector2(left_, right);
+                        myConditions[key.ToUpper().Trim()] = new Vector2(min, max);
                     }
 
 

@@ -155,20 +155,20 @@ public class StoryQuest{
 		return true;
 	}
 
-	public string getIcon(int num)
+	public string getIcon(int index)
 	{
 		if (myType == StoryQuestType.STATE) {
-			EntityStateType state = Entities.GetEntityPrefab (request [num].target).GetComponent<EntityBase> ().GetStateByName (request [num].name);
+			EntityStateType state = Entities.GetEntityPrefab (request [index].target).GetComponent<EntityBase> ().GetStateByName (request [index].name);
 			if (state.iconName != string.Empty)
 				return state.iconName;
 			else
-				return request [num].name;
+				return request [index].name;
 		}
 		
 		if (myType == StoryQuestType.TOWNSTATE) {
-			return request [num].target;
+			return request [index].target;
 		}
 
-		return request [num].name;
+		return request [index].name;
 	}
 }

@@ -126,25 +126,25 @@ public class Traning
 		// step, because the arrow, camera and menus of a mid-section step cannot be rebuilt. Each
 		// bound is compared against the enum's integer values. For example, a saved value of 9
 		// resumes at BAKE_1A, and one of 12 resumes at BAKE_2.
-		TranStateNums tranStateNums = (TranStateNums)Player.instance.tutstep;
+		TranStateNums savedStep = (TranStateNums)Player.instance.tutstep;
 		GUID.instance.traningWindow.faceInit("granny");
-		if ((int)tranStateNums < 4 || tranStateNums == TranStateNums.HARVEST_FAIL)
+		if ((int)savedStep < 4 || savedStep == TranStateNums.HARVEST_FAIL)
 		{
 			Traning.loadState = TranStateNums.HELLO;
 		}
-		else if ((int)tranStateNums < 7 || tranStateNums == TranStateNums.PLANTSEED_FAIL)
+		else if ((int)savedStep < 7 || savedStep == TranStateNums.PLANTSEED_FAIL)
 		{
 			Traning.loadState = TranStateNums.PLANTSEED_1;
 		}
-		else if ((int)tranStateNums < 11)
+		else if ((int)savedStep < 11)
 		{
 			Traning.loadState = TranStateNums.BAKE_1A;
 		}
-		else if ((int)tranStateNums < 13)
+		else if ((int)savedStep < 13)
 		{
 			Traning.loadState = TranStateNums.BAKE_2;
 		}
-		else if ((int)tranStateNums < 17)
+		else if ((int)savedStep < 17)
 		{
 			// The level 1 level-up is replayed only if the player is still level 1.
 			if (Player.instance.level == 1)
@@ -156,42 +156,41 @@ public class Traning
 				Traning.loadState = TranStateNums.MOB_1;
 			}
 		}
-		else if ((int)tranStateNums < 19)
+		else if ((int)savedStep < 19)
 		{
 			Traning.loadState = TranStateNums.MOB_3;
 		}
-		else if ((int)tranStateNums < 22 || tranStateNums == TranStateNums.PET_FAIL)
+		else if ((int)savedStep < 22 || savedStep == TranStateNums.PET_FAIL)
 		{
 			Traning.loadState = TranStateNums.PET_1;
 		}
-		else if ((int)tranStateNums < 26)
+		else if ((int)savedStep < 26)
 		{
 			Traning.loadState = TranStateNums.PETBUY_1;
 		}
-		else if ((int)tranStateNums < 29 || tranStateNums == TranStateNums.FEED_FAIL)
+		else if ((int)savedStep < 29 || savedStep == TranStateNums.FEED_FAIL)
 		{
 			Traning.loadState = TranStateNums.FEED_1;
 		}
-		else if ((int)tranStateNums < 37)
+		else if ((int)savedStep < 37)
 		{
 			Traning.loadState = TranStateNums.BUILD_1;
 		}
-		else if ((int)tranStateNums < 40)
+		else if ((int)savedStep < 40)
 		{
 			// For saved steps 37 to 39, the route depends on the farm. If a factory is still in
 			// its "build" state, the boost step resumes. Otherwise the level 3 level-up is
 			// replayed at level 3, and at any other level the first tutorial is treated as
 			// finished.
-			EntityFactory[] componentsInChildren = PlayerEntities.instance.GetComponentsInChildren<EntityFactory>();
-			bool flag = false;
-			EntityFactory[] array = componentsInChildren;
+			EntityFactory[] factories = PlayerEntities.instance.GetComponentsInChildren<EntityFactory>();
+			bool factoryBuilding = false;
 			int i = 0;
-			while (i < array.Length)
+			while (i < factories.Length)
 			{
-				EntityFactory entityFactory = array[i];
+				EntityFactory entityFactory = factories[i];
 				if (entityFactory.currentState.name == "build")
 				{
-					flag = true;
+					factoryBuilding = true;
 					break;
 				}
 				else
@@ -199,7 +198,7 @@ public class Traning
 					i++;
 				}
 			}
-			if (flag)
+			if (factoryBuilding)
 			{
 				Traning.loadState = TranStateNums.BOOST_1;
 			}
@@ -212,35 +211,34 @@ public class Traning
 				Traning.loadState = TranStateNums.END_FIRST_TRANING;
 			}
 		}
-		else if ((int)tranStateNums < 50)
+		else if ((int)savedStep < 50)
 		{
 			Traning.loadState = TranStateNums.END_FIRST_TRANING;
 		}
-		else if ((int)tranStateNums < 56)
+		else if ((int)savedStep < 56)
 		{
 			Traning.loadState = TranStateNums.HELLO_2;
 		}
-		else if ((int)tranStateNums < 59)
+		else if ((int)savedStep < 59)
 		{
 			Traning.loadState = TranStateNums.REPAIR_1;
 		}
-		else if ((int)tranStateNums < 61)
+		else if ((int)savedStep < 61)
 		{
 			// For saved steps 59 and 60, the repair step resumes only if baker_shop is in its
 			// "repair" state. Otherwise the tutorial moves on to hiring.
-			EntityShop[] componentsInChildren2 = Scene.instance.GetComponentsInChildren<EntityShop>();
-			bool flag2 = false;
-			EntityShop[] array2 = componentsInChildren2;
-			for (int j = 0; j < array2.Length; j++)
+			EntityShop[] shops = Scene.instance.GetComponentsInChildren<EntityShop>();
+			bool bakerShopInRepair = false;
+			for (int j = 0; j < shops.Length; j++)
 			{
-				EntityShop entityShop = array2[j];
+				EntityShop entityShop = shops[j];
 				if (entityShop.name.ToLower() == "baker_shop")
 				{
-					flag2 = (entityShop.currentState.name == "repair");
+					bakerShopInRepair = (entityShop.currentState.name == "repair");
 					break;
 				}
 			}
-			if (flag2)
+			if (bakerShopInRepair)
 			{
 				Traning.loadState = TranStateNums.REPAIR_3;
 			}
@@ -249,7 +247,7 @@ public class Traning
 				Traning.loadState = TranStateNums.HIREJAMES_1;
 			}
 		}
-		else if ((int)tranStateNums < 66)
+		else if ((int)savedStep < 66)
 		{
 			Traning.loadState = TranStateNums.HIREJAMES_1;
 		}
@@ -296,12 +294,12 @@ public class Traning
 			}
 			entities[i].TimerEnd();
 		}
-		List<EntityAnimal> entities2 = PlayerEntities.GetEntities<EntityAnimal>(EntityTypes.ANIMAL, string.Empty);
-		using (List<EntityAnimal>.Enumerator enumerator2 = entities2.GetEnumerator())
+		List<EntityAnimal> animals = PlayerEntities.GetEntities<EntityAnimal>(EntityTypes.ANIMAL, string.Empty);
+		using (List<EntityAnimal>.Enumerator enumerator = animals.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				EntityAnimal entityAnimal = enumerator2.Current;
+				EntityAnimal entityAnimal = enumerator.Current;
 				if (entityAnimal.ActionState() == PlaintState.READY)
 				{
 					continue;
@@ -385,7 +383,7 @@ public class Traning
 			case TranStateNums.HARVEST_1:
 			{
 				List<EntityGardenBed> entities = PlayerEntities.GetEntities<EntityGardenBed>(EntityTypes.GARDENBED, string.Empty);
-				int num = 0;
+				int ripeBeds = 0;
 				using (List<EntityGardenBed>.Enumerator enumerator = entities.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
@@ -397,7 +395,7 @@ public class Traning
 						if (entityGardenBed.currentState.plaintState == PlaintState.SOW && entityGardenBed.currentTimer < 1L)
 						{
 							Traning.targetObject = entityGardenBed.gameObject;
-							num++;
+							ripeBeds++;
 						}
 					}
 				}
@@ -411,17 +409,16 @@ public class Traning
 				}
 				GUID.instance.traningWindow.Button.SetActive(false);
 				Traning.callCounter = 0;
-				Traning.callNedded = num;
+				Traning.callNedded = ripeBeds;
 				break;
 			}
 			case TranStateNums.HARVEST_2:
 			{
-				EntityGardenBed[] componentsInChildren = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
-				EntityGardenBed[] array = componentsInChildren;
-				for (int i = 0; i < array.Length; i++)
+				EntityGardenBed[] beds = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
+				for (int i = 0; i < beds.Length; i++)
 				{
-					EntityGardenBed entityGardenBed2 = array[i];
-					list.Add(TArrow.ConvertCoord(entityGardenBed2.gameObject.transform.position));
+					EntityGardenBed bed = beds[i];
+					list.Add(TArrow.ConvertCoord(bed.gameObject.transform.position));
 				}
 				// Targets are listed first and the seed point last, then reversed. The arrow's
 				// path therefore starts at the seed point and moves over the targets.
@@ -451,20 +448,19 @@ public class Traning
 				Control.instance.closeAllInterfaces();
 				// Only the first matching bed is selected and gets its menu opened. The rest are
 				// only added to the arrow path.
-				bool flag = true;
-				EntityGardenBed[] componentsInChildren2 = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
-				EntityGardenBed[] array2 = componentsInChildren2;
-				for (int j = 0; j < array2.Length; j++)
+				bool firstBed = true;
+				EntityGardenBed[] beds = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
+				for (int j = 0; j < beds.Length; j++)
 				{
-					EntityGardenBed entityGardenBed3 = array2[j];
-					if (entityGardenBed3.currentState.plaintState == PlaintState.SOW)
+					EntityGardenBed bed = beds[j];
+					if (bed.currentState.plaintState == PlaintState.SOW)
 					{
-						list.Add(TArrow.ConvertCoord(entityGardenBed3.gameObject.transform.position));
-						if (flag)
+						list.Add(TArrow.ConvertCoord(bed.gameObject.transform.position));
+						if (firstBed)
 						{
-							Control.instance.ChangeCurrentTarget(entityGardenBed3.gameObject);
-							entityGardenBed3.ShowMenu();
-							flag = false;
+							Control.instance.ChangeCurrentTarget(bed.gameObject);
+							bed.ShowMenu();
+							firstBed = false;
 						}
 					}
 				}
@@ -476,18 +472,17 @@ public class Traning
 			}
 			case TranStateNums.PLANTSEED_1:
 			{
-				int num2 = 0;
-				EntityGardenBed[] componentsInChildren3 = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
-				EntityGardenBed[] array3 = componentsInChildren3;
-				for (int k = 0; k < array3.Length; k++)
+				int unsownBeds = 0;
+				EntityGardenBed[] beds = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
+				for (int k = 0; k < beds.Length; k++)
 				{
-					EntityGardenBed entityGardenBed4 = array3[k];
+					EntityGardenBed bed = beds[k];
 					// In planting, every bed that is not sown counts, so the step ends once each
 					// of them has been planted.
-					if (entityGardenBed4.currentState.plaintState != PlaintState.SOW)
+					if (bed.currentState.plaintState != PlaintState.SOW)
 					{
-						Traning.targetObject = entityGardenBed4.gameObject;
-						num2++;
+						Traning.targetObject = bed.gameObject;
+						unsownBeds++;
 					}
 				}
 				if (Traning.targetObject)
@@ -498,17 +493,16 @@ public class Traning
 				}
 				GUID.instance.traningWindow.Button.SetActive(false);
 				Traning.callCounter = 0;
-				Traning.callNedded = num2;
+				Traning.callNedded = unsownBeds;
 				break;
 			}
 			case TranStateNums.PLANTSEED_2:
 			{
-				EntityGardenBed[] componentsInChildren4 = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
-				EntityGardenBed[] array4 = componentsInChildren4;
-				for (int l = 0; l < array4.Length; l++)
+				EntityGardenBed[] beds = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
+				for (int l = 0; l < beds.Length; l++)
 				{
-					EntityGardenBed entityGardenBed5 = array4[l];
-					list.Add(TArrow.ConvertCoord(entityGardenBed5.gameObject.transform.position));
+					EntityGardenBed bed = beds[l];
+					list.Add(TArrow.ConvertCoord(bed.gameObject.transform.position));
 				}
 				list.Add(TArrow.GetSeedCoord(3, 1));
 				list.Reverse();
@@ -531,20 +525,19 @@ public class Traning
 				list.Clear();
 				TArrow.StopAllAnims();
 				Control.instance.closeAllInterfaces();
-				bool flag2 = true;
-				EntityGardenBed[] componentsInChildren5 = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
-				EntityGardenBed[] array5 = componentsInChildren5;
-				for (int m = 0; m < array5.Length; m++)
+				bool firstBed = true;
+				EntityGardenBed[] beds = PlayerEntities.instance.GetComponentsInChildren<EntityGardenBed>();
+				for (int m = 0; m < beds.Length; m++)
 				{
-					EntityGardenBed entityGardenBed6 = array5[m];
-					if (entityGardenBed6.currentState.plaintState != PlaintState.SOW)
+					EntityGardenBed bed = beds[m];
+					if (bed.currentState.plaintState != PlaintState.SOW)
 					{
-						list.Add(TArrow.ConvertCoord(entityGardenBed6.gameObject.transform.position));
-						if (flag2)
+						list.Add(TArrow.ConvertCoord(bed.gameObject.transform.position));
+						if (firstBed)
 						{
-							Control.instance.ChangeCurrentTarget(entityGardenBed6.gameObject);
-							entityGardenBed6.ShowMenu();
-							flag2 = false;
+							Control.instance.ChangeCurrentTarget(bed.gameObject);
+							bed.ShowMenu();
+							firstBed = false;
 						}
 					}
 				}
@@ -632,13 +625,13 @@ public class Traning
 			case TranStateNums.MOB_1:
 			{
 				Traning.targetEs = Mobs.getMob("teacher");
-				Pather component = Traning.targetEs.GetComponent<Pather>();
+				Pather pather = Traning.targetEs.GetComponent<Pather>();
 				Traning.targetEs.gameObject.SetActive(true);
-				component.moveTo("two");
-				component.reverseMoving = false;
-				component.waitTraining = false;
-				component.curPause = 0.01f;
-				component.transform.localPosition = new Vector3(1.5f, 0f, 6f);
+				pather.moveTo("two");
+				pather.reverseMoving = false;
+				pather.waitTraining = false;
+				pather.curPause = 0.01f;
+				pather.transform.localPosition = new Vector3(1.5f, 0f, 6f);
 				TArrow.visible = false;
 				GUID.instance.traningWindow.Button.SetActive(true);
 				break;
@@ -695,17 +688,16 @@ public class Traning
 				break;
 			case TranStateNums.PET_1:
 			{
-				int num3 = 0;
-				EntityAnimal[] componentsInChildren6 = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
-				EntityAnimal[] array6 = componentsInChildren6;
-				for (int n = 0; n < array6.Length; n++)
+				int readyAnimals = 0;
+				EntityAnimal[] animals = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
+				for (int n = 0; n < animals.Length; n++)
 				{
-					EntityAnimal entityAnimal = array6[n];
+					EntityAnimal entityAnimal = animals[n];
 					// Only chickens that are ready to collect are counted, and each one must be
 					// collected to finish PET_2.
 					if (entityAnimal.currentState.plaintState == PlaintState.READY)
 					{
-						num3++;
+						readyAnimals++;
 					}
 				}
 				// Indexes the first "coop" paddock directly, so one must exist.
@@ -718,19 +710,18 @@ public class Traning
 				GUID.instance.traningWindow.faceInit("granny");
 				GUID.instance.traningWindow.Button.SetActive(false);
 				Traning.callCounter = 0;
-				Traning.callNedded = num3;
+				Traning.callNedded = readyAnimals;
 				break;
 			}
 			case TranStateNums.PET_2:
 			{
-				EntityAnimal[] componentsInChildren7 = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
-				EntityAnimal[] array7 = componentsInChildren7;
-				for (int num4 = 0; num4 < array7.Length; num4++)
+				EntityAnimal[] animals = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
+				for (int i = 0; i < animals.Length; i++)
 				{
-					EntityAnimal entityAnimal2 = array7[num4];
-					if (entityAnimal2.currentState.plaintState == PlaintState.READY)
+					EntityAnimal entityAnimal = animals[i];
+					if (entityAnimal.currentState.plaintState == PlaintState.READY)
 					{
-						list.Add(TArrow.ConvertCoord(entityAnimal2.texturedObject.transform.position));
+						list.Add(TArrow.ConvertCoord(entityAnimal.texturedObject.transform.position));
 					}
 				}
 				// The arrow's start point depends on how many animals are ready: fewer than 2, or
@@ -760,14 +751,13 @@ public class Traning
 					Traning.state = TranStateNums.PET_3;
 					return;
 				}
-				EntityAnimal[] componentsInChildren8 = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
-				EntityAnimal[] array8 = componentsInChildren8;
-				for (int num5 = 0; num5 < array8.Length; num5++)
+				EntityAnimal[] animals = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
+				for (int i = 0; i < animals.Length; i++)
 				{
-					EntityAnimal entityAnimal3 = array8[num5];
-					if (entityAnimal3.currentState.plaintState == PlaintState.READY)
+					EntityAnimal entityAnimal = animals[i];
+					if (entityAnimal.currentState.plaintState == PlaintState.READY)
 					{
-						list.Add(TArrow.ConvertCoord(entityAnimal3.gameObject.transform.position));
+						list.Add(TArrow.ConvertCoord(entityAnimal.gameObject.transform.position));
 					}
 				}
 				if (Traning.callNedded < 2)
@@ -794,12 +784,11 @@ public class Traning
 				break;
 			case TranStateNums.PETBUY_2:
 			{
-				ShopTab[] componentsInChildren9 = Shop.instance.GetComponentsInChildren<ShopTab>();
-				ShopTab[] array9 = componentsInChildren9;
-				int num6 = 0;
-				while (num6 < array9.Length)
+				ShopTab[] tabs = Shop.instance.GetComponentsInChildren<ShopTab>();
+				int i = 0;
+				while (i < tabs.Length)
 				{
-					ShopTab shopTab = array9[num6];
+					ShopTab shopTab = tabs[i];
 					if (shopTab.pageName.ToLower() == "animal")
 					{
 						// x is the screen width, scaled by the root's pixel size adjustment, minus
@@ -811,7 +800,7 @@ public class Traning
 					}
 					else
 					{
-						num6++;
+						i++;
 					}
 				}
 				GUID.instance.traningWindow.Button.SetActive(false);
@@ -819,11 +808,10 @@ public class Traning
 			}
 			case TranStateNums.PETBUY_3:
 			{
-				ShopItem[] componentsInChildren10 = Shop.instance.itemsPanel.GetComponentsInChildren<ShopItem>();
-				ShopItem[] array10 = componentsInChildren10;
-				for (int num7 = 0; num7 < array10.Length; num7++)
+				ShopItem[] items = Shop.instance.itemsPanel.GetComponentsInChildren<ShopItem>();
+				for (int i = 0; i < items.Length; i++)
 				{
-					ShopItem shopItem = array10[num7];
+					ShopItem shopItem = items[i];
 					// The arrow points at the first shop item whose count label is active.
 					if (shopItem.countLabel.gameObject.activeSelf)
 					{
@@ -845,17 +833,16 @@ public class Traning
 				break;
 			case TranStateNums.FEED_1:
 			{
-				int num8 = 0;
-				EntityAnimal[] componentsInChildren11 = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
-				EntityAnimal[] array11 = componentsInChildren11;
-				for (int num9 = 0; num9 < array11.Length; num9++)
+				int hungryAnimals = 0;
+				EntityAnimal[] animals = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
+				for (int i = 0; i < animals.Length; i++)
 				{
-					EntityAnimal entityAnimal4 = array11[num9];
+					EntityAnimal entityAnimal = animals[i];
 					// Animals in the EMPTY state are the hungry ones (the state they are fed in).
 					// Each must be fed to finish FEED_2.
-					if (entityAnimal4.currentState.plaintState == PlaintState.EMPTY)
+					if (entityAnimal.currentState.plaintState == PlaintState.EMPTY)
 					{
-						num8++;
+						hungryAnimals++;
 					}
 				}
 				Traning.targetEs = PlayerEntities.GetEntities<EntityYard>(EntityTypes.PADDOCK, "coop")[0];
@@ -867,29 +854,28 @@ public class Traning
 				list.Add(TArrow.ConvertCoord(Traning.targetEs.texturedObject.transform.position));
 				GUID.instance.traningWindow.Button.SetActive(false);
 				Traning.callCounter = 0;
-				Traning.callNedded = num8;
+				Traning.callNedded = hungryAnimals;
 				break;
 			}
 			case TranStateNums.FEED_2:
 			{
-				bool flag4 = false;
-				EntityAnimal[] componentsInChildren12 = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
-				EntityAnimal[] array12 = componentsInChildren12;
-				for (int num10 = 0; num10 < array12.Length; num10++)
+				bool anyReady = false;
+				EntityAnimal[] animals = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
+				for (int i = 0; i < animals.Length; i++)
 				{
-					EntityAnimal entityAnimal5 = array12[num10];
+					EntityAnimal entityAnimal = animals[i];
 					// Only real animals are used. A ready animal changes which point the arrow
 					// starts from.
-					if (entityAnimal5.WhoAmI == EntityTypes.ANIMAL && entityAnimal5.currentState.plaintState == PlaintState.EMPTY)
+					if (entityAnimal.WhoAmI == EntityTypes.ANIMAL && entityAnimal.currentState.plaintState == PlaintState.EMPTY)
 					{
-						list.Add(TArrow.ConvertCoord(entityAnimal5.gameObject.transform.position));
+						list.Add(TArrow.ConvertCoord(entityAnimal.gameObject.transform.position));
 					}
-					else if (entityAnimal5.WhoAmI == EntityTypes.ANIMAL && entityAnimal5.currentState.plaintState == PlaintState.READY)
+					else if (entityAnimal.WhoAmI == EntityTypes.ANIMAL && entityAnimal.currentState.plaintState == PlaintState.READY)
 					{
-						flag4 = true;
+						anyReady = true;
 					}
 				}
-				if (flag4)
+				if (anyReady)
 				{
 					list.Add(TArrow.GetSeedCoord(2, 1));
 				}
@@ -914,22 +900,21 @@ public class Traning
 					Traning.state = TranStateNums.FEED_3;
 					return;
 				}
-				bool flag5 = false;
-				EntityAnimal[] componentsInChildren13 = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
-				EntityAnimal[] array13 = componentsInChildren13;
-				for (int num11 = 0; num11 < array13.Length; num11++)
+				bool anyReady = false;
+				EntityAnimal[] animals = PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>();
+				for (int i = 0; i < animals.Length; i++)
 				{
-					EntityAnimal entityAnimal6 = array13[num11];
-					if (entityAnimal6.currentState.plaintState == PlaintState.EMPTY)
+					EntityAnimal entityAnimal = animals[i];
+					if (entityAnimal.currentState.plaintState == PlaintState.EMPTY)
 					{
-						list.Add(TArrow.ConvertCoord(entityAnimal6.gameObject.transform.position));
+						list.Add(TArrow.ConvertCoord(entityAnimal.gameObject.transform.position));
 					}
-					else if (entityAnimal6.WhoAmI == EntityTypes.ANIMAL && entityAnimal6.currentState.plaintState == PlaintState.READY)
+					else if (entityAnimal.WhoAmI == EntityTypes.ANIMAL && entityAnimal.currentState.plaintState == PlaintState.READY)
 					{
-						flag5 = true;
+						anyReady = true;
 					}
 				}
-				if (flag5)
+				if (anyReady)
 				{
 					list.Add(TArrow.GetSeedCoord(2, 1));
 				}
@@ -988,8 +973,8 @@ public class Traning
 					Traning.state = TranStateNums.BOOST_1;
 					return;
 				}
-				EntityYard entityYard2 = PlayerEntities.GetEntities<EntityYard>(EntityTypes.PADDOCK, "coop")[0];
-				IsoCameraMove.SetTarget(entityYard2.transform.position + new Vector3(2f, 0f, 0f));
+				EntityYard entityYard = PlayerEntities.GetEntities<EntityYard>(EntityTypes.PADDOCK, "coop")[0];
+				IsoCameraMove.SetTarget(entityYard.transform.position + new Vector3(2f, 0f, 0f));
 				GUID.instance.traningWindow.faceInit("granny");
 				list.Add(TArrow.ConvertGUICoord(GUID.instance.ShopButton.gameObject.transform.position) + new Vector3(100f, 0f, 0f));
 				TArrow.PlayAnim(list, true);
@@ -998,21 +983,20 @@ public class Traning
 			}
 			case TranStateNums.BUILD_2:
 			{
-				ShopTab[] componentsInChildren14 = Shop.instance.GetComponentsInChildren<ShopTab>();
-				ShopTab[] array14 = componentsInChildren14;
-				int num12 = 0;
-				while (num12 < array14.Length)
+				ShopTab[] tabs = Shop.instance.GetComponentsInChildren<ShopTab>();
+				int i = 0;
+				while (i < tabs.Length)
 				{
-					ShopTab shopTab2 = array14[num12];
-					if (shopTab2.pageName.ToLower() == "craft")
+					ShopTab shopTab = tabs[i];
+					if (shopTab.pageName.ToLower() == "craft")
 					{
-						list.Add(new Vector3((float)Screen.width * UIRoot.list[0].pixelSizeAdjustment - DragButton.panelWidth, TArrow.ConvertGUICoord(shopTab2.gameObject.transform.position).y, 0f));
+						list.Add(new Vector3((float)Screen.width * UIRoot.list[0].pixelSizeAdjustment - DragButton.panelWidth, TArrow.ConvertGUICoord(shopTab.gameObject.transform.position).y, 0f));
 						TArrow.PlayAnim(list, true);
 						break;
 					}
 					else
 					{
-						num12++;
+						i++;
 					}
 				}
 				GUID.instance.traningWindow.Button.SetActive(false);
@@ -1020,19 +1004,18 @@ public class Traning
 			}
 			case TranStateNums.BUILD_3:
 			{
-				ShopItem[] componentsInChildren15 = Shop.instance.itemsPanel.GetComponentsInChildren<ShopItem>();
-				ShopItem[] array15 = componentsInChildren15;
-				for (int num13 = 0; num13 < array15.Length; num13++)
+				ShopItem[] items = Shop.instance.itemsPanel.GetComponentsInChildren<ShopItem>();
+				for (int i = 0; i < items.Length; i++)
 				{
-					ShopItem shopItem2 = array15[num13];
-					if (shopItem2.countLabel.gameObject.activeSelf)
+					ShopItem shopItem = items[i];
+					if (shopItem.countLabel.gameObject.activeSelf)
 					{
-						list.Add(TArrow.ConvertGUICoord(shopItem2.gameObject.transform.position));
+						list.Add(TArrow.ConvertGUICoord(shopItem.gameObject.transform.position));
 						break;
 					}
 				}
-				EntityYard entityYard3 = PlayerEntities.GetEntities<EntityYard>(EntityTypes.PADDOCK, "coop")[0];
-				list.Add(TArrow.ConvertCoord(entityYard3.gameObject.transform.position) + new Vector3(450f, 50f, 0f));
+				EntityYard entityYard = PlayerEntities.GetEntities<EntityYard>(EntityTypes.PADDOCK, "coop")[0];
+				list.Add(TArrow.ConvertCoord(entityYard.gameObject.transform.position) + new Vector3(450f, 50f, 0f));
 				TArrow.PlayAnim(list, false);
 				GUID.instance.traningWindow.Button.SetActive(false);
 				break;
@@ -1181,18 +1164,17 @@ public class Traning
 				break;
 			case TranStateNums.WATCH_1:
 			{
-				EntityShop[] componentsInChildren16 = Sections.instance.GetComponentsInChildren<EntityShop>();
-				EntityShop[] array16 = componentsInChildren16;
-				for (int num14 = 0; num14 < array16.Length; num14++)
+				EntityShop[] shops = Sections.instance.GetComponentsInChildren<EntityShop>();
+				for (int i = 0; i < shops.Length; i++)
 				{
-					EntityShop entityShop2 = array16[num14];
-					if (entityShop2.name.ToLower() == "baker_shop")
+					EntityShop entityShop = shops[i];
+					if (entityShop.name.ToLower() == "baker_shop")
 					{
-						Traning.targetObject = entityShop2.gameObject;
+						Traning.targetObject = entityShop.gameObject;
 						TArrow.waitFlag = true;
 						Traning.shift = new Vector3(0f, 150f, 0f);
 						IsoCameraMove.cameraAtPosition += new CameraAtPos(Traning.AtPositionEvent);
-						IsoCameraMove.SetTarget(entityShop2.texturedObject, false, false);
+						IsoCameraMove.SetTarget(entityShop.texturedObject, false, false);
 						break;
 					}
 				}
@@ -1209,12 +1191,12 @@ public class Traning
 				break;
 			case TranStateNums.TREE_2:
 			{
-				List<EntityGarbage> entities2 = PlayerEntities.GetEntities<EntityGarbage>(EntityTypes.TREE, string.Empty);
-				using (List<EntityGarbage>.Enumerator enumerator2 = entities2.GetEnumerator())
+				List<EntityGarbage> trees = PlayerEntities.GetEntities<EntityGarbage>(EntityTypes.TREE, string.Empty);
+				using (List<EntityGarbage>.Enumerator enumerator = trees.GetEnumerator())
 				{
-					while (enumerator2.MoveNext())
+					while (enumerator.MoveNext())
 					{
-						EntityGarbage entityGarbage = enumerator2.Current;
+						EntityGarbage entityGarbage = enumerator.Current;
 						// Only trees named "tree" on territory 0 are used, and the first match
 						// becomes the target.
 						if (entityGarbage.name.ToLower() == "tree" && entityGarbage.territory_id == 0)
@@ -1232,15 +1214,15 @@ public class Traning
 			}
 			case TranStateNums.TREE_3:
 			{
-				List<EntityGarbage> entities3 = PlayerEntities.GetEntities<EntityGarbage>(EntityTypes.TREE, string.Empty);
-				using (List<EntityGarbage>.Enumerator enumerator4 = entities3.GetEnumerator())
+				List<EntityGarbage> trees = PlayerEntities.GetEntities<EntityGarbage>(EntityTypes.TREE, string.Empty);
+				using (List<EntityGarbage>.Enumerator enumerator = trees.GetEnumerator())
 				{
-					while (enumerator4.MoveNext())
+					while (enumerator.MoveNext())
 					{
-						EntityGarbage entityGarbage2 = enumerator4.Current;
-						if (entityGarbage2.name.ToLower() == "tree" && entityGarbage2.territory_id == 0)
+						EntityGarbage entityGarbage = enumerator.Current;
+						if (entityGarbage.name.ToLower() == "tree" && entityGarbage.territory_id == 0)
 						{
-							list.Add(TArrow.ConvertCoord(entityGarbage2.texturedObject.transform.position));
+							list.Add(TArrow.ConvertCoord(entityGarbage.texturedObject.transform.position));
 							break;
 						}
 					}
@@ -1258,18 +1240,17 @@ public class Traning
 				break;
 			case TranStateNums.REPAIR_1:
 			{
-				EntityShop[] componentsInChildren17 = Scene.instance.GetComponentsInChildren<EntityShop>();
-				EntityShop[] array17 = componentsInChildren17;
-				for (int num15 = 0; num15 < array17.Length; num15++)
+				EntityShop[] shops = Scene.instance.GetComponentsInChildren<EntityShop>();
+				for (int i = 0; i < shops.Length; i++)
 				{
-					EntityShop entityShop3 = array17[num15];
-					if (entityShop3.name.ToLower() == "baker_shop")
+					EntityShop entityShop = shops[i];
+					if (entityShop.name.ToLower() == "baker_shop")
 					{
-						Traning.targetObject = entityShop3.gameObject;
+						Traning.targetObject = entityShop.gameObject;
 						TArrow.waitFlag = true;
 						Traning.shift = new Vector3(0f, 150f, 0f);
 						IsoCameraMove.cameraAtPosition += new CameraAtPos(Traning.AtPositionEvent);
-						IsoCameraMove.SetTarget(entityShop3.texturedObject, false, false);
+						IsoCameraMove.SetTarget(entityShop.texturedObject, false, false);
 						break;
 					}
 				}
@@ -1284,18 +1265,17 @@ public class Traning
 				break;
 			case TranStateNums.REPAIR_3:
 			{
-				EntityShop[] componentsInChildren18 = Scene.instance.GetComponentsInChildren<EntityShop>();
-				EntityShop[] array18 = componentsInChildren18;
-				for (int num16 = 0; num16 < array18.Length; num16++)
+				EntityShop[] shops = Scene.instance.GetComponentsInChildren<EntityShop>();
+				for (int i = 0; i < shops.Length; i++)
 				{
-					EntityShop entityShop4 = array18[num16];
-					if (entityShop4.name.ToLower() == "baker_shop")
+					EntityShop entityShop = shops[i];
+					if (entityShop.name.ToLower() == "baker_shop")
 					{
-						Traning.targetObject = entityShop4.gameObject;
+						Traning.targetObject = entityShop.gameObject;
 						TArrow.waitFlag = true;
 						Traning.shift = new Vector3(0f, 150f, 0f);
 						IsoCameraMove.cameraAtPosition += new CameraAtPos(Traning.AtPositionEvent);
-						IsoCameraMove.SetTarget(entityShop4.texturedObject, false, false);
+						IsoCameraMove.SetTarget(entityShop.texturedObject, false, false);
 						break;
 					}
 				}
@@ -1315,18 +1295,17 @@ public class Traning
 				{
 					PlayerItems.AddItem("batton", 1, null, false, true);
 				}
-				EntityShop[] componentsInChildren19 = Scene.instance.GetComponentsInChildren<EntityShop>();
-				EntityShop[] array19 = componentsInChildren19;
-				for (int num17 = 0; num17 < array19.Length; num17++)
+				EntityShop[] shops = Scene.instance.GetComponentsInChildren<EntityShop>();
+				for (int i = 0; i < shops.Length; i++)
 				{
-					EntityShop entityShop5 = array19[num17];
-					if (entityShop5.name.ToLower() == "baker_shop")
+					EntityShop entityShop = shops[i];
+					if (entityShop.name.ToLower() == "baker_shop")
 					{
-						Traning.targetObject = entityShop5.gameObject;
+						Traning.targetObject = entityShop.gameObject;
 						TArrow.waitFlag = true;
 						Traning.shift = new Vector3(0f, 150f, 0f);
 						IsoCameraMove.cameraAtPosition += new CameraAtPos(Traning.AtPositionEvent);
-						IsoCameraMove.SetTarget(entityShop5.texturedObject, false, false);
+						IsoCameraMove.SetTarget(entityShop.texturedObject, false, false);
 						break;
 					}
 				}
@@ -1415,10 +1394,10 @@ public class Traning
 			{
 				if (Player.instance.level == 5 && Profile.MyFarm)
 				{
-					EntityShop[] componentsInChildren = Sections.instance.GetComponentsInChildren<EntityShop>();
-					for (int i = 0; i < componentsInChildren.Length; i++)
+					EntityShop[] shops = Sections.instance.GetComponentsInChildren<EntityShop>();
+					for (int i = 0; i < shops.Length; i++)
 					{
-						EntityShop entityShop = componentsInChildren[i];
+						EntityShop entityShop = shops[i];
 						if (entityShop.name.ToLower() == "baker_shop" && entityShop.currentState.name == "broken")
 						{
 							Traning.state = TranStateNums.HELLO_2;
@@ -1434,8 +1413,7 @@ public class Traning
 			}
 			return false;
 		}
-		EnableAction enableAction = pAction;
-		switch (enableAction)
+		switch (pAction)
 		{
 		case EnableAction.ENTITY_PLANT:
 			if (Traning.state == TranStateNums.PLANTSEED_2 || Traning.state == TranStateNums.PLANTSEED_FAIL)
@@ -1503,10 +1481,10 @@ public class Traning
 			{
 				if (go != null)
 				{
-					EntityAnimal component = go.GetComponent<EntityAnimal>();
+					EntityAnimal animal = go.GetComponent<EntityAnimal>();
 					// In PET_1 and FEED_1, any object whose EntityAnimal is named "chicken" can be
 					// selected, not just the target.
-					if (component != null && component.name == "chicken")
+					if (animal != null && animal.name == "chicken")
 					{
 						return true;
 					}
@@ -1516,10 +1494,10 @@ public class Traning
 			{
 				if (go != null)
 				{
-					EntityGardenBed component2 = go.GetComponent<EntityGardenBed>();
+					EntityGardenBed bed = go.GetComponent<EntityGardenBed>();
 					// The XOR flips the test by step. In HARVEST_1 only beds that are not idle are
 					// accepted, and in PLANTSEED_1 only idle beds are accepted.
-					if (component2 != null && component2.name == "garden_bed" && ((component2.currentState.name == "idle") ^ (Traning.state == TranStateNums.HARVEST_1)))
+					if (bed != null && bed.name == "garden_bed" && ((bed.currentState.name == "idle") ^ (Traning.state == TranStateNums.HARVEST_1)))
 					{
 						return true;
 					}
@@ -1708,14 +1686,14 @@ public class Traning
 		case EnableAction.SHOP_OPEN:
 		case EnableAction.SHOP_PAGE_SWITCH:
 		{
-			Shop component3 = go.GetComponent<Shop>();
-			if (component3)
+			Shop shop = go.GetComponent<Shop>();
+			if (shop)
 			{
 				if (Traning.state == TranStateNums.PETBUY_1)
 				{
 					Traning.state = TranStateNums.PETBUY_2;
 				}
-				else if (Traning.state == TranStateNums.PETBUY_2 && component3.currentPage == "ANIMAL")
+				else if (Traning.state == TranStateNums.PETBUY_2 && shop.currentPage == "ANIMAL")
 				{
 					Traning.state = TranStateNums.PETBUY_3;
 				}
@@ -1723,7 +1701,7 @@ public class Traning
 				{
 					Traning.state = TranStateNums.BUILD_2;
 				}
-				else if (Traning.state == TranStateNums.BUILD_2 && component3.currentPage == "CRAFT")
+				else if (Traning.state == TranStateNums.BUILD_2 && shop.currentPage == "CRAFT")
 				{
 					Traning.state = TranStateNums.BUILD_3;
 				}

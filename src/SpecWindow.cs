@@ -107,11 +107,11 @@ public class SpecWindow : MonoBehaviour
 			// Remaining share of the offer, clamped at 0 above. For example, 1800 s left of 3600
 			// gives 0.5.
 			float rate = (float)leftTime/(float)SpecialOffer.instance.offer.offerTime;
-			Vector3 s = filler.transform.localScale;
+			Vector3 scale = filler.transform.localScale;
 			// Full width is the background width minus 14. For example, a background of 300 gives
 			// a full bar of 286 and a half bar of 143.
-			s.x = (fillBg.transform.localScale.x-14)*rate;
-			filler.transform.localScale = s;
+			scale.x = (fillBg.transform.localScale.x-14)*rate;
+			filler.transform.localScale = scale;
 			timeLabel.text = Clocks.secToStr(leftTime);
 		}
 	}
@@ -294,14 +294,14 @@ public class SpecialItem : MonoBehaviour
 			setAlpha(1);
 		}
 	}
-	void setAlpha(float f){
-		UIPanel sp = GetComponent<UIPanel>();
-		if(sp != null){
-			sp.alpha = f;
+	void setAlpha(float alpha){
+		UIPanel panel = GetComponent<UIPanel>();
+		if(panel != null){
+			panel.alpha = alpha;
 		}
-		UIPanel[] sps = GetComponentsInChildren<UIPanel>();
-		foreach(UIPanel s in sps){
-			s.alpha = f;
+		UIPanel[] panels = GetComponentsInChildren<UIPanel>();
+		foreach(UIPanel childPanel in panels){
+			childPanel.alpha = alpha;
 		}
 	}
 	

@@ -97,8 +97,8 @@ public class SpecialOffer : MonoBehaviour
     {
         if (instance != null)
         {
-            foreach (offerType tr in instance.offers)
-                if (tr.name == pName) return tr;
+            foreach (offerType candidate in instance.offers)
+                if (candidate.name == pName) return candidate;
         }
         return null;
     }
@@ -106,8 +106,8 @@ public class SpecialOffer : MonoBehaviour
     {
         if (instance != null)
         {
-            foreach (offerType tr in instance.offers)
-                if (tr.window != null && tr.window.name.Contains(pNr)) return tr.window;
+            foreach (offerType candidate in instance.offers)
+                if (candidate.window != null && candidate.window.name.Contains(pNr)) return candidate.window;
             // When no window name matches, the first offer's window is returned.
             return instance.offers[0].window;
         }

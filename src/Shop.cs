@@ -76,26 +76,26 @@ public class Shop : MonoBehaviour
 	void Start()
 	{
 		UIPanel[] panels = GetComponentsInChildren<UIPanel>();
-		foreach (UIPanel p in panels)
+		foreach (UIPanel panel in panels)
 		{
-			if (p.name == "ItemsPanel")
+			if (panel.name == "ItemsPanel")
 			{
-				itemsPanel = p.GetComponent<UIDraggablePanel>();
+				itemsPanel = panel.GetComponent<UIDraggablePanel>();
 				break;
 			}
 		}
-        ShopTab[] st = GetComponentsInChildren<ShopTab>();
-        foreach (ShopTab d in st)
+        ShopTab[] tabs = GetComponentsInChildren<ShopTab>();
+        foreach (ShopTab tab in tabs)
         {
-            if (d.pageName == ShopTable.startPage)
+            if (tab.pageName == ShopTable.startPage)
             {
-                ButtonTween l = d.gameObject.GetComponent<ButtonTween>();
-                if (l != null)
+                ButtonTween tabTween = tab.gameObject.GetComponent<ButtonTween>();
+                if (tabTween != null)
                 {
 					// A simulated press and release marks the start tab active and pushes the
 					// other tabs back.
-					l.OnPress(true);
-                    l.OnPress(false);
+					tabTween.OnPress(true);
+                    tabTween.OnPress(false);
                 }
             }
         }
@@ -112,39 +112,39 @@ public class Shop : MonoBehaviour
 		// Scroll resets only when the page actually changes.
 		if ((currentPage != pName) && itemsPanel != null)
             itemsPanel.ResetPosition();
-		int n = 0;
+		int index = 0;
 		currentPage = pName;
-		ShopItem si;
-		ShopItem[] sis = getShopItems();
-		GameObject go;
+		ShopItem item;
+		ShopItem[] items = getShopItems();
+		GameObject itemObject;
 		// Existing item objects are reused in order, and new ones are instantiated only when the
 		// page has more types than objects.
-		foreach (ShopType t in ShopTable.getTypes(EntityBase.calcStat(), pName).Values)
+		foreach (ShopType shopType in ShopTable.getTypes(EntityBase.calcStat(), pName).Values)
 		{
-			if (n < sis.Length)
+			if (index < items.Length)
             {
-				si = sis[n];
+				item = items[index];
             }
 			else
 			{
-				go = (GameObject)Object.Instantiate (ItemPrefab.gameObject);
-				si = (ShopItem)go.GetComponent("ShopItem");
-				si.gameObject.name = si.gameObject.name.Replace("(Clone)", string.Empty);
-				si.gameObject.transform.parent = itemsPanel.gameObject.transform;
-				si.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+				itemObject = (GameObject)Object.Instantiate (ItemPrefab.gameObject);
+				item = (ShopItem)itemObject.GetComponent("ShopItem");
+				item.gameObject.name = item.gameObject.name.Replace("(Clone)", string.Empty);
+				item.gameObject.transform.parent = itemsPanel.gameObject.transform;
+				item.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			}
-			// Items stack downward 240 units apart starting at y=625, e.g. the third item (n=2)
+			// Items stack downward 240 units apart starting at y=625, e.g. the third item (index=2)
 			// sits at y=145.
-			si.gameObject.transform.localPosition = new Vector3(0f, 625-(n*240), 0f);
-			si.type = t;
-			n++;
+			item.gameObject.transform.localPosition = new Vector3(0f, 625-(index*240), 0f);
+			item.type = shopType;
+			index++;
 		}
 		// Surplus items from a longer previous page are destroyed immediately so the next
 		// getShopItems call does not return them.
-		while (n < sis.Length)
+		while (index < items.Length)
 		{
-			go = sis[n++].gameObject;
-			DestroyImmediate(go);
+			itemObject = items[index++].gameObject;
+			DestroyImmediate(itemObject);
 		}
 		
 		Traning.changeState(EnableAction.SHOP_PAGE_SWITCH, this.gameObject);

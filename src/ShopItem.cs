@@ -32,10 +32,9 @@ public class ShopItem : MonoBehaviour
 
             if(value)
             {
-                UISprite usp = bg;
                 Color flatWhite = new Color(1, 1, 1, 1);
                 icon.color = flatWhite;
-                usp.color  = flatWhite;
+                bg.color  = flatWhite;
 
                 coin.gameObject.SetActive(true);
                 countLabel.gameObject.SetActive(true);

@@ -12,14 +12,14 @@ public class BankItemsContainer : MonoBehaviour {
         if (BankItems.Length < 1)
         {
             BankItems = new BankItem[6];
-            GameObject a;
+            GameObject slot;
             for (int i = 0; i < 6; i++)
             {
-                a = (GameObject)Instantiate(itemPrefab.gameObject);
-                a.transform.parent = gameObject.transform;
-                a.transform.localPosition = new Vector3(i * 290, 0, -200);
-                a.transform.localScale = Vector3.one;
-                BankItems[i] = a.GetComponent<BankItem>();
+                slot = (GameObject)Instantiate(itemPrefab.gameObject);
+                slot.transform.parent = gameObject.transform;
+                slot.transform.localPosition = new Vector3(i * 290, 0, -200);
+                slot.transform.localScale = Vector3.one;
+                BankItems[i] = slot.GetComponent<BankItem>();
             }
         }
         return BankItems;

@@ -32,10 +32,10 @@ public class IncItemsContainer : MonoBehaviour {
 	
 	void Reposition()
 	{
-		var l = (float)numItems;
+		var count = (float)numItems;
 		// Centers the row on zero, e.g. 3 items at width 200 land at -200, 0 and 200.
-		var firstOffset = 0.5f - l / 2.0f;
-		for(var i = 0; i < l; i ++)
+		var firstOffset = 0.5f - count / 2.0f;
+		for(var i = 0; i < count; i ++)
 			itemsList[i].transform.localPosition = new Vector3((i + firstOffset) * CellWidth, 0, 0);
 	}
 	

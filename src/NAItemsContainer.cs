@@ -21,10 +21,10 @@ public class NAItemsContainer : MonoBehaviour
 		}
 		set
 		{
-			int tmpCount = itemsList.Count;
+			int oldCount = itemsList.Count;
 			if (value > itemsList.Count)
 			{
-				for (int i = tmpCount; i < value; i++)
+				for (int i = oldCount; i < value; i++)
 				{
 					AddNewItem();
 				}
@@ -32,7 +32,7 @@ public class NAItemsContainer : MonoBehaviour
 
 			// Runs only over cells that existed before this call; newly added cells start active
 			// from the prefab.
-			for (int i = 0; i < tmpCount; i++)
+			for (int i = 0; i < oldCount; i++)
 			{
 				if (i < value)
 					itemsList[i].gameObject.SetActive(true);
@@ -47,12 +47,12 @@ public class NAItemsContainer : MonoBehaviour
 	/// </summary>
 	private void Reposition()
 	{
-		var tmpNum = (float)numItems;
-		var displace = 0.5f - tmpNum / 2;
+		var count = (float)numItems;
+		var displace = 0.5f - count / 2;
 
-		for (int i = 0; i < tmpNum; i++)
+		for (int i = 0; i < count; i++)
 		{
-			itemsList[i].transform.localPosition = new Vector3((float)(i+displace)*CellWidth, 0, 0);
+			itemsList[i].transform.localPosition = new Vector3((i+displace)*CellWidth, 0, 0);
 		}
 	}
 	/// <summary>
@@ -60,15 +60,15 @@ public class NAItemsContainer : MonoBehaviour
 	/// </summary>
 	public List<NAItem> getItems()
 	{
-		var tmpList = new List<NAItem>();
+		var activeItems = new List<NAItem>();
 		int count = itemsList.Count;
 		for (int i = 0; i < count; i++)
 		{
 			if (itemsList[i].gameObject.activeSelf)
-				tmpList.Add(itemsList[i]);
+				activeItems.Add(itemsList[i]);
 		}
 
-		return tmpList;
+		return activeItems;
 	}
 
 

@@ -18,14 +18,14 @@ public class StickerItemsContainer : MonoBehaviour {
     public int numItems {
         get {return getItems().Count;}
         set {
-            int num = itemsList.Count;
-            if (value > num) {
-                for (int i = num; i < value; ++i) {
+            int oldCount = itemsList.Count;
+            if (value > oldCount) {
+                for (int i = oldCount; i < value; ++i) {
                     AddNewItem();
                 }
             }
 
-            for (int i = 0; i < num; ++i) {
+            for (int i = 0; i < oldCount; ++i) {
                 if (i < value) {
                     itemsList[i].gameObject.SetActive(true);
                 } else {
@@ -47,16 +47,16 @@ public class StickerItemsContainer : MonoBehaviour {
     }
 
     private void AddNewItem() {
-        int num = itemsList.Count;
+        int index = itemsList.Count;
         // Cards fill rows of maxCollumns, left to right. For example, card 5 goes to row 1, column
         // 1, at (190, -190) with the default cell size.
-        int x = num / StickerItemsContainer.maxCollumns;
-        int y = num - StickerItemsContainer.maxCollumns * x;
+        int row = index / StickerItemsContainer.maxCollumns;
+        int column = index - StickerItemsContainer.maxCollumns * row;
 
         StickerItem item = Instantiate(StickerItem) as StickerItem;
         item.transform.parent = transform;
         item.transform.localScale = StickerItem.transform.localScale;
-        item.transform.localPosition = new Vector3(y * CellWidth, x *- CellHeight, 0.0f);
+        item.transform.localPosition = new Vector3(column * CellWidth, row *- CellHeight, 0.0f);
         item.transform.localRotation = Quaternion.identity;
         item.cont = this;
 

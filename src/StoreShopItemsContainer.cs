@@ -37,19 +37,19 @@ public class StoreShopItemsContainer : MonoBehaviour
         // Grows the pool when needed, then shows the first value rows and hides the others.
         set
         {
-            int numItm = itemsList.Count;
+            int oldCount = itemsList.Count;
             
             if(value > itemsList.Count)
             {
-                for(int i = numItm; i < value; i++) // fix loop if items are less then needed
+                for(int i = oldCount; i < value; i++) // fix loop if items are less then needed
                 {
                     AddNewItem();
                 }
             }
             
-            // numItm is the size from before growing, so the rows added just above keep their
+            // oldCount is the size from before growing, so the rows added just above keep their
             // default active state and are not visited here.
-            for(int i = 0; i < numItm; i++)
+            for(int i = 0; i < oldCount; i++)
             {
                 if(i < value)
                 {
@@ -66,9 +66,9 @@ public class StoreShopItemsContainer : MonoBehaviour
     public List<StoreShopItem> getItems()
     {
         List<StoreShopItem> result = new List<StoreShopItem>();
-        int numItems = itemsList.Count;
+        int count = itemsList.Count;
         
-        for(int i = 0; i < numItems; i++)
+        for(int i = 0; i < count; i++)
         {
             if(itemsList[i].gameObject.activeSelf)
             {
@@ -81,14 +81,14 @@ public class StoreShopItemsContainer : MonoBehaviour
     
     private void AddNewItem()
     {
-        StoreShopItem newIt = (StoreShopItem)UnityEngine.Object.Instantiate(StoreShopItemPrefab);
-        newIt.transform.parent = transform;
-        newIt.transform.localScale = Vector3.one;
+        StoreShopItem newItem = (StoreShopItem)UnityEngine.Object.Instantiate(StoreShopItemPrefab);
+        newItem.transform.parent = transform;
+        newItem.transform.localScale = Vector3.one;
         // Each new row sits one cell below the last, so with CellHeight 200 the third row goes to
         // y = -400.
-        newIt.transform.localPosition = new Vector3(0f, -CellHeight * itemsList.Count, 0f);
-        newIt.transform.localRotation = Quaternion.identity;
+        newItem.transform.localPosition = new Vector3(0f, -CellHeight * itemsList.Count, 0f);
+        newItem.transform.localRotation = Quaternion.identity;
         
-        itemsList.Add(newIt);
+        itemsList.Add(newItem);
     }
 }

@@ -20,14 +20,14 @@ public class TaskItemsContainer : MonoBehaviour
 		}
 		set
 		{
-			int numItems = itemsList.Count;
-			if (value > numItems)
+			int oldCount = itemsList.Count;
+			if (value > oldCount)
 			{
 				// Items are only ever added; surplus ones are deactivated, never destroyed.
-				for (int i = numItems; i < value; i++)
+				for (int i = oldCount; i < value; i++)
 					AddNewItem();
 			}
-			for (int i = 0; i < numItems; i++)
+			for (int i = 0; i < oldCount; i++)
 			{
 				if (i < value)
 					itemsList[i].gameObject.SetActive(true);
@@ -44,29 +44,29 @@ public class TaskItemsContainer : MonoBehaviour
 	/// </summary>
 	public List<TaskItem> getItems()
 	{
-		List<TaskItem> pItems = new List<TaskItem>();
-		int numItems = itemsList.Count;
-		for (int i = 0; i < numItems; i+=2)
+		List<TaskItem> items = new List<TaskItem>();
+		int count = itemsList.Count;
+		for (int i = 0; i < count; i+=2)
 		{
 			if (itemsList[i].gameObject.activeSelf)
-				pItems.Add(itemsList[i]);
+				items.Add(itemsList[i]);
 		}
-		for (int i = 1; i < numItems; i+=2)
+		for (int i = 1; i < count; i+=2)
 		{
 			if (itemsList[i].gameObject.activeSelf)
-				pItems.Add(itemsList[i]);
+				items.Add(itemsList[i]);
 		}
-		return pItems;
+		return items;
 	}
 	
 	void AddNewItem()
 	{
-		float i = itemsList.Count;
-		TaskItem o = Instantiate(this.TaskItem) as TaskItem;
-		o.transform.parent = transform;
-		o.transform.localScale = TaskItem.transform.localScale;
-		// Item i goes to column i/2 and rows alternate, so index 3 sits at (190, -190).
-		o.transform.localPosition = new Vector3(Mathf.Floor(i / 2) * CellWidth, i % 2 == 0 ? 0 : -CellHeight, 0);
-		itemsList.Add(o);
+		float index = itemsList.Count;
+		TaskItem item = Instantiate(this.TaskItem) as TaskItem;
+		item.transform.parent = transform;
+		item.transform.localScale = TaskItem.transform.localScale;
+		// Item index goes to column index/2 and rows alternate, so index 3 sits at (190, -190).
+		item.transform.localPosition = new Vector3(Mathf.Floor(index / 2) * CellWidth, index % 2 == 0 ? 0 : -CellHeight, 0);
+		itemsList.Add(item);
 	}
 }

@@ -16,7 +16,7 @@ public class LastSeed : MonoBehaviour
 	static private EntityBase myEntityState = null;
 	static private string newState = "";
 	public static bool confirmed = false;
-	static private bool type = false;
+	static private bool forCarQuest = false;
 
 	public void init(List<string> names)
 	{
@@ -25,8 +25,8 @@ public class LastSeed : MonoBehaviour
 		okBut.text = Language.GetValue("CONFIRM");
 		cancelBut.text = Language.GetValue("CANCEL");
 		seeds.numItems = names.Count;
-		// A true type makes confirm run the car quest; false makes it act on the stored entity.
-		type = true;
+		// A true forCarQuest makes confirm run the car quest; false makes it act on the stored entity.
+		forCarQuest = true;
 		for (int i = 0; i < names.Count; i++)
 		{
 			seeds.getItems()[i].init(names[i]);
@@ -42,7 +42,7 @@ public class LastSeed : MonoBehaviour
 		okBut.text = Language.GetValue("CONFIRM");
 		cancelBut.text = Language.GetValue("CANCEL");
 		seeds.numItems = names.Count;
-		type = false;
+		forCarQuest = false;
 		for (int i = 0; i < names.Count; i++)
 		{
 			seeds.getItems()[i].init(names[i]);
@@ -56,7 +56,7 @@ public class LastSeed : MonoBehaviour
 	static public void onConfirm()
 	{
 		confirmed = true;
-		if (type)
+		if (forCarQuest)
 		{
 			CarButton.runQuest();
 		}

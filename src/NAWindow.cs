@@ -29,15 +29,15 @@ public class NAWindow : MonoBehaviour
 	/// not positive) times the missing count times this value.
 	/// </summary>
 	public static float coinPrice = 0.125f;
-	private bool qType = false;
+	private bool forTownShop = false;
 
 	/// <summary>
-	/// type true sends the quest to the town shop on purchase; false sends it to the car.
+	/// toTownShop true sends the quest to the town shop on purchase; false sends it to the car.
 	/// </summary>
-	public void init(QuestType quest, bool type)
+	public void init(QuestType quest, bool toTownShop)
 	{
 		clear();
-		qType = type;
+		forTownShop = toTownShop;
 		myQuest = quest;
 		label.text = Language.GetValue("NAWINDOW");
 		butLabel.text = Language.GetValue("NAWBUTTON");
@@ -48,13 +48,13 @@ public class NAWindow : MonoBehaviour
 		{
 			// Only shortfalls are listed, e.g. 5 needed with 2 held lists 3; items already covered
 			// are skipped.
-			int tmpCount = item.count - PlayerItems.itemCount(item.itemName);
-			if (tmpCount > 0)
+			int missing = item.count - PlayerItems.itemCount(item.itemName);
+			if (missing > 0)
 			{
-				myItems.Add(item.itemName, tmpCount);
+				myItems.Add(item.itemName, missing);
 
 				float pr = QuestTable.ItemPrice(item.itemName);
-				pr = (pr > 0f ? pr : 1f) * tmpCount * coinPrice;
+				pr = (pr > 0f ? pr : 1f) * missing * coinPrice;
 				// Each item adds at least 1 ruby, so 3 cheap items cost no less than 3.
 				tmpPrice += pr > 0f ? pr : 1f;
 			}
@@ -91,13 +91,13 @@ public class NAWindow : MonoBehaviour
 
 		foreach (var it in pItems)
 		{
-			int tmpCount = it.count - PlayerItems.itemCount(it.typeName);
-			if (tmpCount > 0)
+			int missing = it.count - PlayerItems.itemCount(it.typeName);
+			if (missing > 0)
 			{
-				myItems.Add(it.typeName, tmpCount);
+				myItems.Add(it.typeName, missing);
 
 				float pr = QuestTable.ItemPrice(it.typeName);
-				pr = (pr > 0f ? pr : 1f)*tmpCount*coinPrice;
+				pr = (pr > 0f ? pr : 1f)*missing*coinPrice;
 				tmpPrice += pr > 0f ? pr : 1f;
 				
 			}
@@ -119,13 +119,13 @@ public class NAWindow : MonoBehaviour
 		{
 			foreach (var it in EntityStorage.instance.needMaterials)
 			{
-				int tmpCount = it.count - PlayerItems.itemCount(it.typeName);
-				if (tmpCount > 0)
+				int missing = it.count - PlayerItems.itemCount(it.typeName);
+				if (missing > 0)
 				{
-					myItems.Add(it.typeName, tmpCount);
+					myItems.Add(it.typeName, missing);
 
 					float pr = QuestTable.ItemPrice(it.typeName);
-					pr = (pr > 0f ? pr : 1f) * tmpCount * coinPrice;
+					pr = (pr > 0f ? pr : 1f) * missing * coinPrice;
 					tmpPrice += pr > 0f ? pr : 1f;
 				}
 			}
@@ -146,9 +146,9 @@ public class NAWindow : MonoBehaviour
 
 		// Unlike the other overloads, this one does not skip zero or negative shortfalls; the
 		// price adds a flat 1 ruby, e.g. 40 coins missing gives 40 * 0.125 + 1 = 6.
-		int tmpCount = ent.shopItem.priceVal - PlayerItems.itemCount("coin");
-		myItems.Add("coin", tmpCount);
-		tmpPrice = tmpCount*coinPrice + 1f;
+		int missing = ent.shopItem.priceVal - PlayerItems.itemCount("coin");
+		myItems.Add("coin", missing);
+		tmpPrice = missing*coinPrice + 1f;
 		
 		prepare();
 	}
@@ -172,12 +172,12 @@ public class NAWindow : MonoBehaviour
 			comment.text = Language.GetValue("RUBY_ROOM_2", Language.GetValue("SHEEPFOLD").ToLower());
 		else comment.text = Language.GetValue("RUBY_ROOM_1", Language.GetValue(dockState.name).ToLower());
 
-		int tmpCount = ent.shopItem.priceVal - PlayerItems.itemCount("coin");
-        myItems.Add("coin", tmpCount);
+		int missing = ent.shopItem.priceVal - PlayerItems.itemCount("coin");
+        myItems.Add("coin", missing);
 
         NAItems.numItems = 1;
-        var its = NAItems.getItems();
-        its[0].init(ent.name, Language.GetValue("ROOM_COUNT", (dockState.stackSlotAvail + 1).ToString(), dockState.StackSlotMax.ToString()));
+        var cells = NAItems.getItems();
+        cells[0].init(ent.name, Language.GetValue("ROOM_COUNT", (dockState.stackSlotAvail + 1).ToString(), dockState.StackSlotMax.ToString()));
 
         price = (dockState.stackSlotAvail + 1 - dockState.stackSlotBase) * 10;
         buyButton.init("", price, price);
@@ -199,13 +199,13 @@ public class NAWindow : MonoBehaviour
 
 		foreach (var it in myTerrain.price)
 		{
-			int tmpCount = it.count - PlayerItems.itemCount(it.typeName);
-			if (tmpCount > 0)
+			int missing = it.count - PlayerItems.itemCount(it.typeName);
+			if (missing > 0)
 			{
-				myItems.Add(it.typeName, tmpCount);
+				myItems.Add(it.typeName, missing);
 
 				float pr = QuestTable.ItemPrice(it.typeName);
-				pr = (pr > 0f ? pr : 1f) * tmpCount * coinPrice;
+				pr = (pr > 0f ? pr : 1f) * missing * coinPrice;
 				tmpPrice += pr > 0f ? pr : 1f;
 			}
 		}
@@ -239,14 +239,14 @@ public class NAWindow : MonoBehaviour
 		tmpPrice = 0f;
 
 		NAItems.numItems = myItems.Count;
-		List<NAItem> its = NAItems.getItems();
+		List<NAItem> cells = NAItems.getItems();
 
 		int i = 0;
 		foreach (var it in myItems)
 		{
 			// Guard in case the container returns fewer active cells than there are items.
-			if (its.Count > i)
-				its[i].init(it.Key, it.Value);
+			if (cells.Count > i)
+				cells[i].init(it.Key, it.Value);
 			i++;
 		}
 
@@ -264,20 +264,20 @@ public class NAWindow : MonoBehaviour
 		int playerRubies = PlayerItems.itemCount("ruby");
 		if (playerRubies >= price)
 		{
-			GameObject tmpPlace = null;
+			GameObject place = null;
 
-			// tmpPlace stays null when no target matches, and the logging then throws, which the
+			// place stays null when no target matches, and the logging then throws, which the
 			// catch handles.
 			if (myEntityState != null)
-				tmpPlace = myEntityState.gameObject;
+				place = myEntityState.gameObject;
 			else if (myEntity != null)
-				tmpPlace = myEntity.gameObject;
-			else if (myQuest != null && qType)
-				tmpPlace = TownShop.instance.getShop();
-			else if (myQuest != null && !qType)
-				tmpPlace = GUID.instance.Car.gameObject;
+				place = myEntity.gameObject;
+			else if (myQuest != null && forTownShop)
+				place = TownShop.instance.getShop();
+			else if (myQuest != null && !forTownShop)
+				place = GUID.instance.Car.gameObject;
 			else if (upType == EntityTypes.STORAGE)
-				tmpPlace = EntityStorage.instance.gameObject;
+				place = EntityStorage.instance.gameObject;
 
 			foreach (var item in myItems)
 			{
@@ -288,7 +288,7 @@ public class NAWindow : MonoBehaviour
 
 				try
 				{
-					MimeniaFlurry.log("Monetization - Insufficient Resource Purchase", MimeniaFlurry.str("Building ID", tmpPlace.name) +
+					MimeniaFlurry.log("Monetization - Insufficient Resource Purchase", MimeniaFlurry.str("Building ID", place.name) +
 						MimeniaFlurry.num("Rubies", (int)(pr < 1f ? 1f : pr)) +
 						MimeniaFlurry.str("Resource ID", item.Key) +
 						MimeniaFlurry.num("Count", item.Value) +
@@ -300,7 +300,7 @@ public class NAWindow : MonoBehaviour
 						);
 
 					MimeniaFlurry.log("Monetization - Insufficient Resource Purchase" + " - " + item.Key,
-						MimeniaFlurry.str("Building ID", tmpPlace.name) +
+						MimeniaFlurry.str("Building ID", place.name) +
 						MimeniaFlurry.num("Rubies", (int)(pr < 1f ? 1f : pr)) +
 						MimeniaFlurry.num("Count", item.Value) +
 						MimeniaFlurry.userLevel() +
@@ -319,7 +319,7 @@ public class NAWindow : MonoBehaviour
 
 
 
-			PlayerItems.RemoveItem("ruby", price, tmpPlace, "notEnought");
+			PlayerItems.RemoveItem("ruby", price, place, "notEnought");
 			// Bought items are granted unless both an entity and a dock state are set, which is
 			// the room purchase.
 			if (myEntity == null || myEntityState == null)
@@ -331,13 +331,13 @@ public class NAWindow : MonoBehaviour
 			}
 
 			Control.instance.closeAllInterfaces();
-            if (myQuest != null && !qType && GUID.instance.Car.carState == carStateEnum.IDLE)
+            if (myQuest != null && !forTownShop && GUID.instance.Car.carState == carStateEnum.IDLE)
             {
                 GUID.instance.doSendCar(myQuest);
                 myQuest = null;
                 GUID.instance.closeNAW();
             }
-            else if (myQuest != null && qType)
+            else if (myQuest != null && forTownShop)
             {
                 TownShop.instance.doIt(myQuest);
                 myQuest = null;

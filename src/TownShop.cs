@@ -40,7 +40,7 @@ public class TownShop : MonoBehaviour
 		}
 		set
 		{
-			ShowHideTweener component = base.GetComponent<ShowHideTweener>();
+			ShowHideTweener tweener = base.GetComponent<ShowHideTweener>();
 			// While the window is open, game control is disabled and it is restored in OnHide.
 			// Without a tweener, hiding calls OnHide directly.
 			if (value)
@@ -48,14 +48,14 @@ public class TownShop : MonoBehaviour
 				Control.Disable();
 				base.gameObject.SetActive(true);
 				this.prepare();
-				if (component)
+				if (tweener)
 				{
-					component.Show();
+					tweener.Show();
 				}
 			}
-			else if (component)
+			else if (tweener)
 			{
-				component.Hide();
+				tweener.Hide();
 			}
 			else
 			{
@@ -82,10 +82,10 @@ public class TownShop : MonoBehaviour
 
     private void prepare()
     {
-        UIDraggablePanel component = InStore.GetComponent<UIDraggablePanel>();
-        if (component)
+        UIDraggablePanel panel = InStore.GetComponent<UIDraggablePanel>();
+        if (panel)
         {
-            component.SetDragAmount(10f, 0f, false);
+            panel.SetDragAmount(10f, 0f, false);
         }
         this.shopName.text = Language.GetValue(this.myEntity.name, string.Empty, string.Empty);
         this.shopName.gameObject.SetActive(!Traning.Active);
@@ -152,20 +152,20 @@ public class TownShop : MonoBehaviour
 
     public void storeRecount()
     {
-        int num = 0;
+        int stock = 0;
         // Drops lastSet entries whose item is out of stock and caps counts at current stock. The
         // index steps back after each removal so the next entry is not skipped.
         for (int i = 0; i < this.myEntity.lastSet.Count; i++)
         {
-            num = PlayerItems.itemCount(this.myEntity.lastSet[i].typeName);
-            if (num == 0)
+            stock = PlayerItems.itemCount(this.myEntity.lastSet[i].typeName);
+            if (stock == 0)
             {
                 this.myEntity.lastSet.Remove(this.myEntity.lastSet[i]);
                 i--;
             }
-            else if (this.myEntity.lastSet[i].count > num)
+            else if (this.myEntity.lastSet[i].count > stock)
             {
-                this.myEntity.lastSet[i].count = num;
+                this.myEntity.lastSet[i].count = stock;
             }
         }
         // Shown stock is what the player holds minus what is already placed for sale.
@@ -176,10 +176,10 @@ public class TownShop : MonoBehaviour
             items[j].gameObject.name = this.myEntity.myGoods[j];
             items[j].item.spriteName = this.myEntity.myGoods[j];
             items[j].item.MakePixelPerfect();
-            num = PlayerItems.itemCount(this.myEntity.myGoods[j]);
-            if (num > 0)
+            stock = PlayerItems.itemCount(this.myEntity.myGoods[j]);
+            if (stock > 0)
             {
-                items[j].count.text = (num - this.inSlotCount(this.myEntity.myGoods[j])).ToString();
+                items[j].count.text = (stock - this.inSlotCount(this.myEntity.myGoods[j])).ToString();
             }
             else
             {
@@ -245,15 +245,15 @@ public class TownShop : MonoBehaviour
 
     public int workersNeeded()
     {
-        int num = 0;
+        int needed = 0;
         for (int i = 0; i < this.myEntity.workNum; i++)
         {
             if (this.myEntity.workerIDs[i] == string.Empty)
             {
-                num++;
+                needed++;
             }
         }
-        return num;
+        return needed;
     }
 
     public GameObject getShop()
@@ -265,7 +265,7 @@ public class TownShop : MonoBehaviour
         return null;
     }
 
-    private ItemPrice getSlot(string itemName, bool mode)
+    private ItemPrice getSlot(string itemName, bool lookupOnly)
     {
         for (int i = 0; i < this.myEntity.lastSet.Count; i++)
         {
@@ -274,9 +274,9 @@ public class TownShop : MonoBehaviour
                 return this.myEntity.lastSet[i];
             }
         }
-        // mode true means lookup only, so removing never creates a slot. New slots stop once more
-        // than five are in use.
-        if (mode || (this.myEntity.lastSet.Count > 5))
+        // lookupOnly is true for removing, so removing never creates a slot. New slots stop once
+        // more than five are in use.
+        if (lookupOnly || (this.myEntity.lastSet.Count > 5))
         {
             return null;
         }
@@ -293,12 +293,12 @@ public class TownShop : MonoBehaviour
             ItemPrice slot = this.getSlot(itemName, false);
             if (slot != null)
             {
-                int num = PlayerItems.itemCount(itemName);
-                if (num > 0)
+                int stock = PlayerItems.itemCount(itemName);
+                if (stock > 0)
                 {
                     // Adds at most the step size and never more than stock minus what is already
                     // slotted. Counts that already exceed stock are trimmed later by storeRecount.
-                    slot.count += Mathf.Min(this.InStore.mult, num - slot.count);
+                    slot.count += Mathf.Min(this.InStore.mult, stock - slot.count);
                 }
                 Traning.changeState(EnableAction.TOWNSHOP_ADD, null);
                 this.storeRecount();
@@ -372,14 +372,14 @@ public class TownShop : MonoBehaviour
         }
         // Requirements and rewards come from the last recount, so call storeRecount before this
         // when stock may have changed.
-        QuestType type = new QuestType(string.Empty, this.myEntity.name);
+        QuestType quest = new QuestType(string.Empty, this.myEntity.name);
         for (int i = 0; i < this.myEntity.lastSet.Count; i++)
         {
-            type.requiredItems.Add(new QuestItem(this.myEntity.lastSet[i].typeName, this.myEntity.lastSet[i].count));
+            quest.requiredItems.Add(new QuestItem(this.myEntity.lastSet[i].typeName, this.myEntity.lastSet[i].count));
         }
-        type.rewardItems.Add(new QuestItem("coin", Mathf.FloorToInt(this.coinNum)));
-        type.rewardItems.Add(new QuestItem("experience", this.expNum));
-        return type;
+        quest.rewardItems.Add(new QuestItem("coin", Mathf.FloorToInt(this.coinNum)));
+        quest.rewardItems.Add(new QuestItem("experience", this.expNum));
+        return quest;
     }
 
     private void OnShow()

@@ -37,11 +37,11 @@ public class DragRotateBar : MonoBehaviour {
         }
     }
 
-    public void Enabled(bool flag)
+    public void Enabled(bool enable)
     {
-        if (flag != this.mEnabled)
+        if (enable != this.mEnabled)
         {
-            this.mEnabled = flag;
+            this.mEnabled = enable;
 
             if (this.mEnabled)
             {
@@ -65,7 +65,7 @@ public class DragRotateBar : MonoBehaviour {
 
     public void SetCoord(Vector3 pos)
     {
-        float adjustment = ((UIRoot)UIRoot.list[0]).pixelSizeAdjustment;
+        float adjustment = UIRoot.list[0].pixelSizeAdjustment;
 
         float newX = pos.x * adjustment;
         // Screen y grows upward from the bottom; this measures from the top, e.g. height 640, y

@@ -97,16 +97,16 @@ public class SeedMenuContainer : MonoBehaviour
 		// Iterate through every Item in the List and create a corresponding scroll item for them
 		GardenBedItem gbItem;
 		int	i = 0;
-		int max_len = 0;
+		int higherCount = 0;
 		
 		foreach(menuState listItem in AvailStates)
 		{
 			// Items below the player's level are always listed; higher-level ones are listed only
 			// until four have been counted, so which ones appear depends on the sort order.
-			if(listItem.minLevel < Player.instance.level || max_len < 4)
+			if(listItem.minLevel < Player.instance.level || higherCount < 4)
 			{
 				if(listItem.minLevel > Player.instance.level)
-					max_len++;
+					higherCount++;
 				
 				// If there's already an object, just init it
 				if(i < ItemContainer.childCount)
@@ -167,30 +167,30 @@ public class SeedMenuContainer : MonoBehaviour
 		visibleChilds(false);
 	}
 
-	public void visibleChilds(bool flag)
+	public void visibleChilds(bool visible)
 	{
-		GardenBedItem[] array = ItemContainer.GetComponentsInChildren<GardenBedItem>(true);
-		foreach(GardenBedItem gbi in array)
+		GardenBedItem[] items = ItemContainer.GetComponentsInChildren<GardenBedItem>(true);
+		foreach(GardenBedItem gbi in items)
 		{
 			// A dragged item stays active and only its count is toggled.
 			if(!gbi.mIsDragging)
-				gbi.gameObject.SetActive(flag);
+				gbi.gameObject.SetActive(visible);
 			else
-				gbi.count.gameObject.SetActive(flag);
+				gbi.count.gameObject.SetActive(visible);
 			gbi.count.password = false;
 		}
 		UISprite[] sprites =  this.GetComponentsInChildren<UISprite>(true);
 		foreach(UISprite sprite in sprites)
 		{
 			if(sprite.name != "Icon")
-				NGUITools.SetActive(sprite.gameObject, flag);
+				NGUITools.SetActive(sprite.gameObject, visible);
 			else
 			{
 				GardenBedItem gbi;
 				gbi = sprite.transform.parent.GetComponent<GardenBedItem>();
 				// The Icon of a dragged item is left alone so it stays visible while dragging.
 				if(gbi != null && !gbi.mIsDragging)
-					NGUITools.SetActive(sprite.gameObject, flag);
+					NGUITools.SetActive(sprite.gameObject, visible);
 			}
 		}
 	}
@@ -266,16 +266,15 @@ public class SeedMenuContainer : MonoBehaviour
             NavBar.gameObject.SetActive(false);
         }
 
-        int col = 0;
+        int row = 0;
         // position items
         for (int i = 0; i < toShow.Count; i++)
         {
-            // col counts rows here: with 5 items and 3 columns, items 3 and 4 go to x=0 and x=240
-            // at y=-260.
-            if (i >= (numCols * (col + 1)))
-                col++;
+            // With 5 items and 3 columns, items 3 and 4 go to x=0 and x=240 at y=-260.
+            if (i >= (numCols * (row + 1)))
+                row++;
 
-            toShow[i].localPosition = new Vector3((i-(numCols*col))*CellWidth, -CellHeight * col, 0.0f);
+            toShow[i].localPosition = new Vector3((i-(numCols*row))*CellWidth, -CellHeight * row, 0.0f);
         }
 
         // The arrow sits at width/2-50 inside, so after this shift it lands at x=0 in the parent's

@@ -10,13 +10,13 @@ public class IncItem : MonoBehaviour {
 	{
 		// Shortfall between the required count and what the player holds; holding more clamps to
 		// zero so no purchase is offered.
-		var lNum = pCount - PlayerItems.itemCount(pName);
+		var missing = pCount - PlayerItems.itemCount(pName);
 		var ruCost = 0;
-		if(lNum < 0)
-			lNum = 0;
-		else if(lNum > 0)
+		if(missing < 0)
+			missing = 0;
+		else if(missing > 0)
 		{
-			ruCost = QuestTable.ItemPrice(pName, true) * lNum;
+			ruCost = QuestTable.ItemPrice(pName, true) * missing;
 			// Any nonzero shortfall costs at least one premium unit, even if the unit price times
 			// the shortfall rounds down to zero.
 			if(ruCost < 1)
@@ -28,7 +28,7 @@ public class IncItem : MonoBehaviour {
 		sprite.spriteName = pName;
 		sprite.MakePixelPerfect();
 		NGUITools.SetActive(ruby.gameObject, ruCost > 0);
-		ruby.init(pName, lNum, ruCost);
+		ruby.init(pName, missing, ruCost);
         // Unsubscribe first so repeated init calls leave exactly one handler attached.
         ruby.ClickEvent -= rubyClick;
         ruby.ClickEvent += rubyClick;

@@ -43,8 +43,8 @@ public class RepairWindow : MonoBehaviour {
                 buildingIconspr.sprite = img.sprite;
                 buildingIconspr.transform.parent.gameObject.SetActive(true);
             }
-            EntityShop sh = myEntity.GetComponent<EntityShop>();
-            if (sh != null)
+            EntityShop shop = myEntity.GetComponent<EntityShop>();
+            if (shop != null)
             {
                 butLabel.text = Language.GetValue("REPAIR", string.Empty, string.Empty);
                 timeText.text = Language.GetValue("TIME_REPAIR", string.Empty, string.Empty);
@@ -75,7 +75,7 @@ public class RepairWindow : MonoBehaviour {
 			
 			Items.numItems = count;
 			
-			var testIncItems = Items.getItems();
+			var incItems = Items.getItems();
 			
 			// Second pass fills cells in the same order as the first pass counted them.
 			count = 0;
@@ -83,7 +83,7 @@ public class RepairWindow : MonoBehaviour {
 			{
 				if(p.typeName != "coin")
 				{
-					testIncItems[count ++].init(p.typeName, p.count);
+					incItems[count ++].init(p.typeName, p.count);
 				}
 			}
         }
@@ -135,12 +135,12 @@ public class RepairWindow : MonoBehaviour {
 
     public void repair()
     {
-        EntityStateType es = myEntity.GetStateByName(newName);
+        EntityStateType state = myEntity.GetStateByName(newName);
         // Pays and changes state only if everything is affordable; otherwise it opens the purchase
         // prompt. The window closes in either case.
-        if (PlayerItems.Enought(es.requiredItems))
+        if (PlayerItems.Enought(state.requiredItems))
         {
-            PlayerItems.pay(es.requiredItems, myEntity.gameObject);
+            PlayerItems.pay(state.requiredItems, myEntity.gameObject);
             myEntity.ChangeState(newName);
             Traning.changeState(EnableAction.TOWNSHOP_REPAIR, null);
             // Marks sections as changed after the state change.
@@ -149,7 +149,7 @@ public class RepairWindow : MonoBehaviour {
         }
         else
         {
-            GUID.instance.notEnought(es.requiredItems, myEntity, newName);
+            GUID.instance.notEnought(state.requiredItems, myEntity, newName);
         }
         visible = false;
     }

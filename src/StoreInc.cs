@@ -17,7 +17,7 @@ public class StoreInc : MonoBehaviour {
 		var storage = EntityStorage.instance;
 		
 		IncItems.numItems = storage.needMaterials.Length;
-		var testIncItems = IncItems.getItems();
+		var incItems = IncItems.getItems();
 		
 		upToLabel.text = Language.GetValue("STOREUPTO", storage.nextCapacity.ToString(), string.Empty);
 		capacityLabel.text = Language.GetValue("STORE", (PlayerItems.TotalCount).ToString() + " / " + storage.capacity.ToString(), string.Empty);
@@ -27,7 +27,7 @@ public class StoreInc : MonoBehaviour {
 		{
 			// Relies on numItems having made exactly one active cell per needed material, in the
 			// same order.
-			testIncItems[i ++].init(material.typeName, material.count);
+			incItems[i ++].init(material.typeName, material.count);
 		}
 	}
 	

@@ -145,9 +145,9 @@ public class Store : MonoBehaviour
         
         foreach (string item in items)
         {
-            var it = Items.GetItemType(item);
+            var itemType = Items.GetItemType(item);
             
-            if (it != null && it.category == pName)
+            if (itemType != null && itemType.category == pName)
             {
 
                 if (currFill < allItems.Length)

@@ -64,14 +64,14 @@ public class TaskMenu : MonoBehaviour
 			if(es.jobStack != null && i < es.jobStack.Count)
 			{
 				m_aItems[i].setSprite (es.jobStack[i]);
-				EntityStateType	ht;
-				ht = es.GetStateByName(es.jobStack[i]);
-				int dropCount = ht.dropCount();
+				EntityStateType	jobState;
+				jobState = es.GetStateByName(es.jobStack[i]);
+				int dropCount = jobState.dropCount();
 				if(dropCount > 1)
 				{
 					m_aItems[i].count.gameObject.SetActive(true);
 					m_aItems[i].x.gameObject.SetActive(true);
-					m_aItems[i].count.text = ht.dropCount().ToString();
+					m_aItems[i].count.text = jobState.dropCount().ToString();
 				}
 				else
 				{

@@ -42,9 +42,9 @@ public class BankItem : MonoBehaviour {
             // finally clears the array even if destroying an old bonus throws.
             try
             {
-                foreach (BankBonus b in bonuses)
+                foreach (BankBonus oldBonus in bonuses)
                 {
-                    if (b != null && b.gameObject != null) Destroy(b.gameObject);
+                    if (oldBonus != null && oldBonus.gameObject != null) Destroy(oldBonus.gameObject);
                 }
             }
             finally
@@ -57,25 +57,25 @@ public class BankItem : MonoBehaviour {
         {
             bonuses = new BankBonus[good.bonuses.Length];
             BonusLabel.text = Language.GetValue("MEGA_BONUS", string.Empty, string.Empty);
-            GameObject b;
+            GameObject bonusObject;
             // Two columns at x -132 and -22, rows 125 apart from y -255: third bonus goes to
             // (-132, -380).
             int bX = -132;
             int bY = -255;
-            int bI = 0;
-            foreach (virtualBonus bn in good.bonuses)
+            int bonusIndex = 0;
+            foreach (virtualBonus bonus in good.bonuses)
             {
                 // Ruby and coin bonuses get no icon, so trailing slots of bonuses can stay null.
-                if (bn.name != "ruby" && bn.name != "coin")
+                if (bonus.name != "ruby" && bonus.name != "coin")
                 {
-                    b = (GameObject)Instantiate(bonusPrefab.gameObject);
-                    b.transform.parent = gameObject.transform;
-                    b.transform.localPosition = new Vector3(bX, bY, 0);
-                    b.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
-                    bonuses[bI] = b.GetComponent<BankBonus>();
-                    bonuses[bI].init(bn);
+                    bonusObject = (GameObject)Instantiate(bonusPrefab.gameObject);
+                    bonusObject.transform.parent = gameObject.transform;
+                    bonusObject.transform.localPosition = new Vector3(bX, bY, 0);
+                    bonusObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+                    bonuses[bonusIndex] = bonusObject.GetComponent<BankBonus>();
+                    bonuses[bonusIndex].init(bonus);
 
-                    bI++;
+                    bonusIndex++;
 
                     if (bX == -132)
                         bX = -22;

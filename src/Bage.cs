@@ -43,11 +43,11 @@ public class Bage: BageBase {
             if (alpha > 0 && alpha != needIcon.alpha)
             {
                 needIcon.alpha = alpha;
-                Color32 noColor = (Color32)needBack.transform.renderer.material.color;
+                Color32 backColor = (Color32)needBack.transform.renderer.material.color;
                 // The background material alpha follows the icon alpha, scaled to a byte: 0.5
                 // gives 127.
-                noColor.a = (byte)(alpha * 255);
-                needBack.transform.renderer.material.color = noColor;
+                backColor.a = (byte)(alpha * 255);
+                needBack.transform.renderer.material.color = backColor;
             }
 		}
 	}
@@ -74,9 +74,9 @@ public class Bage: BageBase {
                 switchIconsOff();
             else
             {
-                Color32 noColor = (Color32)needBack.transform.renderer.material.color;
-                noColor.a = 255;
-                needBack.transform.renderer.material.color = noColor;
+                Color32 backColor = (Color32)needBack.transform.renderer.material.color;
+                backColor.a = 255;
+                needBack.transform.renderer.material.color = backColor;
                 needIcon.alpha = 1;
                 // Resizing only happens when the sprite changes, since MakePixelPerfect resets the
                 // scale.

@@ -58,9 +58,9 @@ public class BoardTween : ShowHideTweener {
 
 		for (int i=0; i<FadeElements.Length; i++) {
 			if (FadeElements[i].activeSelf)
-				foreach(UIWidget k in FadeElements[i].GetComponentsInChildren<UIWidget>()) {
-					k.alpha = 0;
-					TweenAlpha alpha = TweenAlpha.Begin(k.gameObject, 0.5f, 1);
+				foreach(UIWidget widget in FadeElements[i].GetComponentsInChildren<UIWidget>()) {
+					widget.alpha = 0;
+					TweenAlpha alpha = TweenAlpha.Begin(widget.gameObject, 0.5f, 1);
 					alpha.from = 0;
 					alpha.delay = 0.5f;
 				}

@@ -6,9 +6,9 @@ public class NAWClose : MonoBehaviour
 	/// Marks the press as a GUI click, presumably so the same touch is not handled by the game
 	/// world.
 	/// </summary>
-	private void OnPress(bool b)
+	private void OnPress(bool isPressed)
 	{
-		if (b) Control.GUIClick = true;
+		if (isPressed) Control.GUIClick = true;
 	}
 
 	private void OnClick()

@@ -9,7 +9,7 @@ public class Specialbutton : MonoBehaviour
     /// <summary>
     /// NGUI calls this on press and release alike; both mark a GUI click.
     /// </summary>
-    void OnPress(bool b)
+    void OnPress(bool isPressed)
     {
         Control.GUIClick = true;
     }

@@ -1,313 +1,347 @@
 using UnityEngine;
-public class virtualBonus
-{
-	public string name;
-	public int count = 0;
-	public virtualBonus(string pName, int pCount){
-		name = pName;
-		count = pCount;
-	}
-}
-[System.Serializable]
-public class offerType
-{
-	public string name;
-	public SpecWindow window;
-	public int offerTime = 3600; // 1 hours
-	
-	public int LevelStart;
-	public float minPayed;
-	public string offerText;
-	public bool net = false;
-	
-	public offerType()
-	{
-	}
-	public offerType(Prime31.JsonObject data)
-	{
-		upDate(data);
-	}
-	
-	public void upDate(Prime31.JsonObject data)
-	{
-		name = data["name"].ToString();
-		
-		if(data.ContainsKey("level"))
-		{
-			LevelStart = int.Parse(data["level"].ToString());
-		}
-		else
-		{
-			LevelStart = 5;
-		}
-		if(data.ContainsKey("payed"))
-		{
-			minPayed = float.Parse(data["payed"].ToString());
-		}
-		else
-		{
-			minPayed = 0;
-		}
-		if(data.ContainsKey("text"))
-		{
-			offerText = data["text"].ToString();
-		}
-		else
-		{
-			offerText = "Super\rOff";
-		}
-		if(data.ContainsKey("time"))
-		{
-			offerTime = int.Parse(data["time"].ToString());
-		}
-		else
-		{
-			offerTime = 3600;
-		}
-		
-		
-		window = SpecialOffer.getWindow(data.ContainsKey("window") ? data["window"].ToString() : "1");
-		// Only offers built from server data get net = true.
-		net = true;
-	}
-}
-public class SpecCloser : MonoBehaviour
-{
-	void OnClick()
-	{
-		SpecialOffer.hideOffer();
-	}
-}
+using System.Collections.Generic;
+using Prime31;
 
-public class SpecWindow : MonoBehaviour
+/// <summary>
+/// Picks one timed offer from the offers array by past spending and level, shows its countdown
+/// button and keeps the deadline in PlayerPrefs.
+/// </summary>
+public class SpecialOffer : MonoBehaviour
 {
-	public GameObject ItemsContainer;
-	public UILabel title;
-	public UILabel limiTime;
-	
-	public UISlicedSprite filler;
-	public UISlicedSprite fillBg;
-	
-	public UILabel timeLabel;
-	
-	public SpecialItem item1;
-	public SpecialItem item2;
-	
-	private float dt = 0;
-	private void Update(){
-		dt += Time.deltaTime;
-		// Subtracting 1 instead of resetting to 0 keeps the leftover fraction, so the refresh runs
-		// about once per second on average.
-		if(dt > 1){
-			dt --;
-			long leftTime = SpecialOffer.instance.validThru - Clocks.time;
-			if(leftTime < 0){
-				leftTime = 0;
-			}
-			// Remaining share of the offer, clamped at 0 above. For example, 1800 s left of 3600
-			// gives 0.5.
-			float rate = (float)leftTime/(float)SpecialOffer.instance.offer.offerTime;
-			Vector3 s = filler.transform.localScale;
-			// Full width is the background width minus 14. For example, a background of 300 gives
-			// a full bar of 286 and a half bar of 143.
-			s.x = (fillBg.transform.localScale.x-14)*rate;
-			filler.transform.localScale = s;
-			timeLabel.text = Clocks.secToStr(leftTime);
-		}
-	}
-	public void Init(string pPage){
-		Debug.Log (pPage);
-		int item1index = -1;
-		int item2index = -1;
-		// The first good on this page goes to item1. Every later match overwrites item2index, so
-		// item2 shows the last match.
-		for(int i=0; i<BankAssets.virtualGoods.Count;i++){
-			if(pPage == BankAssets.virtualGoods[i].page){
-				if(item1index == -1){
-					item1index = i;
-				}else{
-					item2index = i;
-				}
-			}
-		}
-		if(item2index > 0){
-			item1.init(BankAssets.virtualGoods[item1index]);
-			if(item2 != null){
-				item2.init(BankAssets.virtualGoods[item2index]);
-			}
-		}else{
-			item1.init(BankAssets.virtualGoods[item1index]);
-			// A page with one good hides the second item left from an earlier page.
-			if(item2 != null){
-				item2.gameObject.SetActive(false);
-			}
-		}
-		title.text 			= Language.GetValue("BANK_SPECIAL",string.Empty,string.Empty);
-		limiTime.text 		= Language.GetValue("LIMITED_TIME",string.Empty,string.Empty);
-		
-		
-		MimeniaFlurry.log("UI - Special Offer Opened", MimeniaFlurry.str(
-			"Tab", pPage)
-	             +MimeniaFlurry.userLevel()
-	             +MimeniaFlurry.userCoins()
-	             +MimeniaFlurry.userRubies()
-	             +MimeniaFlurry.totalTime()
-	             +MimeniaFlurry.levTime());
-		
-		// Second event carries the page in its name rather than as a parameter.
-		MimeniaFlurry.log("UI - Special Offer Opened " + pPage,
-		                 MimeniaFlurry.userLevel()
-		                 +MimeniaFlurry.userCoins()
-		                 +MimeniaFlurry.userRubies()
-		                 +MimeniaFlurry.totalTime()
-		                 +MimeniaFlurry.levTime());
-		
-		// Setting dt to 1 makes the next Update refresh the bar and label at once instead of a
-		// second later.
-		dt = 1;
-	}
-	public bool visible
-	{
-		set
-		{
-			var showHideTweener = GetComponent<ShowHideTweener>();
-			if(value)
-			{
-				// Control stays disabled until OnHide runs.
-				Control.Disable();
-				gameObject.SetActive(true);
-				if(showHideTweener)
-				{
-					showHideTweener.Show();
-				}
-			}
-			else
-			{
-				if(showHideTweener)
-				{
-					showHideTweener.Hide();
-				}
-				else
-				{
-					OnHide();
-				}
-			}
-		}
-		get
-		{
-			return gameObject.activeSelf;
-		}
-	}
-	
-	void OnHide()
-	{
-		gameObject.SetActive(false);
-		Control.Enable();
-	}
-}
-public class SpecialItem : MonoBehaviour
-{
-	public virtualGood myGood;
-	
-	public int mult;
-	
-	public UILabel count;
-	public UILabel price;
-	public UISprite currency;
-	
-	public UISprite currency2;
-	public UILabel count2;
-	
-	public BankBonus[] bonuses;
-	public UILabel BonusLabel;
-	
-	public UILabel exPrice;
-	public UILabel exCount;
-	public UISprite plus;
-	
-	public void init(virtualGood good){
-		gameObject.SetActive(true);
-		myGood = good;
-		currency.spriteName = good.item;
-		currency.MakePixelPerfect();
-		count.text = good.count.ToString();
-		price.text = Language.GetValue("MONEY"+BankAssets.moneySuffix,good.price.ToString(),good.OkPrice.ToString());
-		if(exPrice != null){
-			exPrice.text = good.exPrice.ToString();
-		}
-		if(exCount != null){
-			exCount.text = myGood.count2;
-		}
-		if(currency2 != null){
-			// With no second currency, the first currency and count move to x = -216. Otherwise
-			// they move to -392 to make room.
-			if(good.item2 == string.Empty){
-				currency2.gameObject.SetActive(false);
-				currency.gameObject.transform.localPosition = new Vector3(-216, currency.gameObject.transform.localPosition.y, 0);
-				count.gameObject.transform.localPosition = new Vector3(-216, count.gameObject.transform.localPosition.y, 0);
-				if(count2 != null){
-					count2.gameObject.SetActive(false);
-				}
-				if(plus != null){
-					plus.gameObject.SetActive(false);
-				}
-			}else{
-				currency.gameObject.transform.localPosition = new Vector3(-392, currency.gameObject.transform.localPosition.y, 0);
-				count.gameObject.transform.localPosition = new Vector3(-392, count.gameObject.transform.localPosition.y, 0);
-				currency2.spriteName = good.item2;
-				currency2.MakePixelPerfect();
-				currency2.gameObject.SetActive(true);
-				if(count2 != null){
-					count2.gameObject.SetActive(true);
-				}
-				if(plus != null){
-					plus.gameObject.SetActive(true);
-				}
-			}
-		}
-		if(count2 != null){
-			count2.text = myGood.count2;
-		}
-		
-		BonusLabel.text = Language.GetValue("MEGA_BONUS",string.Empty,string.Empty);
-		
-		int index = 0;
-		foreach(virtualBonus vb in good.bonuses){
-			// Ruby and coin bonuses get no slot. Bonuses beyond bonuses.Length are dropped.
-			if(vb.name != "ruby" && vb.name != "coin" && bonuses.Length > index){
-				bonuses[index].gameObject.SetActive(true);
-				bonuses[index++].init(vb);
-			}
-		}
-		// Slots left over from an earlier good are hidden.
-		for(int i = index; i < bonuses.Length; i++){
-			bonuses[i].gameObject.SetActive(false);
-		}
-		// Buyed() is read as a space-separated list of tags. Padding both sides with spaces makes
-		// only whole tags match, so tag "a1" is not found inside "a10". A bought bundle loses its
-		// collider and is dimmed to half alpha.
-		if((" "+Profile.Buyed()+" ").Contains(" "+myGood.tag+" ")){
-			collider.enabled = false;
-			setAlpha(0.5f);
-		}else{
-			collider.enabled = true;
-			setAlpha(1);
-		}
-	}
-	void setAlpha(float f){
-		UIPanel sp = GetComponent<UIPanel>();
-		if(sp != null){
-			sp.alpha = f;
-		}
-		UIPanel[] sps = GetComponentsInChildren<UIPanel>();
-		foreach(UIPanel s in sps){
-			s.alpha = f;
-		}
-	}
-	
-	void OnClick(){
-		Debug.Log ("Buying "+myGood.tag+" pack");
-		GUID.instance.Bank.buyingItem = myGood;
-		SpecialOffer.instance.purchase(myGood.tag);
-	}
+    public static SpecialOffer instance;
+    [System.NonSerialized]
+    public offerType offer;
+    public offerType[] offers;
+    public Specialbutton offerButton;
+    [System.NonSerialized]
+    public long validThru = -1;
+
+    /// <summary>
+    /// addExp is the experience into a level that starts an offer; LevelStep spaces the levels at
+    /// which non-net offers start.
+    /// </summary>
+    private int addExp = 10;
+    private int LevelStep = 3;
+    /// <summary>
+    /// Experience seen at the previous change; 0 means none seen yet, so no offer starts on the
+    /// first call.
+    /// </summary>
+    private int exExp = 0;
+    float dt = 0;
+
+    double lastNetLoad;
+    void Awake()
+    {
+        instance = this;
+        Player.ExperienceChangeEvent += expChanged;
+        Player.LevelUpEvent += levelUp;
+        offerButton.gameObject.SetActive(false);
+    }
+    void Start()
+    {
+        loadNetOffers();
+    }
+    void loadNetOffers()
+    {
+        // Time 0 always loads; otherwise one request per 100 time units, counted from the request,
+        // not the reply.
+        if (Clocks.time == 0 || Clocks.time - lastNetLoad > 100)
+        {
+            lastNetLoad = Clocks.time;
+            StartCoroutine(Onliner.getSpecOffers());
+        }
+    }
+    /// <summary>
+    /// Offers are matched by "name": unknown names are appended, known ones updated in place,
+    /// entries without a name skipped.
+    /// </summary>
+    public static void netOfferLoaded(string pText)
+    {
+        instance.lastNetLoad = Clocks.time;
+        var jsArray = Json.decode(pText);
+        if (jsArray != null)
+        {
+
+            var list = (List<object>)jsArray;
+            if (list != null && list.Count > 0)
+            {
+                
+                foreach (JsonObject json in list)
+                {
+                    if (json.ContainsKey("name"))
+                    {
+                        string itemName = json["name"].ToString();
+                        offerType item = getOffer(itemName);
+
+                        if (item == null)
+                        {
+                            item = addOffer(json);
+                        }
+                        else
+                        {
+                            item.upDate(json);
+                        }
+                        
+                        if (json.ContainsKey("bundles"))
+                            BankAssets.checkNetBundle(item.name, json["bundles"]);
+                    }
+                }
+            }
+            // Re-picks the offer now that the list may have changed.
+            instance.levelUp();
+        }
+        System.GC.Collect();
+    }
+
+    public static offerType getOffer(string pName)
+    {
+        if (instance != null)
+        {
+            foreach (offerType candidate in instance.offers)
+                if (candidate.name == pName) return candidate;
+        }
+        return null;
+    }
+    public static SpecWindow getWindow(string pNr)
+    {
+        if (instance != null)
+        {
+            foreach (offerType candidate in instance.offers)
+                if (candidate.window != null && candidate.window.name.Contains(pNr)) return candidate.window;
+            // When no window name matches, the first offer's window is returned.
+            return instance.offers[0].window;
+        }
+        return null;
+    }
+    /// <summary>
+    /// Appends by copying into an array one longer, so array order is load order.
+    /// </summary>
+    public static offerType addOffer(JsonObject pData)
+    {
+        if (instance == null) return null;
+        offerType newRecord = new offerType(pData);
+
+        offerType[] nOffers = new offerType[instance.offers.Length+1];
+        for (int i = 0; i < instance.offers.Length; i++)
+            nOffers[i] = instance.offers[i];
+        nOffers[nOffers.Length - 1] = newRecord;
+        instance.offers = nOffers;
+        return newRecord;
+    }
+   
+    public void levelUp()
+    {
+        // checkGroup must run first because expChanged reads the offer it picks.
+        checkGroup();
+        expChanged();
+        if (Profile.MyFarm)
+        {
+            if (validThru > 0 && !offerButton.gameObject.activeSelf)
+                offerButton.gameObject.SetActive(true);
+        }
+        else if (offerButton.gameObject.activeSelf)
+        {
+            offerButton.gameObject.SetActive(false);
+            loadNetOffers();
+        }
+        // Re-applying an existing deadline refreshes button text and size without moving the
+        // deadline.
+        if (validThru > 0)
+        {
+            startOffer(validThru);
+        }
+    }
+    void expChanged()
+    {
+        // With LevelStart 5, non-net offers start at levels 5, 8, 11 and net offers at any level
+        // from 5, once experience moves from at most 10 to at least 10 above the level's minimum.
+        if (validThru < 1 && offer != null && Player.instance.level >= offer.LevelStart)
+            if (offer.net || ((Player.instance.level - offer.LevelStart) % LevelStep == 0))
+                if (exExp > 0)
+                    if ((Player.instance.experience - PlayerExperience.minExp) >= addExp)
+                        if ((exExp - PlayerExperience.minExp) <= addExp)
+                            startOffer(0);
+        // Updated on every call so the crossing test compares neighbouring changes.
+        exExp = Player.instance.experience;
+    }
+    void Update()
+    {
+        if (validThru > 0)
+        {
+            if (validThru < Clocks.time)
+                stopOffer();
+            else
+            {
+                dt += Time.deltaTime;
+                // The label refreshes about once a second; subtracting 1 keeps the leftover
+                // fraction.
+                if (dt > 1f)
+                {
+                    dt -= 1f;
+                    long time = instance.validThru - Clocks.time;
+                    if (time < 0) time = 0;
+                    offerButton.timeLabel.text = Clocks.secToStr(time);
+                }
+            }
+        }
+    }
+    public static void stopOffer()
+    {
+        instance.validThru = 0;
+        instance.offerButton.gameObject.SetActive(false);
+        // Removing the key stops loaded() from restoring the offer.
+        PlayerPrefs.DeleteKey("offerTimeValidThru");
+    }
+    /// <summary>
+    /// thru above 0 restores a saved deadline without saving again; 0 starts a new one of offerTime
+    /// and saves it.
+    /// </summary>
+    void startOffer(long thru = 0)
+    {
+        if (thru > 0)
+            validThru = thru;
+        else
+        {
+            validThru = Clocks.time + offer.offerTime;
+            PlayerPrefs.SetString("offerTimeValidThru", validThru.ToString());
+        }
+
+        offerButton.gameObject.SetActive(true);
+        offerButton.textLabel.text = currentOffer.offerText.Replace("\\r", "\r");
+
+        // Texts under three characters get the large scale.
+        if (currentOffer.offerText.Length < 3)
+            offerButton.textLabel.gameObject.transform.localScale = new Vector3(120, 120, 1);
+        else
+            offerButton.textLabel.gameObject.transform.localScale = new Vector3(45, 45, 1);
+
+
+        // The background is as wide as the label's scaled width plus 170.
+        offerButton.timeBack.transform.localScale = new Vector3(offerButton.timeLabel.transform.localScale.x * offerButton.timeLabel.relativeSize.x + 170,
+            offerButton.timeBack.transform.localScale.y,
+            offerButton.timeBack.transform.localScale.z);
+    }
+    void checkGroup()
+    {
+        string buyed = Profile.Buyed();
+        // Bought tags are space-separated; an empty string means nothing bought.
+        string[] arrBuyed = buyed != string.Empty ? buyed.Split(' ') : null;
+
+        float summ = 0;
+        if (arrBuyed != null)
+            foreach (string tv in arrBuyed)
+            {
+                virtualGood item = BankAssets.getGood(tv);
+                if (item != null)
+                {
+                    float temp;
+                    // A price that does not parse adds 0 to the total.
+                    float.TryParse(item.price, out temp);
+                    summ += temp;
+                }
+            }
+
+        offer = null;
+        // Takes the first net offer in array order that the spend covers and that is not bought;
+        // if its LevelStart is above the player's level, no later net offer is tried.
+        foreach (offerType o in offers)
+            if (o.net)
+                if (summ >= o.minPayed)
+                    if (!((" " + buyed + " ").Contains(" " + o.name + " ")))
+                    {
+                        if (Player.instance.level < o.LevelStart) break;
+                        offer = o;
+                        break;
+                    }
+        if (offer == null)
+        {
+            // Among non-net offers the last qualifying one wins; scanning stops at the first
+            // spend-qualified offer above the player's level.
+            foreach (offerType o in offers)
+                if (!o.net)
+                    if (summ >= o.minPayed)
+                    {
+                        if (Player.instance.level < o.LevelStart) break;
+                        offer = o;
+                    }
+
+            if (offer != null)
+            {
+                bool found = false;
+                foreach (virtualGood vg in BankAssets.virtualGoods)
+                    if (vg.page == offer.name)
+                    {
+                        if (!((" " + buyed + " ").Contains(" " + vg.tag + " ")))
+                        {
+                            found = true;
+                            break;
+                        }
+                    }
+                // The offer is dropped when every good on its page is already bought.
+                if (!found)
+                {
+                    offer = null;
+                }
+            }
+        }
+    }
+    public static void loaded()
+    {
+        // Picks the offer before restoring the saved deadline, since startOffer reads
+        // currentOffer.
+        instance.levelUp();
+        if (PlayerPrefs.HasKey("offerTimeValidThru"))
+        {
+            long temp;
+            string t = PlayerPrefs.GetString("offerTimeValidThru");
+            if (t != string.Empty)
+            {
+                long.TryParse(t,out temp);
+                if(temp > 0)
+                    instance.startOffer(temp);
+            }
+        }
+    }
+
+    /// <summary>
+    /// With no picked offer this falls back to offers[0], so offers must not be empty.
+    /// </summary>
+    public static offerType currentOffer
+    {
+        get
+        {
+            if (instance.offer != null)
+                return instance.offer;
+            else
+                return instance.offers[0];
+        }
+    }
+
+    public void purchase(string pName)
+    {
+        if (Game.platform == PlatformTypes.AMAZON)
+            AmazonIAPEventListener.instance.purchase(pName);
+        else
+            AMListener.instance.purchase(pName);
+    }
+    public static bool offerVisible()
+    {
+        if (instance == null) return false;
+        if (instance.offer == null) return false;
+        if (instance.offer.window == null) return false;
+        return instance.offer.window.visible;
+    }
+    public static void showOffer()
+    {
+        // Opens only on the player's own farm and outside training.
+        if (Profile.MyFarm && !Traning.Active)
+        {
+            currentOffer.window.visible = true;
+            currentOffer.window.Init(currentOffer.name);
+        }
+    }
+    public static void hideOffer()
+    {
+        currentOffer.window.visible = false;
+    }
 }

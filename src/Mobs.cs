@@ -4,7 +4,7 @@ public class Mobs : MonoBehaviour {
     public static Mobs instance;
     public static EntityMOB[] mobs;
 
-    public static string serializedQuests;
+    public static string serializedMobs;
 
     public static bool needReSerialize;
 
@@ -71,8 +71,8 @@ public class Mobs : MonoBehaviour {
     }
 
     private static void addMob(EntityMOB mob) {
-        if (serializedQuests != null && serializedQuests != string.Empty) {
-            JSONObject json = new JSONObject(serializedQuests);
+        if (serializedMobs != null && serializedMobs != string.Empty) {
+            JSONObject json = new JSONObject(serializedMobs);
             //Узнаем какой мобик
             foreach (JSONObject currMob in json.list) {
                 // Saved parameters are matched to a mob by its "asset" name.
@@ -102,13 +102,13 @@ public class Mobs : MonoBehaviour {
     /// </summary>
     public static string Serialize(bool rebuild) {
         if (mobs == null) {
-            return serializedQuests;
+            return serializedMobs;
         }
         JSONObject ret = new JSONObject(JSONObject.Type.ARRAY);
         foreach (EntityMOB mob in mobs) {
             ret.Add(mob.Serialize());
         }
-        serializedQuests = ret.print();
-        return serializedQuests;
+        serializedMobs = ret.print();
+        return serializedMobs;
     }
 }

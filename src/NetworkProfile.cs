@@ -95,7 +95,7 @@ public class NetworkProfile : MonoBehaviour {
 				TheMap.clear();
 				PlayerEntities.instance.serializedEntities = data["entities"];
 				EntityStorage.Serialized = data["store"];
-				Mobs.serializedQuests = data["mobs"];
+				Mobs.serializedMobs = data["mobs"];
 				TheMap.SerializedObjects = data["terrains"];
 				Sections.SerializedObjects = data["sections"];
 				PlayerItems.instance.serializedItems = data["items"];
@@ -186,7 +186,7 @@ public class NetworkProfile : MonoBehaviour {
 				yield return null;
 				TheMap.clear();
 				PlayerEntities.instance.serializedEntities = data["entities"];
-				Mobs.serializedQuests = data["mobs"];
+				Mobs.serializedMobs = data["mobs"];
 				TheMap.SerializedObjects = data["terrains"];
 				Sections.SerializedObjects = data["sections"];
 				EntityStorage.Serialized = data["store"];

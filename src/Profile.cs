@@ -122,7 +122,7 @@ public class Profile : MonoBehaviour
 		}
 		PlayerEntities.instance.serializedEntities = readKey("entities");
 		EntityStorage.Serialized = readKey("store");
-		Mobs.serializedQuests = readKey("mobs");
+		Mobs.serializedMobs = readKey("mobs");
 		TheMap.SerializedObjects = readKey("terrains");
 		Sections.SerializedObjects = readKey("sections");
 		if (!pHome)

@@ -43,7 +43,7 @@ public class Control : MonoBehaviour
 	
 	public TimerBar timerBar;
 	
-	public static bool GUIClick = false;//1.3.3.2002
+	public static bool GUIClick = false;
 	public static bool cameraSentToCar;
 	
 	private void Awake()
@@ -146,7 +146,7 @@ public class Control : MonoBehaviour
 						// During a drag that began from a specific object, only that object
 						// accepts the item; clearing myItem lets later fields be hit by type.
 						if(activeItem.myItem != ent.gameObject) return;
-						activeItem.myItem = null;//5.4.5 drag
+						activeItem.myItem = null;
 						GUID.SeedMenu.CheckDrag();
 					}
 					else if(ent.WhoAmI !=  activeItem.whoItem) return;
@@ -309,7 +309,7 @@ public class Control : MonoBehaviour
 	public bool GetCurrentTarget( bool needShowMenu, bool pMoving )
 	{
 		Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
-		if(enableControl) closeAllInterfaces();//7.4.2
+		if(enableControl) closeAllInterfaces();
 		RaycastHit hit = new RaycastHit();
 		// Masks are tried in order, so child colliders win over parent clickables, which win over
 		// the ground.
@@ -520,7 +520,7 @@ public class Control : MonoBehaviour
 	{
 		if(activeItem)
 		{
-			GUID.SeedMenu.visibleChilds(true);//5
+			GUID.SeedMenu.visibleChilds(true);
 			activeItem.Hide();
 		}
 		if(plantMenu)
@@ -589,7 +589,7 @@ public class Control : MonoBehaviour
 		}
 		if(Chestprocessor.windowVisible())
 		{
-			Chestprocessor.hideWindow();//2.11
+			Chestprocessor.hideWindow();
 		}
 		if(GUID.instance.presents != null && GUID.instance.presents.visible)
 		{

@@ -5,7 +5,7 @@ public class ControlAnchor : MonoBehaviour {
 
 	static public ControlAnchor instance;
 
-	static public bool isElementsVisible = false;//2.3.5
+	static public bool isElementsVisible = false;
 
 	void Awake()
 	{
@@ -24,7 +24,7 @@ public class ControlAnchor : MonoBehaviour {
 			{
 				// Only direct children are toggled; deeper descendants follow their parent's
 				// active state.
-				if(i.parent == instance.gameObject.transform)//4-11b
+				if(i.parent == instance.gameObject.transform)
 				{
 					if(i.gameObject != me)
 					{

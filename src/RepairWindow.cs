@@ -103,14 +103,14 @@ public class RepairWindow : MonoBehaviour {
 				Control.Disable();
 				gameObject.SetActive(true);
 				
-				if ((bool)animater)
+				if (animater)
 				{
 					animater.Show();
 				}
 			}
 			else
 			{
-				if ((bool)animater)
+				if (animater)
 				{
 					animater.Hide();
 				}

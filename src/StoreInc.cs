@@ -49,14 +49,14 @@ public class StoreInc : MonoBehaviour {
 				gameObject.SetActive(true);
 				init();
 				
-				if ((bool)animater)
+				if (animater)
 				{
 					animater.Show();
 				}
 			}
 			else
 			{
-				if ((bool)animater)
+				if (animater)
 				{
 					animater.Hide();
 				}
